@@ -1,0 +1,178 @@
+using UnityEngine;
+
+/// <summary>
+/// Level 2 controller: one advisor pop-up, 10 waves, 100 starting gold.
+/// </summary>
+public class ca_map2_checker : MonoBehaviour 
+{
+	public GUISkin VGS;	
+	
+	
+	private int grade;
+	private int nextlevel;
+	private int currgrade;
+	private int result;
+	
+	private Rect windowRect;
+	private GameObject players_gc;
+	
+	/// <summary>
+	/// Unlike the other levels this flag is an instance field, not static.
+	/// </summary>
+	public bool showad;
+	public Texture2D advisor;
+	private int guiFontSize;
+	
+	private ca_GameCore ca_gc; 
+	private ca_Spawner ca_sp;
+	
+	void Awake()
+	{
+		players_gc = GameObject.FindWithTag("MainCamera");
+		ca_gc = players_gc.GetComponent<ca_GameCore>();
+		ca_sp = GetComponent<ca_Spawner>();
+		// Must match the Wave == 10 checks in FixedUpdate.
+		ca_gc.max_waves = 10; 
+		windowRect = new Rect(0,0, Screen.width* 0.8f, Screen.height*0.7f);
+	}
+	
+	void Start()
+	{
+		// Heights above 800 fall through every branch and leave guiFontSize at 0.
+		if (Screen.height <= 480)
+		{
+			guiFontSize = 20;
+		}
+		
+		if(Screen.height <= 600 && Screen.height >= 481)
+		{
+			guiFontSize = 24;
+		}
+		
+		if (Screen.height <= 800 && Screen.height >= 601)
+		{
+			guiFontSize = 30;
+		}
+		
+		nextlevel = PlayerPrefs.GetInt("Level3Grade");
+		currgrade = PlayerPrefs.GetInt("Level2Grade");
+		
+		showad = true;
+		
+		ca_GameCore.buildmenu = true;
+		ca_GameCore.cameramove = false;
+		ca_GameCore.gold = 100;
+	}
+	
+	void FixedUpdate()
+	{
+		//if  the enemycounter will be 0 itll end the game
+		if (ca_gc.Wave == 10  && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
+		    && (ca_gc.showwaveinfo == false) && (ca_gc.wc_active == false))
+			{
+				// Escapes are spawned minus killed; 0 gives 5 stars, 9 gives 1, and 10 or more
+				// stores nothing.
+				result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
+			
+				if(result == 0)	// 5 stars
+				{
+					grade = 5;
+					ca_results.grade = grade;
+					PlayerPrefs.SetInt("Level2Grade", grade);
+				}
+				else if(result == 1 || result == 2) // 4 stars
+				{
+					// Keeps the best grade: a lower grade is written only when the stored one is
+					// no higher.
+					if(currgrade <= 4)
+					{
+						grade = 4;
+						ca_results.grade = grade;
+						PlayerPrefs.SetInt("Level2Grade", grade);
+					}
+				}
+				else if(result == 3 || result == 4)	// 3 stars
+				{
+					if(currgrade <= 3)
+					{
+						grade = 3;
+						ca_results.grade = grade;
+						PlayerPrefs.SetInt("Level2Grade", grade);
+					}
+				}
+				else if(result == 5 || result == 6)	// 2 stars
+				{
+					if(currgrade <= 2)
+					{
+						grade = 2;
+						ca_results.grade = grade;
+						PlayerPrefs.SetInt("Level2Grade", grade);
+					}
+				}
+				else if(result == 7 || result == 8 || (result == 9))	// 1 star
+				{
+					if(currgrade <= 1)
+					{
+						grade = 1;
+						ca_results.grade = grade;
+						PlayerPrefs.SetInt("Level2Grade", grade);
+					}
+				}
+				// A next-level grade of 6 sets the gift flag and resets that level's grade to 0.
+				if (nextlevel == 6)
+				{
+					PlayerPrefs.SetInt("gift", 1);
+					PlayerPrefs.SetInt("Level3Grade", 0);
+				}
+				PlayerPrefs.SetInt("LevelToLoad", 3);
+				
+					ca_results.killed = ca_GameCore.killed_creeps;
+		ca_results.spawned = ca_GameCore.spawned_creeps;
+		ca_results.goldEarned = ca_GameCore.goldEarned;
+		ca_results.towersBuilt = ca_GameCore.towersBuilt;
+		ca_results.towersSold = ca_GameCore.towersSold;
+		
+		Application.LoadLevel("ca_results");
+			
+			}
+			// Stops spawning once the final wave is reached, cleared or not.
+			if (ca_gc.Wave == 10)
+		{
+			ca_sp.stopall();
+		}	
+	}
+	
+	void OnGUI()
+	{
+		GUI.skin = VGS;
+		GUI.skin.label.fontSize = guiFontSize;
+		GUI.skin.button.fontSize = guiFontSize; 
+		
+		if (showad == true)
+		{
+			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
+			// ca_gc stays disabled while the pop-up is up; the OK handler here does not re-enable
+			// it.
+			ca_gc.enabled = false;
+		}
+		
+	}
+	
+	void DoAdvisorWindow(int windowID)
+	{
+		GUI.DrawTexture(new Rect(Screen.width* 0.04f, Screen.height* 0.05f, Screen.width* 0.2f, Screen.height*0.334f), advisor);
+		GUI.Label(new Rect(Screen.width*0.3f, Screen.height*0.05f, Screen.width*0.45f, Screen.height*0.5f),"My Lord, Elves are concerned about recent events. They give you technology of water tower. " +
+		          "\nYou can upgrade water tower in Waterthrower or Torrent tower" + " \n \nWater Attacks are good against Fire Armor");
+		
+		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
+		{
+			showad = false;
+			// Starting wave info here means the end check cannot pass until wave info is
+			// dismissed.
+			ca_gc.showwaveinfo = true;
+			ca_GameCore.buildmenu = false;
+			ca_GameCore.cameramove = true;
+		}	
+		
+	}
+}

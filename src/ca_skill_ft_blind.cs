@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Applies a 10% slow to movement, turning and walk animation for two seconds; a recast restarts
+/// the timer.
+/// </summary>
+public class ca_skill_ft_blind : MonoBehaviour {
+	private ca_creep_params CP;
+	private float slow_p_ms;
+	private float slow_p_rs;
+	private float slow_p_as;
+
+	void Awake () {
+
+		CP = GetComponent<ca_creep_params>();
+		
+		slow_p_ms = CP.moveSpeed*0.1f;
+		slow_p_rs = CP.rotationSpeed*0.1f;
+		slow_p_as = CP.animation["Walk"].speed*0.1f;
+		
+		CP.moveSpeed = CP.moveSpeed - slow_p_ms;
+		CP.rotationSpeed = CP.rotationSpeed - slow_p_rs;
+		CP.animation["Walk"].speed = CP.animation["Walk"].speed - slow_p_as;
+
+		StartCoroutine("dispell", 2.0f);
+	}
+
+	public void CastUpdate () {
+		StopCoroutine("dispell");
+		StartCoroutine("dispell", 2.0f);
+	}
+
+	IEnumerator dispell(float waitTime) {
+		yield return new WaitForSeconds( waitTime );
+		// With a negative moveSpeed neither branch runs, and the component stays attached with the
+		// slow still applied.
+		if(CP.moveSpeed>0){
+			CP.moveSpeed = CP.moveSpeed + slow_p_ms;
+			CP.rotationSpeed = CP.rotationSpeed + slow_p_rs;
+			CP.animation["Walk"].speed = CP.animation["Walk"].speed + slow_p_as;
+			Destroy (this);
+		}else if(CP.moveSpeed==0){
+			Destroy (this);
+		}
+	}
+}
