@@ -94,8 +94,10 @@ public class TD_MainMenu : MonoBehaviour {
 	void Update (){
 		if( (optionsMenu == true) && (Input.GetKeyUp(KeyCode.Escape)))
 			optionsMenu = false;
-		if( (singlemenu == true) && (Input.GetKeyUp(KeyCode.Escape)))
+		if( (singlemenu == true) && (Input.GetKeyUp(KeyCode.Escape))){
 			singlemenu = false;
+			doConfirmWindow = false;
+		}
 	}
 	
 	void OnGUI (){
