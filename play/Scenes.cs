@@ -20,6 +20,7 @@ namespace Play
 			Engine.AddScene("SkirmishMap", SkirmishMap);
 			Engine.AddScene("sk_LoadingScreen", SkirmishLoadingScreen);
 			Engine.AddScene("ca_results", Results);
+			RegisterLevels();
 		}
 
 		internal static Texture2D Tex(string name) { return new Texture2D { name = name }; }

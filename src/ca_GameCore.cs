@@ -371,6 +371,7 @@ public class ca_GameCore : MonoBehaviour {
         }
         if (GUI.Button(new Rect(Screen.width * 0.09f, Screen.height * 0.75f, Screen.width * 0.32f, Screen.height * 0.13f), "Exit to Menu"))
         {
+            Time.timeScale = 1;
             Application.LoadLevel("MainMenu");
         }
     }

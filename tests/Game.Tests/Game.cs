@@ -19,6 +19,57 @@ namespace Game.Tests
 		{
 			PrefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N"));
 			PlayerPrefs.Path = PrefsFile;
+			UnityEngine.Random.seed = 7;
+		}
+
+		/// <summary>From the main menu, a new campaign whose chosen level is open, then Begin Quest.</summary>
+		public Game Campaign(int level)
+		{
+			Click("Singleplayer");
+			Click("New Campaign");
+			PlayerPrefs.SetInt("LevelToLoad", level);
+			PlayerPrefs.SetInt("Level" + level + "Grade", 0);
+			Application.LoadLevel("CampaignMap");
+			Wait(0.1f);
+			Click("Begin Quest");
+			return this;
+		}
+
+		/// <summary>Map 1's advisor: OK, an arrow tower on spot1, OK, OK; the wave info is open then.</summary>
+		public Game Tutorial()
+		{
+			Click("OK");
+			Tap("spot1");
+			Click("BUILD");
+			Click("OK");
+			Click("OK");
+			return this;
+		}
+
+		/// <summary>The live objects whose name starts so.</summary>
+		public GameObject[] Objects(string name) { return Engine.Objects.Where(o => o.name.StartsWith(name)).ToArray(); }
+		public T Find<T>() where T : Component { return Engine.Objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null); }
+
+		/// <summary>Waits (in steps) until the condition holds; false if it never did.</summary>
+		public bool WaitFor(Func<bool> condition, float seconds)
+		{
+			for (float t = 0; t < seconds; t += 0.5f)
+			{
+				if (condition())
+					return true;
+				Wait(0.5f);
+			}
+			return condition();
+		}
+
+		/// <summary>Starts the next wave (closing the wave info first) and waits for its end.</summary>
+		public void PlayWave()
+		{
+			if (Shows("OK"))
+				Click("OK");
+			Click("Start");
+			Assert.True(WaitFor(() => ca_GameCore.enemycounter <= 0, 200));
+			Wait(5);
 		}
 
 		/// <summary>The program started again: what was saved is read back from the file.</summary>
@@ -40,6 +91,13 @@ namespace Game.Tests
 		public string Screen { get { return Driver.Screen(); } }
 		public string Scene { get { return Application.loadedLevelName; } }
 		public void Click(string text) { Driver.Click(text); }
+		/// <summary>A click on the nth button without text (an icon's button) in the topmost window.</summary>
+		public void ClickBlank(int n)
+		{
+			GUIElement[] blank = GUI.LastPass.Where(e => e.Clickable && e.Text == "" && e.Window != null).ToArray();
+			Click("#" + blank.Where(e => e.Window == blank.Last().Window).ElementAt(n - 1).Number);
+		}
+
 		public bool Shows(string text) { return Driver.Find(text) != null; }
 		public void Key(KeyCode key, float seconds = 0) { Driver.Key(key, seconds); }
 		public void Wait(float seconds) { Driver.Wait(seconds); }

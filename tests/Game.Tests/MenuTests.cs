@@ -201,9 +201,13 @@ namespace Game.Tests
 				PlayerPrefs.SetInt("Level2Grade", 0);
 				Application.LoadLevel("CampaignMap");
 				game.Wait(0.1f);
-				game.Click("Begin Quest");
-				Assert.Equal("LoadingScreen", game.Scene);
+				// The loading screen shows for the one frame in which it asks for the map.
+				GUI.Click(game.Driver.Find("Begin Quest"));
+				Engine.Frame();
+				Engine.Frame();
+				Assert.Contains("texture Loading_BG", game.Screen);
 				Assert.Contains("label Tip: ", game.Screen);
+				Assert.Equal("ca_map2", game.Scene);
 			}
 		}
 
@@ -223,7 +227,7 @@ namespace Game.Tests
 				Assert.Equal(4, PlayerPrefs.GetInt("sk_LevelToLoad"));
 				game.Click("<--");
 				game.Click("FIGHT!!!");
-				Assert.Equal("sk_LoadingScreen", game.Scene);
+				Assert.Equal("sk_map3", game.Scene);
 			}
 		}
 
