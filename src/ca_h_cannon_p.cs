@@ -77,7 +77,7 @@ public class ca_h_cannon_p : MonoBehaviour
 		
 		foreach(Collider collider in targets)
 		{		
-				CP = collider.GetComponent<ca_creep_params>();
+				ca_creep_params blastCP = collider.GetComponent<ca_creep_params>();
 				if(collider.gameObject.GetComponent<ca_skill_ct_slowing>() == null)
 				{ collider.gameObject.AddComponent<ca_skill_ct_slowing>(); }
 				else if(collider.gameObject.GetComponent<ca_skill_ct_slowing>() != null)
@@ -85,8 +85,6 @@ public class ca_h_cannon_p : MonoBehaviour
 					cscts = collider.gameObject.GetComponent<ca_skill_ct_slowing>();
 					cscts.CastUpdate();
 				}
-				// Each enemy in the blast overwrites cdamage, so the last collider decides the
-				// damage.
 				cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));
 		}
 		return closestTarget;

@@ -115,7 +115,7 @@ using UnityEngine;
 								igniteSkillEffect.transform.parent = target.gameObject.transform;
 								target.AddComponent<ca_skill_ft_ignite>();
 							} else {
-								if (target.GetComponent<ca_skill_at_armor_reduce>() != null) {
+								if (target.GetComponent<ca_skill_ft_ignite>() != null) {
 									casfti = target.GetComponent<ca_skill_ft_ignite>();
 									casfti.CastUpdate();
 								} 
@@ -128,7 +128,7 @@ using UnityEngine;
 								igniteSkillEffect.transform.parent = target.gameObject.transform;
 								target.AddComponent<ca_skill_ft_ignite>();
 							} else {
-								if (target.GetComponent<ca_skill_at_armor_reduce>() != null) {
+								if (target.GetComponent<ca_skill_ft_ignite>() != null) {
 									casfti = target.GetComponent<ca_skill_ft_ignite>();
 									casfti.CastUpdate();
 								} 
@@ -141,7 +141,7 @@ using UnityEngine;
 								igniteSkillEffect.transform.parent = target.gameObject.transform;
 								target.AddComponent<ca_skill_ft_ignite>();
 							} else {
-								if (target.GetComponent<ca_skill_at_armor_reduce>() != null) {
+								if (target.GetComponent<ca_skill_ft_ignite>() != null) {
 									casfti = target.GetComponent<ca_skill_ft_ignite>();
 									casfti.CastUpdate();
 								} 
@@ -155,7 +155,7 @@ using UnityEngine;
 								igniteSkillEffect.transform.parent = target.gameObject.transform;
 								target.AddComponent<ca_skill_ft_ignite>();
 							} else {
-								if (target.GetComponent<ca_skill_at_armor_reduce>() != null) {
+								if (target.GetComponent<ca_skill_ft_ignite>() != null) {
 									casfti = target.GetComponent<ca_skill_ft_ignite>();
 									casfti.CastUpdate();
 								} 
@@ -169,7 +169,7 @@ using UnityEngine;
 								igniteSkillEffect.transform.parent = target.gameObject.transform;
 								target.AddComponent<ca_skill_ft_ignite>();
 							} else {
-								if (target.GetComponent<ca_skill_at_armor_reduce>() != null) {
+								if (target.GetComponent<ca_skill_ft_ignite>() != null) {
 									casfti = target.GetComponent<ca_skill_ft_ignite>();
 									casfti.CastUpdate();
 								} 

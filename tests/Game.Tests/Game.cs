@@ -98,6 +98,23 @@ namespace Game.Tests
 			Click("#" + blank.Where(e => e.Window == blank.Last().Window).ElementAt(n - 1).Number);
 		}
 
+		/// <summary>A click on the nth icon of a build menu's bottom row (0 is the first).</summary>
+		public void ClickIcon(int n)
+		{
+			Click("#" + GUI.LastPass.Where(e => e.Clickable && e.Text == "" && e.Window == null).OrderBy(e => e.Rect.x).ElementAt(n).Number);
+		}
+
+		/// <summary>A creep of the map's wave list, standing still at the point, with as many hit points as given.</summary>
+		public ca_creep_params Creep(string name, Vector3 at, float hp = 1000000)
+		{
+			GameObject prefab = Find<ca_Spawner>().ca_Spawns.First(p => p.GetComponent<ca_creep_params>().creepname == name);
+			ca_creep_params creep = ((GameObject)UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity)).GetComponent<ca_creep_params>();
+			creep.maxHP = creep.curHP = hp;
+			Driver.Frames(1);
+			creep.moveSpeed = creep.rotationSpeed = 0;
+			return creep;
+		}
+
 		public bool Shows(string text) { return Driver.Find(text) != null; }
 		public void Key(KeyCode key, float seconds = 0) { Driver.Key(key, seconds); }
 		public void Wait(float seconds) { Driver.Wait(seconds); }

@@ -1,0 +1,310 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Cannon and the elemental towers on map 4, whose spots open the full build menus.</summary>
+	public class TowerTests
+	{
+		static readonly string[] Kinds = { "arrow", "cannon", "fire", "water", "earth", "air", "support" };
+		static readonly Vector3 Near = new Vector3(1, 0, 3);
+
+		static Game Map4()
+		{
+			Game game = new Game().Start().Campaign(4);
+			game.Click("OK");
+			game.Click("OK");
+			ca_GameCore.gold = 100000;
+			return game;
+		}
+
+		/// <summary>Builds the kind on spot1 through its menu icon; the new tower's window is closed.</summary>
+		static MonoBehaviour Build(Game game, string kind)
+		{
+			game.Tap("spot1");
+			game.ClickIcon(Array.IndexOf(Kinds, kind));
+			game.Click("BUILD");
+			return Tower(game);
+		}
+
+		static MonoBehaviour Tower(Game game)
+		{
+			return Engine.Objects.Where(o => o.name.Contains("_tower_lv")).Select(o => o.GetComponent(o.name.Replace("(Clone)", "")) as MonoBehaviour).Single();
+		}
+
+		/// <summary>From level 1 up the line ("", "b1" or "b2") to level 4.</summary>
+		static MonoBehaviour Upgrade(Game game, string kind, string line)
+		{
+			game.Tap(Tower(game).name);
+			game.Click("UPGRADE");
+			if (kind != "arrow" && kind != "cannon")
+			{
+				game.ClickBlank(line == "b1" ? 1 : line == "" ? 2 : 3);
+				game.Click("Upgrade");
+			}
+			game.Click("UPGRADE");
+			game.Click("UPGRADE");
+			game.Click("CLOSE");
+			return Tower(game);
+		}
+
+		static int Field(MonoBehaviour tower, string name) { return Convert.ToInt32(tower.GetType().GetField(name).GetValue(tower)); }
+
+		[Fact]
+		public void EveryIconSwitchesToItsTowerOnEveryMap()
+		{
+			string[][] sets =
+			{
+				new[] { "Arrow", "Cannon", "Fire", "Support" },
+				new[] { "Arrow", "Cannon", "Fire", "Water", "Support" },
+				new[] { "Arrow", "Cannon", "Fire", "Water", "Earth", "Support" },
+				new[] { "Arrow", "Cannon", "Fire", "Water", "Earth", "Air", "Support" },
+			};
+			for (int map = 1; map <= 4; map++)
+				using (Game game = new Game().Start().Campaign(map))
+				{
+					if (map == 1)
+						game.Tutorial();
+					else
+						game.Click("OK");
+					game.Click("OK");
+					string[] set = sets[map - 1];
+					for (int from = 0; from < set.Length; from++)
+						for (int to = 0; to < set.Length; to++)
+						{
+							game.Tap(game.Objects("spot2").Length > 0 ? "spot2" : "ca_h_tf(Clone)");
+							game.ClickIcon(from);
+							game.ClickIcon(to);
+							Assert.Contains(set[to] + " Tower I\\n", game.Screen.Replace("\n", "\\n"));
+							game.Click("CLOSE");
+						}
+				}
+		}
+
+		[Fact]
+		public void EachTypeIsBuiltForItsPrice()
+		{
+			using (Game game = Map4())
+				foreach (string kind in Kinds.Skip(1).Take(5))
+				{
+					int gold = ca_GameCore.gold;
+					MonoBehaviour tower = Build(game, kind);
+					Assert.Equal("ca_h_" + kind + "_tower_lv1(Clone)", tower.name);
+					Assert.Equal(gold - Field(tower, "price_lv1"), ca_GameCore.gold);
+					game.Tap(tower.name);
+					game.Click("SELL");
+					game.Wait(0.1f);
+					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+				}
+		}
+
+		[Fact]
+		public void EachElementDealsItsTableAgainstTheArmourLessTheArmoursShare()
+		{
+			// kind, creep, multiplier: fire x2 on earth armour and x0.5 on water, water x2 on fire,
+			// earth x2 on air, air x2 on water, cannon x1.
+			object[][] cases =
+			{
+				new object[] { "fire", "Golem", 2f }, new object[] { "fire", "Elementess", 0.5f }, new object[] { "water", "Hellhound", 2f },
+				new object[] { "earth", "Harpy", 2f }, new object[] { "air", "Elementess", 2f }, new object[] { "cannon", "Goblin", 1f },
+			};
+			using (Game game = Map4())
+				foreach (object[] c in cases)
+				{
+					MonoBehaviour tower = Build(game, (string)c[0]);
+					ca_creep_params creep = game.Creep((string)c[1], Near);
+					Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 5));
+					int damage = Field(tower, "damage");
+					Assert.Equal(Mathf.RoundToInt((damage - damage * creep.armor_p) * (float)c[2]), creep.maxHP - creep.curHP);
+					game.Tap(tower.name);
+					game.Click("SELL");
+					UnityEngine.Object.Destroy(creep.gameObject);
+					game.Wait(0.1f);
+					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+				}
+		}
+
+		[Fact]
+		public void UpgradeOpensTheBranchWindowWhoseChoicesBuildTheirLines()
+		{
+			using (Game game = Map4())
+			{
+				MonoBehaviour tower = Build(game, "water");
+				game.Tap(tower.name);
+				game.Click("UPGRADE");
+				Assert.Contains("texture icon_water_b1", game.Screen);
+				game.Click("CANCEL");
+				Assert.Contains("Water Tower I\n", game.Screen);
+				game.Click("UPGRADE");
+				int gold = ca_GameCore.gold;
+				game.ClickBlank(3);
+				game.Click("Upgrade");
+				Assert.Equal(gold - Field(tower, "price"), ca_GameCore.gold);
+				Assert.Single(game.Objects("ca_h_water_tower_lv2_b2(Clone)"));
+				Assert.Contains("(Shells)", game.Screen);
+			}
+		}
+
+		[Fact]
+		public void ABeamBurnsItsTargetWhileInRangeAndStopsWithoutOne()
+		{
+			using (Game game = Map4())
+			{
+				Build(game, "fire");
+				MonoBehaviour tower = Upgrade(game, "fire", "b1");
+				Assert.Equal("ca_h_fire_tower_lv4_b1(Clone)", tower.name);
+				ca_creep_params creep = game.Creep("Goblin", Near);
+				game.Wait(1);
+				float hp = creep.curHP;
+				Assert.True(tower.GetComponentInChildren<h_tower_place>().particleSystem.enableEmission);
+				Assert.True(tower.audio.isPlaying);
+				Vector3 beam = tower.GetComponentInChildren<h_tower_place_2>().transform.forward;
+				Assert.True(beam.x > 0.1f && Math.Abs(beam.z) < 0.05f, "the beam turns at the creep");
+				game.Wait(1);
+				Assert.True(creep.curHP < hp);
+				UnityEngine.Object.Destroy(creep.gameObject);
+				game.Wait(0.2f);
+				Assert.False(tower.GetComponentInChildren<h_tower_place>().particleSystem.enableEmission);
+				Assert.False(tower.audio.isPlaying);
+			}
+		}
+
+		[Fact]
+		public void AShellsBlastHitsEveryLiveCreepWithinItsRange()
+		{
+			using (Game game = Map4())
+			{
+				Build(game, "earth");
+				Upgrade(game, "earth", "b2");
+				ca_creep_params first = game.Creep("Goblin", Near);
+				ca_creep_params beside = game.Creep("Goblin", Near + new Vector3(0, 0, 1.5f));
+				ca_creep_params far = game.Creep("Goblin", new Vector3(-3.5f, 0, 3));
+				Assert.True(game.WaitFor(() => first.curHP < first.maxHP, 5));
+				game.Wait(0.1f);
+				Assert.True(beside.curHP < beside.maxHP);
+				Assert.Equal(far.maxHP, far.curHP);
+			}
+		}
+
+		[Fact]
+		public void EveryLineUpgradesToLevelFourAndSells()
+		{
+			using (Game game = Map4())
+				foreach (string kind in Kinds.Skip(1).Take(5))
+					foreach (string line in kind == "cannon" ? new[] { "" } : new[] { "", "b1", "b2" })
+					{
+						Build(game, kind);
+						MonoBehaviour top = Upgrade(game, kind, line);
+						Assert.Equal("ca_h_" + kind + "_tower_lv4" + (line == "" ? "" : "_" + line) + "(Clone)", top.name);
+						int gold = ca_GameCore.gold;
+						game.Tap(top.name);
+						game.Click("SELL");
+						Assert.Equal(gold + Field(top, "sellprice"), ca_GameCore.gold);
+						game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+					}
+		}
+	
+		/// <summary>Full experience, then Learn Skill, the skill's icon, Learn.</summary>
+		static void Learn(Game game, MonoBehaviour tower, int skill)
+		{
+			tower.GetType().GetField("exp").SetValue(tower, Field(tower, "exp_max"));
+			game.Tap(tower.name);
+			game.Click("Learn");
+			// The skill buttons come first in the window, blank or showing their icon.
+			game.Click("#" + GUI.LastPass.Where(e => e.Clickable && e.Window == 0).ElementAt(skill - 1).Number);
+			game.Click("Learn");
+			Assert.Equal(skill, Field(tower, "skill"));
+			game.Click("CLOSE");
+		}
+
+		[Fact]
+		public void EachLinesFirstSkillPutsItsDebuffOnTheTargetAndTheDebuffEnds()
+		{
+			object[][] cases =
+			{
+				new object[] { "cannon", "", typeof(ca_skill_ct_slowing) },
+				new object[] { "fire", "", typeof(ca_skill_ft_ignite) }, new object[] { "fire", "b1", typeof(ca_skill_ft_melt_armor) },
+				new object[] { "fire", "b2", typeof(ca_skill_ft_blind) },
+				new object[] { "water", "", typeof(ca_skill_wt_spin) }, new object[] { "water", "b1", typeof(ca_skill_wt_spiner) },
+				new object[] { "water", "b2", typeof(ca_skill_wt_hurl) },
+				new object[] { "earth", "", typeof(ca_skill_et_petrifaction) }, new object[] { "earth", "b1", typeof(ca_skill_et_slow) },
+				new object[] { "earth", "b2", typeof(ca_skill_et_fracture) },
+				new object[] { "air", "", null }, new object[] { "air", "b1", null }, new object[] { "air", "b2", null },
+			};
+			using (Game game = Map4())
+				foreach (object[] c in cases)
+				{
+					Build(game, (string)c[0]);
+					MonoBehaviour tower = Upgrade(game, (string)c[0], (string)c[1]);
+					Learn(game, tower, 1);
+					ca_creep_params creep = game.Creep("Goblin", Near);
+					Type debuff = (Type)c[2];
+					Func<bool> hit = () => debuff == null ? creep.knockback[0] : creep.GetComponent(debuff) != null;
+					Assert.True(game.WaitFor(hit, 60), tower.name);
+					game.Tap(tower.name);
+					game.Click("SELL");
+					Assert.True(game.WaitFor(() => !hit(), 5), tower.name);
+					UnityEngine.Object.Destroy(creep.gameObject);
+					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+				}
+		}
+
+		[Fact]
+		public void FragmentationSlowsTheBlastAndHurtsTheTargetWithItsOwnArmour()
+		{
+			using (Game game = Map4())
+			{
+				Build(game, "cannon");
+				MonoBehaviour cannon = Upgrade(game, "cannon", "");
+				Learn(game, cannon, 1);
+				ca_creep_params golem = game.Creep("Golem", Near);
+				ca_creep_params goblin = game.Creep("Goblin", Near + new Vector3(0, 0, 1.5f));
+				Assert.True(game.WaitFor(() => golem.curHP < golem.maxHP || goblin.curHP < goblin.maxHP, 5));
+				int damage = Field(cannon, "damage");
+				Assert.Equal(Mathf.RoundToInt(damage - damage * golem.armor_p), golem.maxHP - golem.curHP);
+				Assert.Equal(goblin.maxHP, goblin.curHP);
+				Assert.NotNull(golem.GetComponent<ca_skill_ct_slowing>());
+				Assert.NotNull(goblin.GetComponent<ca_skill_ct_slowing>());
+			}
+		}
+
+		[Fact]
+		public void ARepeatedIgniteKeepsTheCreepBurning()
+		{
+			using (Game game = Map4())
+			{
+				Build(game, "fire");
+				MonoBehaviour fire = Upgrade(game, "fire", "");
+				Learn(game, fire, 1);
+				ca_creep_params creep = game.Creep("Goblin", Near);
+				var shells = new System.Collections.Generic.HashSet<ca_h_fire_p>();
+				float lastIgnite = -100;
+				int refreshed = 0;
+				for (int frame = 0; frame < 2500; frame++)
+				{
+					game.Driver.Frames(1);
+					foreach (ca_h_fire_p shell in shells.Where(p => p == null).ToList())
+					{
+						shells.Remove(shell);
+						if (shell.roll <= 10)
+						{
+							if (Time.time - lastIgnite < 4.3f)
+								refreshed++;
+							lastIgnite = Time.time;
+						}
+					}
+					shells.UnionWith(game.Objects("ca_h_fire_p(Clone)").Select(o => o.GetComponent<ca_h_fire_p>()));
+					float since = Time.time - lastIgnite;
+					bool burning = creep.GetComponent<ca_skill_ft_ignite>() != null;
+					if (since > 0.1f && since < 4.4f)
+						Assert.True(burning, "burning " + since + " s after the last ignite");
+					if (since > 4.7f)
+						Assert.False(burning);
+				}
+				Assert.True(refreshed > 0);
+			}
+		}
+	}
+}
