@@ -216,7 +216,7 @@ public class sk_h_support_tower_lv1 : MonoBehaviour {
 			// Launch is stopped before swapping in the level-2 tower so this tower's pulses do not
 			// outlive it.
 			StopCoroutine("Launch");
-			ca_h_support_tower_lv2 ca_h_st = (ca_h_support_tower_lv2)Instantiate(ca_h_st_lv2,transform.position,transform.rotation);
+			sk_h_support_tower_lv2 ca_h_st = (sk_h_support_tower_lv2)Instantiate(ca_h_st_lv2,transform.position,transform.rotation);
 			ca_h_st.isselected = true;
 			ca_h_st.audio.PlayOneShot(ca_h_support_tower_sounds[1]);
 			ca_h_st.rc.renderer.enabled = true;

@@ -247,7 +247,7 @@ public class sk_h_support_tower_lv2 : MonoBehaviour {
 		if ( GUI.Button(new Rect(Screen.width*0.04f, Screen.height*0.73f, Screen.width*0.12f, Screen.height*0.2f),"UPGRADE\n"+price+"G") && ca_GameCore.gold >= price ) {
 			ca_GameCore.gold -= price;
 			StopCoroutine("Launch");
-			ca_h_support_tower_lv3 sk_h_st_lv3 = (ca_h_support_tower_lv3)Instantiate(ca_h_st_lv3,transform.position,transform.rotation);
+			sk_h_support_tower_lv3 sk_h_st_lv3 = (sk_h_support_tower_lv3)Instantiate(ca_h_st_lv3,transform.position,transform.rotation);
 			sk_h_st_lv3.isselected = true;
 			sk_h_st_lv3.audio.PlayOneShot(ca_h_support_tower_sounds[1]);
 			sk_h_st_lv3.rc.renderer.enabled = true;

@@ -115,6 +115,12 @@ namespace Game.Tests
 			return creep;
 		}
 
+		/// <summary>A click on the nth (from 0) of the buttons with that text.</summary>
+		public void ClickAt(string text, int n)
+		{
+			Click("#" + GUI.LastPass.Where(e => e.Clickable && e.Text == text).ElementAt(n).Number);
+		}
+
 		public bool Shows(string text) { return Driver.Find(text) != null; }
 		public void Key(KeyCode key, float seconds = 0) { Driver.Key(key, seconds); }
 		public void Wait(float seconds) { Driver.Wait(seconds); }
