@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -87,7 +86,6 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true;
 	}
 
 	public abstract class Collider : Component
@@ -207,7 +205,7 @@ namespace UnityEngine
 				if (c.Raycast(ray, out d) && d <= distance && (!found || d < hitInfo.distance))
 				{
 					found = true;
-					hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+					hitInfo = new RaycastHit { collider = c, distance = d };
 				}
 			}
 			return found;

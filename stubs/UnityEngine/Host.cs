@@ -101,7 +101,6 @@ namespace UnityEngine
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !wasHeld.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
 		public static bool anyKey { get { return held.Count > 0; } }
 
@@ -189,7 +188,6 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { Values[key] = value; dirty = true; }
 		public static void SetFloat(string key, float value) { Values[key] = value; dirty = true; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		internal static void Flush()
 		{

@@ -160,9 +160,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
-		public Transform transform { get { return collider.transform; } }
+		internal float distance;
 	}
 
 	public struct Bounds
@@ -174,12 +172,6 @@ namespace UnityEngine
 		public Vector3 max { get { return center + extents; } }
 	}
 
-	public struct Color
-	{
-		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	}
-
 	public static class Mathf
 	{
 		public const float Infinity = float.PositiveInfinity;
@@ -187,9 +179,6 @@ namespace UnityEngine
 		// Unity rounds halves to the even number, as Math.Round does by default.
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
-		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
 	}
 
 	public static class Random
@@ -198,6 +187,5 @@ namespace UnityEngine
 		/// <summary>Lets a run be repeated: the start or a test may seed the generator.</summary>
 		public static int seed { set { generator = new System.Random(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 	}
 }

@@ -31,12 +31,6 @@ namespace UnityEngine
 			return Engine.Instantiate(original, position, rotation);
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			Transform t = original is GameObject ? ((GameObject)original).transform : ((Component)original).transform;
-			return Engine.Instantiate(original, t.position, t.rotation);
-		}
-
 		public static void Destroy(Object o)
 		{
 			if (!IsNull(o))
@@ -194,12 +188,10 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -207,7 +199,6 @@ namespace UnityEngine
 			if ((worldPosition - position).sqrMagnitude > 1e-10f)
 				rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
 		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
