@@ -9,10 +9,7 @@ namespace Game.Tests
 	{
 		static Game Map5()
 		{
-			Game game = new Game().Start().Campaign(5);
-			game.Click("OK");
-			game.Click("OK");
-			return game;
+			return new Game().Start().Level(5);
 		}
 
 		static ca_creep_params Spawn(Game game, string name)

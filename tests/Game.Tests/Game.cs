@@ -35,6 +35,18 @@ namespace Game.Tests
 			return this;
 		}
 
+		/// <summary>Campaign(level) with its advisor and wave info closed (map 1: after the tutorial's tower).</summary>
+		public Game Level(int level)
+		{
+			Campaign(level);
+			if (level == 1)
+				Tutorial();
+			else
+				Click("OK");
+			Click("OK");
+			return this;
+		}
+
 		/// <summary>Map 1's advisor: OK, an arrow tower on spot1, OK, OK; the wave info is open then.</summary>
 		public Game Tutorial()
 		{

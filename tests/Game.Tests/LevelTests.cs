@@ -42,10 +42,8 @@ namespace Game.Tests
 		[Fact]
 		public void EachCreepAtThePathsEndCostsALifeAndNoLivesLeftEndsTheGame()
 		{
-			using (Game game = new Game().Start().Campaign(2))
+			using (Game game = new Game().Start().Level(2))
 			{
-				game.Click("OK");
-				game.Click("OK");
 				game.Click("Start");
 				Assert.True(game.WaitFor(() => ca_GameCore.Lives < 10, 60));
 				Assert.Equal(9, ca_GameCore.Lives);
@@ -58,10 +56,8 @@ namespace Game.Tests
 		[Fact]
 		public void TowersKillMostOfAWaveAndTheNextWaveInfoFollows()
 		{
-			using (Game game = new Game().Start().Campaign(1))
+			using (Game game = new Game().Start().Level(1))
 			{
-				game.Tutorial();
-				game.Click("OK");
 				game.Tap("spot4");
 				game.Click("BUILD");
 				game.Click("Start");
@@ -99,10 +95,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheHudChangesSpeedZoomsPansPausesAndHidesTheBanner()
 		{
-			using (Game game = new Game().Start().Campaign(2))
+			using (Game game = new Game().Start().Level(2))
 			{
-				game.Click("OK");
-				game.Click("OK");
 				Assert.Contains("Gold: 100\t\t\tLives: 10\t\t\tWave: 0/10", game.Screen);
 				game.Click("Speed: 1");
 				Assert.Equal(2, Time.timeScale);
@@ -160,10 +154,8 @@ namespace Game.Tests
 		[Fact]
 		public void BuildingSpendsThePriceOnlyWithEnoughGoldAndCloseGivesTheSpotBack()
 		{
-			using (Game game = new Game().Start().Campaign(2))
+			using (Game game = new Game().Start().Level(2))
 			{
-				game.Click("OK");
-				game.Click("OK");
 				game.Tap("spot3");
 				Assert.Contains("Arrow Tower I", game.Screen);
 				Assert.Contains("Cost: 40", game.Screen);
@@ -190,10 +182,8 @@ namespace Game.Tests
 		[Fact]
 		public void ArrowsKillTheClosestCreepWhichPaysItsRewardAndCountsForItsAchievement()
 		{
-			using (Game game = new Game().Start().Campaign(1))
+			using (Game game = new Game().Start().Level(1))
 			{
-				game.Tutorial();
-				game.Click("OK");
 				game.Click("Start");
 				Assert.True(game.WaitFor(() => ca_GameCore.killed_creeps > 0, 30));
 				game.Wait(0.1f);
@@ -207,10 +197,8 @@ namespace Game.Tests
 		[Fact]
 		public void ASelectedArrowTowerUpgradesSellsAndAtLevelFourLearnsASkill()
 		{
-			using (Game game = new Game().Start().Campaign(2))
+			using (Game game = new Game().Start().Level(2))
 			{
-				game.Click("OK");
-				game.Click("OK");
 				game.Tap("spot1");
 				game.Click("BUILD");
 				ca_GameCore.gold = 1000;
@@ -255,10 +243,8 @@ namespace Game.Tests
 		[Fact]
 		public void AClearedLevelIsGradedOpensTheNextWithAGiftAndShowsTheResults()
 		{
-			using (Game game = new Game().Start().Campaign(1))
+			using (Game game = new Game().Start().Level(1))
 			{
-				game.Tutorial();
-				game.Click("OK");
 				ca_GameCore.gold = 2000;
 				foreach (string spot in new[] { "spot2", "spot3", "spot4", "spot5", "spot6", "spot7", "spot8" })
 				{
@@ -296,10 +282,8 @@ namespace Game.Tests
 		public void GradesFollowTheEscapesAndAWorseRunKeepsTheBetterGrade()
 		{
 			foreach (int[] c in new[] { new[] { 0, 5 }, new[] { 2, 4 }, new[] { 3, 3 }, new[] { 6, 2 }, new[] { 9, 1 } })
-				using (Game game = new Game().Start().Campaign(3))
+				using (Game game = new Game().Start().Level(3))
 				{
-					game.Click("OK");
-					game.Click("OK");
 					EndLastWave(game, c[0]);
 					Assert.Equal("ca_results", game.Scene);
 					Assert.Equal(c[1], PlayerPrefs.GetInt("Level3Grade"));
@@ -324,10 +308,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheLastLevelEndsTheCampaignWithCongratulations()
 		{
-			using (Game game = new Game().Start().Campaign(12))
+			using (Game game = new Game().Start().Level(12))
 			{
-				game.Click("OK");
-				game.Click("OK");
 				EndLastWave(game, 0);
 				Assert.Equal(1, PlayerPrefs.GetInt("EndGame"));
 				Assert.Equal(5, PlayerPrefs.GetInt("Level12Grade"));

@@ -13,9 +13,7 @@ namespace Game.Tests
 
 		static Game Map4()
 		{
-			Game game = new Game().Start().Campaign(4);
-			game.Click("OK");
-			game.Click("OK");
+			Game game = new Game().Start().Level(4);
 			ca_GameCore.gold = 100000;
 			return game;
 		}
