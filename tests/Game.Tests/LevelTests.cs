@@ -322,36 +322,23 @@ namespace Game.Tests
 		public void OptionsReachTheLevel()
 		{
 			using (Game game = new Game().Start())
-			{
-				game.Click("Options");
-				game.Click("Sound OFF");
-				game.Click("Grass OFF");
-				game.Click("Shadows OFF");
-				game.Key(KeyCode.Escape);
-				game.Campaign(2);
-				game.Click("OK");
-				game.Click("OK");
-				game.Click("Start");
-				game.Wait(1.1f);
-				Assert.Equal(0, AudioListener.volume);
-				Assert.False(game.Objects("Grass")[0].renderer.enabled);
-				Assert.False(game.Objects("ca_Creep1(Clone)")[0].GetComponent<ca_creep_params>().BlobShadow.renderer.enabled);
-				game.Key(KeyCode.Escape);
-				game.Click("Exit to Menu");
-				game.Click("Options");
-				game.Click("Sound ON");
-				game.Click("Grass ON");
-				game.Click("Shadows ON");
-				game.Key(KeyCode.Escape);
-				game.Campaign(2);
-				game.Click("OK");
-				game.Click("OK");
-				game.Click("Start");
-				game.Wait(1.1f);
-				Assert.Equal(1, AudioListener.volume);
-				Assert.True(game.Objects("Grass")[0].renderer.enabled);
-				Assert.True(game.Objects("ca_Creep1(Clone)")[0].GetComponent<ca_creep_params>().BlobShadow.renderer.enabled);
-			}
+				foreach (bool on in new[] { false, true })
+				{
+					game.Click("Options");
+					foreach (string option in new[] { "Sound", "Grass", "Shadows" })
+						game.Click(option + (on ? " ON" : " OFF"));
+					game.Key(KeyCode.Escape);
+					game.Campaign(2);
+					game.Click("OK");
+					game.Click("OK");
+					game.Click("Start");
+					game.Wait(1.1f);
+					Assert.Equal(on ? 1 : 0, AudioListener.volume);
+					Assert.Equal(on, game.Objects("Grass")[0].renderer.enabled);
+					Assert.Equal(on, game.Objects("ca_Creep1(Clone)")[0].GetComponent<ca_creep_params>().BlobShadow.renderer.enabled);
+					game.Key(KeyCode.Escape);
+					game.Click("Exit to Menu");
+				}
 		}
 	}
 }

@@ -204,6 +204,15 @@ namespace Game.Tests
 					}
 		}
 	
+		/// <summary>A level-4 tower of the line built on spot1 that has learnt the skill.</summary>
+		static MonoBehaviour Skilled(Game game, string kind, string line, int skill)
+		{
+			Build(game, kind);
+			MonoBehaviour tower = Upgrade(game, kind, line);
+			Learn(game, tower, skill);
+			return tower;
+		}
+
 		/// <summary>Full experience, then Learn Skill, the skill's icon, Learn.</summary>
 		static void Learn(Game game, MonoBehaviour tower, int skill)
 		{
@@ -234,9 +243,7 @@ namespace Game.Tests
 			using (Game game = Map4())
 				foreach (object[] c in cases)
 				{
-					Build(game, (string)c[0]);
-					MonoBehaviour tower = Upgrade(game, (string)c[0], (string)c[1]);
-					Learn(game, tower, 1);
+					MonoBehaviour tower = Skilled(game, (string)c[0], (string)c[1], 1);
 					ca_creep_params creep = game.Creep("Goblin", Near);
 					Type debuff = (Type)c[2];
 					Func<bool> hit = () => debuff == null ? creep.knockback[0] : creep.GetComponent(debuff) != null;
@@ -254,9 +261,7 @@ namespace Game.Tests
 		{
 			using (Game game = Map4())
 			{
-				Build(game, "cannon");
-				MonoBehaviour cannon = Upgrade(game, "cannon", "");
-				Learn(game, cannon, 1);
+				MonoBehaviour cannon = Skilled(game, "cannon", "", 1);
 				ca_creep_params golem = game.Creep("Golem", Near);
 				ca_creep_params goblin = game.Creep("Goblin", Near + new Vector3(0, 0, 1.5f));
 				Assert.True(game.WaitFor(() => golem.curHP < golem.maxHP || goblin.curHP < goblin.maxHP, 5));
@@ -273,9 +278,7 @@ namespace Game.Tests
 		{
 			using (Game game = Map4())
 			{
-				Build(game, "fire");
-				MonoBehaviour fire = Upgrade(game, "fire", "");
-				Learn(game, fire, 1);
+				Skilled(game, "fire", "", 1);
 				ca_creep_params creep = game.Creep("Goblin", Near);
 				var shells = new System.Collections.Generic.HashSet<ca_h_fire_p>();
 				float lastIgnite = -100;
