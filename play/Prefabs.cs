@@ -30,13 +30,14 @@ namespace Play
 			f.SetValue(script, value);
 		}
 
-		/// <summary>The first public field of the script whose type is T or ends with the suffix.</summary>
+		/// <summary>Sets every public field of the script whose type is the given one.</summary>
 		public static void SetByType(object script, Type type, object value)
 		{
 			foreach (FieldInfo f in script.GetType().GetFields().Where(f => f.FieldType == type))
 				f.SetValue(script, value);
 		}
 
+		/// <summary>Sets every public field of the script whose name ends with the suffix and whose type takes the value.</summary>
 		public static void SetBySuffix(object script, string suffix, object value)
 		{
 			foreach (FieldInfo f in script.GetType().GetFields().Where(f => f.Name.EndsWith(suffix)))
