@@ -114,7 +114,7 @@ namespace Play
 			Frames(2);
 		}
 
-		/// <summary>A finger tap on the point of the screen where the named object is seen.</summary>
+		/// <summary>A finger tap on the point of the screen where the named object is seen: it rests there a frame.</summary>
 		public void Tap(string name)
 		{
 			GameObject o = Engine.Objects.LastOrDefault(g => g.name == name);
@@ -125,6 +125,7 @@ namespace Play
 			Collider c = o.GetComponent<Collider>();
 			Vector3 p = Camera.main.WorldToScreenPoint(c != null ? c.bounds.center : o.transform.position);
 			Touch(new Vector2(p.x, p.y), new Vector2(0, 0), TouchPhase.Began);
+			Touch(new Vector2(p.x, p.y), new Vector2(0, 0), TouchPhase.Stationary);
 			Touch(new Vector2(p.x, p.y), new Vector2(0, 0), TouchPhase.Ended);
 			Frames(2);
 		}

@@ -5,7 +5,7 @@ public class Show_Grass : MonoBehaviour {
 	int grass_on;
 	// Use this for initialization
 	void Start () {
-		// Missing key reads as 0, so the grass stays hidden by default.
+		// The main menu saves Grass ON on the first run; 0 keeps the grass hidden.
 		grass_on = PlayerPrefs.GetInt ("Show_Grass");
 		// Started by name, so the string must match the method name exactly.
 		StartCoroutine ("grass_enable", 0.5f);

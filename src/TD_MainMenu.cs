@@ -54,8 +54,7 @@ public class TD_MainMenu : MonoBehaviour {
 		AW.Begin ();
  		// The interstitial is shown only once ever. IntShow stays at 1 after the first menu visit.
  		interstitialShowing = PlayerPrefs.GetInt("IntShow",0);
-		 // On the first run the defaults are applied but never saved, so they persist only if the
-		 // player opens Options.
+		 // On the first run the defaults are applied and saved under the keys that Options saves.
 		 if (firstRun == 0){
 			muteToggle = 1;
 			shadowsToggle = 1;
@@ -63,6 +62,10 @@ public class TD_MainMenu : MonoBehaviour {
 			grassToggle = 1;
 			quality_i = 1;
 			QualitySettings.SetQualityLevel(quality_i,true);
+			PlayerPrefs.SetInt("MuteMode",1);
+			PlayerPrefs.SetInt("shadow_enabled",1);
+			PlayerPrefs.SetInt("quality_i",1);
+			PlayerPrefs.SetInt("Show_Grass",1);
 			PlayerPrefs.SetInt("FirstRun",1);			
 		 }
 		if (firstRun == 1){

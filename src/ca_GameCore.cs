@@ -50,7 +50,7 @@ public class ca_GameCore : MonoBehaviour {
 
 	private void Awake ()
     {
-		// A missing key reads as 0, so a fresh install starts muted.
+		// The main menu saves Sound ON on the first run; 0 is Sound OFF.
 		muteMode = PlayerPrefs.GetInt ("MuteMode");
         ind = 1;
 	}

@@ -46,6 +46,7 @@ public class ca_creep_waypoints : MonoBehaviour {
 				if (i == 7) {
 					ca_GameCore.Lives--;
 					Destroy(gameObject);	
+					enabled = false;
 				}
 				else {
 					i++;

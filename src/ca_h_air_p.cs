@@ -55,6 +55,7 @@ public class ca_h_air_p : MonoBehaviour {
 				}
 				
 				Destroy(gameObject);
+				enabled = false;
 			}
 		}
 		// The arrow is removed once its target or its tower is gone.

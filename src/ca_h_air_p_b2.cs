@@ -48,6 +48,7 @@ public class ca_h_air_p_b2 : MonoBehaviour {
 				boomc.boom_range = this.boom_range;
 				
 				Destroy(gameObject);
+				enabled = false;
 			}
 		}
 		// If the target dies mid-flight, the arrow vanishes without exploding.

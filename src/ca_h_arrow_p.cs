@@ -65,11 +65,10 @@ public class ca_h_arrow_p : MonoBehaviour {
                     }
                 }
                 Destroy(gameObject);
+                enabled = false;
             }
         }
 
-        // Also runs right after the hit branch's Destroy, which is harmless because Unity destroys
-        // at the end of the frame.
         if(target == null || owner == null)
         {
             Destroy(gameObject);

@@ -61,6 +61,7 @@ public class ca_h_cannon_p : MonoBehaviour
 				      		{ owner1.exp += CP.Exp_Reward; } 
 			      	}
 			      	Destroy(gameObject);
+			      	enabled = false;
 		      	}
 	   	  	}
 	   	 // If the target or the owning tower is gone, the projectile removes itself.
@@ -77,7 +78,6 @@ public class ca_h_cannon_p : MonoBehaviour
 		
 		foreach(Collider collider in targets)
 		{		
-				ca_creep_params blastCP = collider.GetComponent<ca_creep_params>();
 				if(collider.gameObject.GetComponent<ca_skill_ct_slowing>() == null)
 				{ collider.gameObject.AddComponent<ca_skill_ct_slowing>(); }
 				else if(collider.gameObject.GetComponent<ca_skill_ct_slowing>() != null)

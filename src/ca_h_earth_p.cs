@@ -68,6 +68,7 @@ public class ca_h_earth_p : MonoBehaviour {
 					owner1.exp = owner1.exp + CP.Exp_Reward;
 				}
 				Destroy(gameObject);
+				enabled = false;
 			}
 		}
 		if(target == null || owner == null)

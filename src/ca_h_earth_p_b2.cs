@@ -45,6 +45,7 @@ public class ca_h_earth_p_b2 : MonoBehaviour
 						boom1.skill=skill;
 						boom1.boom_range=boom_range;
 					Destroy(gameObject);
+					enabled = false;
 				}		
 		}
 		if(target == null)

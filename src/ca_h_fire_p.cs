@@ -66,6 +66,7 @@ using UnityEngine;
 							owner1.exp += CP.Exp_Reward;
 					}
 					Destroy(gameObject);
+					enabled = false;
 					} 
 			}
 			// The shell is removed whenever its target or the tower that fired it no longer

@@ -45,6 +45,7 @@ using UnityEngine;
 					boom_em.skill = skill;
 					boom_em.boom_range = boom_range;
 					Destroy(gameObject);
+					enabled = false;
 				}
 			}
 			if (target == null) {

@@ -51,6 +51,7 @@ public class ca_h_water_p : MonoBehaviour {
 				// can end above exp_max by one reward.
 				if(owner1 != null && CP.curHP <= 0 && owner1.exp < owner1.exp_max){owner1.exp += CP.Exp_Reward;}
 				Destroy(gameObject);
+				enabled = false;
 			}
 		}
 		if(target == null || owner == null){Destroy(gameObject);}

@@ -54,6 +54,7 @@ public class ca_h_water_p_b2 : MonoBehaviour {
 
 
 				Destroy(gameObject);
+				enabled = false;
 			}
 		}
 		// If the target dies in flight, the shot vanishes without a splash, even though its aim

@@ -67,33 +67,28 @@ public class ca_map10_checker : MonoBehaviour {
 			
 			if(result == 0){ 
 				grade = 5;
-				ca_results.grade = grade;
 				PlayerPrefs.SetInt("Level10Grade", grade);
 				
 			}else if(result == 1 || result == 2) {
 				// Grades below 5 are saved only if they are not worse than the stored one. With 10
-				// or more escaped, nothing is saved and ca_results.grade is left as it was.
+				// or more escaped, nothing is saved and the results screen shows grade 0.
+				grade = 4;
 				if(currgrade <= 4){
-					grade = 4;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level10Grade", grade);
 				}
 			}else if(result == 3 || result == 4) {
+				 grade = 3;
 				 if(currgrade <= 3){
-					grade = 3;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level10Grade", grade);
 				 }
 			}else if(result == 5 || result == 6) {
+				grade = 2;
 				if(currgrade <= 2){
-					grade = 2;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level10Grade", grade);
 				}
 			}else if((result == 7 || result == 8 || result==9) ) {
+				grade = 1;
 				if(currgrade <= 1){
-					grade = 1;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level10Grade", grade);
 				}
 			}
@@ -106,6 +101,7 @@ public class ca_map10_checker : MonoBehaviour {
 			
 			PlayerPrefs.SetInt("LevelToLoad", 11);
 
+			ca_results.grade = grade;
 			ca_results.killed = ca_GameCore.killed_creeps;
 			ca_results.spawned = ca_GameCore.spawned_creeps;
 			ca_results.goldEarned = ca_GameCore.goldEarned;

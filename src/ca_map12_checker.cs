@@ -63,32 +63,27 @@ public class ca_map12_checker : MonoBehaviour {
 			
 			if(result == 0){ 
 				grade = 5;
-				ca_results.grade = grade;
 				PlayerPrefs.SetInt("Level12Grade", grade);
 				
 			}else if(result == 1 || result == 2) {
 				// The stored grade is never lowered. With 10 or more escaped, nothing is saved.
+				grade = 4;
 				if(currgrade <= 4){
-					grade = 4;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level12Grade", grade);
 				}
 			}else if(result == 3 || result == 4) {
+				 grade = 3;
 				 if(currgrade <= 3){
-					grade = 3;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level12Grade", grade);
 				 }
 			}else if(result == 5 || result == 6) {
+				grade = 2;
 				if(currgrade <= 2){
-					grade = 2;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level12Grade", grade);
 				}
 			}else if((result == 7 || result == 8 || result==9) ) {
+				grade = 1;
 				if(currgrade <= 1){
-					grade = 1;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level12Grade", grade);
 				}
 			}
@@ -97,6 +92,7 @@ public class ca_map12_checker : MonoBehaviour {
 			PlayerPrefs.SetInt("LevelToLoad", 12);
 			PlayerPrefs.SetInt("EndGame", 1);
 
+			ca_results.grade = grade;
 			ca_results.killed = ca_GameCore.killed_creeps;
 			ca_results.spawned = ca_GameCore.spawned_creeps;
 			ca_results.goldEarned = ca_GameCore.goldEarned;

@@ -73,44 +73,39 @@ public class ca_map3_checker : MonoBehaviour
 				if(result == 0)	// 5 stars
 				{
 					grade = 5;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level3Grade", grade);
 				}
 				else if(result == 1 || result == 2) // 4 stars
 				{
 					// A lower grade never replaces a higher stored one; only five stars is written
 					// unconditionally.
+					grade = 4;
 					if(currgrade <= 4)
 					{
-						grade = 4;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level3Grade", grade);
 					}
 				}
 				else if(result == 3 || result == 4)	// 3 stars
 				{
+					grade = 3;
 					if(currgrade <= 3)
 					{
-						grade = 3;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level3Grade", grade);
 					}
 				}
 				else if(result == 5 || result == 6)	// 2 stars
 				{
+					grade = 2;
 					if(currgrade <= 2)
 					{
-						grade = 2;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level3Grade", grade);
 					}
 				}
 				else if(result == 7 || result == 8 || (result == 9))	// 1 star
 				{
+					grade = 1;
 					if(currgrade <= 1)
 					{
-						grade = 1;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level3Grade", grade);
 					}
 				}
@@ -124,6 +119,7 @@ public class ca_map3_checker : MonoBehaviour
 				// Read by the results screen to decide which level comes next.
 				PlayerPrefs.SetInt("LevelToLoad", 4);
 				
+					ca_results.grade = grade;
 					ca_results.killed = ca_GameCore.killed_creeps;
 		ca_results.spawned = ca_GameCore.spawned_creeps;
 		ca_results.goldEarned = ca_GameCore.goldEarned;

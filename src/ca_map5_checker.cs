@@ -73,43 +73,38 @@ public class ca_map5_checker : MonoBehaviour
 				if(result == 0)	// 5 stars
 				{
 					grade = 5;
-					ca_results.grade = grade;
 					PlayerPrefs.SetInt("Level5Grade", grade);
 				}
 				else if(result == 1 || result == 2) // 4 stars
 				{
 					// Only raises or keeps the stored grade; a worse run leaves it untouched.
+					grade = 4;
 					if(currgrade <= 4)
 					{
-						grade = 4;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level5Grade", grade);
 					}
 				}
 				else if(result == 3 || result == 4)	// 3 stars
 				{
+					grade = 3;
 					if(currgrade <= 3)
 					{
-						grade = 3;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level5Grade", grade);
 					}
 				}
 				else if(result == 5 || result == 6)	// 2 stars
 				{
+					grade = 2;
 					if(currgrade <= 2)
 					{
-						grade = 2;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level5Grade", grade);
 					}
 				}
 				else if(result == 7 || result == 8 || (result == 9))	// 1 star
 				{
+					grade = 1;
 					if(currgrade <= 1)
 					{
-						grade = 1;
-						ca_results.grade = grade;
 						PlayerPrefs.SetInt("Level5Grade", grade);
 					}
 				}
@@ -123,6 +118,7 @@ public class ca_map5_checker : MonoBehaviour
 				// Tells the results screen that level 6 is next.
 				PlayerPrefs.SetInt("LevelToLoad", 6);
 				
+					ca_results.grade = grade;
 					ca_results.killed = ca_GameCore.killed_creeps;
 		ca_results.spawned = ca_GameCore.spawned_creeps;
 		ca_results.goldEarned = ca_GameCore.goldEarned;

@@ -85,39 +85,34 @@ public class ca_map6_checker : MonoBehaviour
             if(result == 0) // 17.
             {
                 grade = 5; // 16.              
-                ca_results.grade = grade; // 17.
 
 				PlayerPrefs.SetInt("Level6Grade", grade); // 16.
             }
 			else if (result == 1 || result == 2) // 20.
 			{
 				// Lower grades are only written when the saved grade is not higher, so a replay
-				// never lowers the best result; if skipped, ca_results.grade keeps whatever it
-				// held before.
+				// never lowers the best result; the results screen still shows this run's grade.
+				grade = 4; // 16.
 				if(currgrade <= 4) // 16. // 20.
 				{
-                    grade = 4; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level6Grade", grade); // 16.
 				}
 			}
 			else if (result == 3 || result == 4) // 20.
 			{
+				grade = 3; // 16.
 				if(currgrade <= 3) // 16. // 20.
 				{
-                    grade = 3; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level6Grade", grade); // 16.
 				}
 			}
 			else if (result == 5 || result == 6) // 20.
 			{
+				grade = 2; // 16.
 				if(currgrade <= 2) // 16. // 20.
 				{
-                    grade = 2; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level6Grade", grade); // 16.
 				}
@@ -125,10 +120,9 @@ public class ca_map6_checker : MonoBehaviour
 			else if (result == 7 || result == 8 || result == 9) // 20.
 			{
 				// Ten or more escapes, or a negative result, matches no branch and stores nothing.
+				grade = 1; // 16.
 				if(currgrade <= 1) // 16. // 20.
 				{
-                    grade = 1; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level6Grade", grade); // 16.
 				}
@@ -145,6 +139,7 @@ public class ca_map6_checker : MonoBehaviour
             // Written before the scene load so the results screen knows which stage comes next.
             PlayerPrefs.SetInt("LevelToLoad", 7); // 3.
 
+            ca_results.grade = grade; // 17.
             ca_results.killed = ca_GameCore.killed_creeps; // 17.
             ca_results.spawned = ca_GameCore.spawned_creeps; // 17.
             ca_results.goldEarned = ca_GameCore.goldEarned; // 17.

@@ -77,37 +77,33 @@ public class ca_map7_checker : MonoBehaviour
             if(result == 0) // 17.
             {
                 grade = 5; // 16.              
-                ca_results.grade = grade; // 17.
 
 				PlayerPrefs.SetInt("Level7Grade", grade); // 16.
             }
 			else if (result == 1 || result == 2) // 20.
 			{
 				// Writes only if the saved grade is not higher, keeping the best result.
+				grade = 4; // 16.
 				if(currgrade <= 4) // 16. // 20.
 				{
-                    grade = 4; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
 				}
 			}
 			else if (result == 3 || result == 4) // 20.
 			{
+				grade = 3; // 16.
 				if(currgrade <= 3) // 16. // 20.
 				{
-                    grade = 3; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
 				}
 			}
 			else if (result == 5 || result == 6) // 20.
 			{
+				grade = 2; // 16.
 				if(currgrade <= 2) // 16. // 20.
 				{
-                    grade = 2; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
 				}
@@ -115,10 +111,9 @@ public class ca_map7_checker : MonoBehaviour
 			else if (result == 7 || result == 8 || result == 9) // 20.
 			{
 				// Ten or more escapes fall through and nothing is saved.
+				grade = 1; // 16.
 				if(currgrade <= 1) // 16. // 20.
 				{
-                    grade = 1; // 16.
-                    ca_results.grade = grade; // 17.
 
 					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
 				}
@@ -135,6 +130,7 @@ public class ca_map7_checker : MonoBehaviour
             // Stage 8 follows after the results screen.
             PlayerPrefs.SetInt("LevelToLoad", 8); // 3.
 
+            ca_results.grade = grade; // 17.
             ca_results.killed = ca_GameCore.killed_creeps; // 17.
             ca_results.spawned = ca_GameCore.spawned_creeps; // 17.
             ca_results.goldEarned = ca_GameCore.goldEarned; // 17.

@@ -62,14 +62,14 @@ namespace Game.Tests
 		public GameObject[] Objects(string name) { return Engine.Objects.Where(o => o.name.StartsWith(name)).ToArray(); }
 		public T Find<T>() where T : Component { return Engine.Objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null); }
 
-		/// <summary>Waits (in steps) until the condition holds; false if it never did.</summary>
-		public bool WaitFor(Func<bool> condition, float seconds)
+		/// <summary>Waits (in steps of that many seconds) until the condition holds; false if it never did.</summary>
+		public bool WaitFor(Func<bool> condition, float seconds, float step = 0.5f)
 		{
-			for (float t = 0; t < seconds; t += 0.5f)
+			for (float t = 0; t < seconds; t += step)
 			{
 				if (condition())
 					return true;
-				Wait(0.5f);
+				Wait(step);
 			}
 			return condition();
 		}

@@ -42,15 +42,20 @@ namespace Game.Tests
 		[Fact]
 		public void EachCreepAtThePathsEndCostsALifeAndNoLivesLeftEndsTheGame()
 		{
-			using (Game game = new Game().Start().Level(2))
-			{
-				game.Click("Start");
-				Assert.True(game.WaitFor(() => ca_GameCore.Lives < 10, 60));
-				Assert.Equal(9, ca_GameCore.Lives);
-				Assert.Equal(ca_GameCore.spawned_creeps - 1, game.Objects("ca_Creep1(Clone)").Length);
-				Assert.True(game.WaitFor(() => game.Scene == "MainMenu", 30));
-				Assert.Equal(0, ca_GameCore.Lives);
-			}
+			// At Speed 2 a frame runs two steps. Set on an even or an odd frame, the first creep reaches
+			// the end in a frame's first step or its second; it costs one life either way.
+			foreach (float delay in new[] { 1, 1.02f })
+				using (Game game = new Game().Start().Level(2))
+				{
+					game.Click("Start");
+					game.Wait(delay);
+					game.Click("Speed: 1");
+					Assert.True(game.WaitFor(() => ca_GameCore.Lives < 10, 60, 0.02f));
+					Assert.Equal(9, ca_GameCore.Lives);
+					Assert.Equal(ca_GameCore.spawned_creeps - 1, game.Objects("ca_Creep1(Clone)").Length);
+					Assert.True(game.WaitFor(() => game.Scene == "MainMenu", 30));
+					Assert.Equal(0, ca_GameCore.Lives);
+				}
 		}
 
 		[Fact]
@@ -281,12 +286,13 @@ namespace Game.Tests
 		[Fact]
 		public void GradesFollowTheEscapesAndAWorseRunKeepsTheBetterGrade()
 		{
-			foreach (int[] c in new[] { new[] { 0, 5 }, new[] { 2, 4 }, new[] { 3, 3 }, new[] { 6, 2 }, new[] { 9, 1 } })
+			foreach (int[] c in new[] { new[] { 0, 5 }, new[] { 2, 4 }, new[] { 3, 3 }, new[] { 6, 2 }, new[] { 9, 1 }, new[] { 10, 0 } })
 				using (Game game = new Game().Start().Level(3))
 				{
 					EndLastWave(game, c[0]);
 					Assert.Equal("ca_results", game.Scene);
 					Assert.Equal(c[1], PlayerPrefs.GetInt("Level3Grade"));
+					Assert.Contains("texture grade" + c[1] + "\n", game.Screen + "\n");
 				}
 			using (Game game = new Game().Start().Campaign(3))
 			{
@@ -299,6 +305,7 @@ namespace Game.Tests
 				game.Click("OK");
 				game.Click("OK");
 				EndLastWave(game, 5);
+				Assert.Contains("texture grade2", game.Screen);
 				Assert.Equal(4, PlayerPrefs.GetInt("Level3Grade"));
 				Assert.Equal(3, PlayerPrefs.GetInt("Level4Grade"));
 				Assert.Equal(0, PlayerPrefs.GetInt("gift"));
@@ -321,13 +328,18 @@ namespace Game.Tests
 		[Fact]
 		public void OptionsReachTheLevel()
 		{
+			// The first start's defaults (all ON, nothing clicked), then each setting OFF and ON.
 			using (Game game = new Game().Start())
-				foreach (bool on in new[] { false, true })
+				foreach (string state in new[] { "", " OFF", " ON" })
 				{
-					game.Click("Options");
-					foreach (string option in new[] { "Sound", "Grass", "Shadows" })
-						game.Click(option + (on ? " ON" : " OFF"));
-					game.Key(KeyCode.Escape);
+					bool on = state != " OFF";
+					if (state != "")
+					{
+						game.Click("Options");
+						foreach (string option in new[] { "Sound", "Grass", "Shadows" })
+							game.Click(option + state);
+						game.Key(KeyCode.Escape);
+					}
 					game.Campaign(2);
 					game.Click("OK");
 					game.Click("OK");

@@ -125,6 +125,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AtSpeedTwoEachShotAndShellHitsOnce()
+		{
+			using (Game game = Map4())
+			{
+				game.Click("Speed: 1");
+				foreach (string kind in Kinds.Take(6))
+					foreach (string line in kind == "arrow" || kind == "cannon" ? new[] { "" } : new[] { "", "b2" })
+					{
+						MonoBehaviour tower = Build(game, kind);
+						if (line == "b2")
+						{
+							game.Tap(tower.name);
+							game.Click("UPGRADE");
+							game.ClickBlank(3);
+							game.Click("Upgrade");
+							game.Click("CLOSE");
+							tower = Tower(game);
+						}
+						// A Goblin has no armour, so one hit takes the tower's damage. Among the three
+						// places, each shot lands in a frame's first step and in its second.
+						foreach (float x in new[] { 0, 0.3f, 0.6f })
+						{
+							ca_creep_params creep = game.Creep("Goblin", Near + new Vector3(x, 0, 0));
+							Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 5, 0.02f));
+							Assert.True(Field(tower, "damage") == creep.maxHP - creep.curHP, tower.name);
+							Assert.True(game.Objects("ca_h_" + kind + "_p_b2_boom").Length <= 1, tower.name);
+							UnityEngine.Object.Destroy(creep.gameObject);
+							game.Wait(3);
+						}
+						game.Tap(tower.name);
+						game.Click("SELL");
+						game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+					}
+			}
+		}
+
+		[Fact]
 		public void UpgradeOpensTheBranchWindowWhoseChoicesBuildTheirLines()
 		{
 			using (Game game = Map4())
