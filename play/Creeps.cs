@@ -80,14 +80,14 @@ namespace Play
 			shadow.AddComponent<Renderer>();
 
 			ca_creep_params p = c.AddComponent<ca_creep_params>();
-			p.maxHP = p.curHP = Mathf.RoundToInt(t.Hp * (1 + 0.25f * Math.Max(0, wave - 1)) * (boss ? 10 : 1));
+			p.maxHP = p.curHP = Mathf.RoundToInt(t.Hp * (1 + 0.2f * Math.Max(0, wave - 1)) * (boss ? 10 : 1));
 			p.armor_type = t.ArmorType;
 			p.armor_type_str = ArmorNames[t.ArmorType];
 			p.armor = t.Armor;
 			p.armor_p_str = Mathf.RoundToInt((t.Armor * 5.0f) / (1 + 0.05f * t.Armor));
 			p.moveSpeed = t.Speed;
 			p.rotationSpeed = 8;
-			p.Reward = t.Reward;
+			p.Reward = name == "ca_Creep20" ? 40 : t.Reward; // the skeleton boss's script adds 40
 			p.Exp_Reward = boss ? 10 : 1;
 			p.creepname = t.Name + (boss ? " (Boss)" : "");
 			p.ability = t.Ability;

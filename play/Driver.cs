@@ -151,10 +151,10 @@ namespace Play
 			Frames(1);
 		}
 
-		/// <summary>The scene's objects with their positions: what a renderer would show.</summary>
+		/// <summary>The scene's objects with their positions, scales and hidden renderers, and the volume: what a renderer would show.</summary>
 		public string World()
 		{
-			StringBuilder b = new StringBuilder("scene " + Application.loadedLevelName + "\n");
+			StringBuilder b = new StringBuilder("scene " + Application.loadedLevelName + " volume " + AudioListener.volume + "\n");
 			foreach (GameObject o in Engine.Objects.Where(o => o.transform.parent == null))
 				Describe(o, "", b);
 			return b.ToString().TrimEnd();
@@ -162,7 +162,9 @@ namespace Play
 
 		static void Describe(GameObject o, string indent, StringBuilder b)
 		{
-			b.Append(indent + o.name + " " + o.transform.position + "\n");
+			Renderer r = o.GetComponent<Renderer>();
+			b.Append(indent + o.name + " " + o.transform.position + (o.transform.localScale != Vector3.one ? " scale " + o.transform.localScale : "")
+				+ (r != null && !r.enabled ? " hidden" : "") + "\n");
 			foreach (Transform child in o.transform)
 				Describe(child.gameObject, indent + "  ", b);
 		}

@@ -34,12 +34,12 @@ namespace Play
 
 		static readonly Dictionary<string, Kind> Stats = new Dictionary<string, Kind>
 		{
-			{ "arrow", new Kind { Title = "Arrow Tower", Attack = "Normal", Damage = 15, Cooldown = 0.8f, Range = 4, Cost = 40, Description = "Quick arrows at one creep." } },
-			{ "cannon", new Kind { Title = "Cannon Tower", Attack = "Siege", Damage = 25, Cooldown = 2f, Range = 4, Cost = 60, Description = "Heavy cannonballs at one creep.", AttackType = 0 } },
-			{ "fire", new Kind { Title = "Fire Tower", Attack = "Fire", Damage = 18, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Fire is good against Earth armour.", AttackType = 1 } },
-			{ "water", new Kind { Title = "Water Tower", Attack = "Water", Damage = 18, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Water is good against Fire armour.", AttackType = 4 } },
-			{ "earth", new Kind { Title = "Earth Tower", Attack = "Earth", Damage = 18, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Earth is good against Air armour.", AttackType = 2 } },
-			{ "air", new Kind { Title = "Air Tower", Attack = "Air", Damage = 18, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Air is good against Water armour.", AttackType = 3 } },
+			{ "arrow", new Kind { Title = "Arrow Tower", Attack = "Normal", Damage = 20, Cooldown = 0.8f, Range = 4, Cost = 40, Description = "Quick arrows at one creep." } },
+			{ "cannon", new Kind { Title = "Cannon Tower", Attack = "Siege", Damage = 50, Cooldown = 2f, Range = 4, Cost = 60, Description = "Heavy cannonballs at one creep.", AttackType = 0 } },
+			{ "fire", new Kind { Title = "Fire Tower", Attack = "Fire", Damage = 30, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Fire is good against Earth armour.", AttackType = 1 } },
+			{ "water", new Kind { Title = "Water Tower", Attack = "Water", Damage = 30, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Water is good against Fire armour.", AttackType = 4 } },
+			{ "earth", new Kind { Title = "Earth Tower", Attack = "Earth", Damage = 30, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Earth is good against Air armour.", AttackType = 2 } },
+			{ "air", new Kind { Title = "Air Tower", Attack = "Air", Damage = 30, Cooldown = 1.2f, Range = 4, Cost = 60, Description = "Air is good against Water armour.", AttackType = 3 } },
 			{ "support", new Kind { Title = "Support Tower", Attack = "None", Range = 4, Cost = 50, Description = "Slows creeps and strengthens towers nearby." } },
 		};
 
@@ -67,24 +67,23 @@ namespace Play
 			CampaignSpot = Spot("ca_h_tf");
 			SkirmishSpot = Spot("sk_h_tf");
 			Dictionary<string, GameObject> first = Kinds.ToDictionary(k => k, k => Line("ca_h_", k, CampaignSpot));
-			GameObject skirmishFirst = Line("sk_h_", "support", SkirmishSpot);
 
-			GameObject[][] menus = new GameObject[Sets.Length][];
+			// The campaign's four sets, then the skirmish map's own full set, whose towers give its spot back.
+			GameObject[][] menus = new GameObject[Sets.Length + 1][];
 			for (int v = 0; v < Sets.Length; v++)
 				menus[v] = Sets[v].Select(k => Menu("ca_h_" + k + "_tower_g" + Variants[v], k, first[k], CampaignSpot)).ToArray();
-			for (int v = 0; v < Sets.Length; v++)
+			menus[Sets.Length] = Kinds.Select(k => k == "support"
+				? Menu("sk_h_support_tower_g", k, Line("sk_h_", k, SkirmishSpot), SkirmishSpot)
+				: Menu("ca_h_" + k + "_tower_g", k, Line("ca_h_", k, SkirmishSpot), SkirmishSpot)).ToArray();
+			for (int v = 0; v < menus.Length; v++)
 				foreach (GameObject m in menus[v])
 				{
 					Set(m.GetComponent(m.name), "towersG", menus[v]);
-					Set(m.GetComponent(m.name), "icons", Sets[v].Select(k => Scenes.Tex("icon_" + k)).ToArray());
+					Set(m.GetComponent(m.name), "icons", (v < Sets.Length ? Sets[v] : Kinds).Select(k => Scenes.Tex("icon_" + k)).ToArray());
 				}
-			GameObject skirmishMenu = Menu("sk_h_support_tower_g", "support", skirmishFirst, SkirmishSpot);
-			GameObject[] full = menus[3].Take(6).Concat(new[] { skirmishMenu }).ToArray();
-			Set(skirmishMenu.GetComponent<sk_h_support_tower_g>(), "towersG", full);
-			Set(skirmishMenu.GetComponent<sk_h_support_tower_g>(), "icons", Kinds.Select(k => Scenes.Tex("icon_" + k)).ToArray());
 
-			CampaignSpot.GetComponent<ca_h_tf>().towerG = menus.Select(set => set[0]).ToArray();
-			SkirmishSpot.GetComponent<sk_h_tf>().towerG = new[] { skirmishMenu };
+			CampaignSpot.GetComponent<ca_h_tf>().towerG = menus.Take(Sets.Length).Select(set => set[0]).ToArray();
+			SkirmishSpot.GetComponent<sk_h_tf>().towerG = new[] { menus[Sets.Length][6] };
 		}
 
 		static GameObject Spot(string name)
@@ -165,7 +164,7 @@ namespace Play
 			}
 			Component s = t.AddComponent(Script(name));
 
-			float damage = k.Damage * DamageFactor[level], cooldown = k.Cooldown * CooldownFactor[level];
+			float damage = k.Damage * DamageFactor[level], cooldown = (float)Math.Round(k.Cooldown * CooldownFactor[level], 2);
 			if (branch == "_b1")
 			{
 				damage /= 4;
@@ -175,7 +174,7 @@ namespace Play
 			for (int l = 1; l < level; l++)
 				spent += Mathf.RoundToInt(k.Cost * UpgradeFactor[l]);
 			Set(s, "VGS64", skin);
-			Set(s, "tname", k.Title + " " + new string('I', Math.Min(level, 3)) + (level == 4 ? "V" : "") + (branch == "_b1" ? " (Beam)" : branch == "_b2" ? " (Shells)" : ""));
+			Set(s, "tname", k.Title + " " + (level == 4 ? "IV" : new string('I', level)) + (branch == "_b1" ? " (Beam)" : branch == "_b2" ? " (Shells)" : ""));
 			Set(s, "attack_type_str", k.Attack);
 			Set(s, "targets_av", "Ground");
 			Set(s, "AoE", branch == "_b2" || kind == "cannon" && level == 4 ? "Yes" : "No");
@@ -194,6 +193,11 @@ namespace Play
 			Set(s, "fx", new[] { upgradeEffect.GetComponent<ParticleEmitter>() });
 			Set(s, "skillicons", Enumerable.Range(0, 4).Select(i => Scenes.Tex("skill_" + kind + i)).ToArray());
 			Set(s, "slow_effect", slowEffect);
+			// What a support tower's Start shows, without the gifts: 10% more damage, speed and slowing
+			// a level from 10%, and one more point of armour reduced.
+			foreach (string percent in new[] { "damage_inc_string", "AtkSpd_inc_string", "slowing_string" })
+				Set(s, percent, 5 + 5 * level);
+			Set(s, "armor_reduce_string", level);
 			SetBySuffix(s, "_sounds", new[] { Clip(kind + "_shot"), Clip(kind + "_upgrade") });
 			SetBySuffix(s, "_shoot", Clip(kind + "_shot"));
 			foreach (KeyValuePair<string, MonoBehaviour> shell in shells)

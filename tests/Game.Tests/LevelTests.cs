@@ -218,6 +218,7 @@ namespace Game.Tests
 				ca_h_arrow_tower_lv4 top = game.Find<ca_h_arrow_tower_lv4>();
 				Assert.NotNull(top);
 				Assert.Equal(1000 - 60 - 90 - 140, ca_GameCore.gold);
+				Assert.Contains("Arrow Tower IV\n", game.Screen);
 				Assert.Contains("Experience: 0/10", game.Screen);
 				game.Click("CLOSE");
 				Assert.False(ca_GameCore.buildmenu);
@@ -269,6 +270,42 @@ namespace Game.Tests
 				game.Click("Okay");
 				Assert.Equal("CampaignMap", game.Scene);
 				Assert.Contains("Old Mill", game.Screen);
+			}
+		}
+
+		[Fact]
+		public void APlayerWinsMap2ByBuildingAndUpgradingArrowTowersAtSpeedTwo()
+		{
+			using (Game game = new Game().Start().Level(2))
+			{
+				int spot = 1;
+				while (game.Scene == "ca_map2")
+				{
+					// Between waves the gold goes on a tower for the next spot, then on upgrades.
+					if (game.Shows("OK"))
+						game.Click("OK");
+					while (spot <= 8 && ca_GameCore.gold >= 40)
+					{
+						game.Tap("spot" + spot++);
+						game.Click("BUILD");
+					}
+					for (int level = 1; spot > 8 && level < 4; level++)
+						while (game.Objects("ca_h_arrow_tower_lv" + level).Length > 0 && ca_GameCore.gold >= 60 * level)
+						{
+							game.Tap("ca_h_arrow_tower_lv" + level + "(Clone)");
+							game.Click("UPGRADE");
+							game.Click("CLOSE");
+						}
+					game.Click("Start");
+					game.Click("Speed: 1");
+					Assert.True(game.WaitFor(() => ca_GameCore.enemycounter <= 0, 100));
+					game.Wait(5);
+				}
+				Assert.Equal("ca_results", game.Scene);
+				Assert.True(ca_GameCore.Lives > 0);
+				Assert.Contains("texture grade" + PlayerPrefs.GetInt("Level2Grade"), game.Screen);
+				Assert.Contains("Killed: " + ca_GameCore.killed_creeps + "/" + ca_GameCore.spawned_creeps, game.Screen);
+				Assert.Equal(3, PlayerPrefs.GetInt("LevelToLoad"));
 			}
 		}
 

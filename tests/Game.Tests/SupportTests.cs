@@ -191,6 +191,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OnASkirmishMapCloseAndSellGiveBackASpotThatOpensTheSkirmishMenus()
+		{
+			using (Game game = Skirmish())
+			{
+				ca_GameCore.gold = 1000;
+				game.Tap("spot1");
+				game.ClickIcon(0);
+				Assert.Contains("Arrow Tower I", game.Screen);
+				game.Click("CLOSE");
+				game.Tap("sk_h_tf(Clone)");
+				Assert.Contains("Support Tower I", game.Screen);
+				game.ClickIcon(0);
+				game.Click("BUILD");
+				game.Tap("ca_h_arrow_tower_lv1(Clone)");
+				game.Click("SELL");
+				game.Tap("sk_h_tf(Clone)");
+				game.ClickIcon(0);
+				game.ClickIcon(6);
+				Assert.Single(game.Objects("sk_h_support_tower_g(Clone)"));
+			}
+		}
+
+		[Fact]
 		public void SkirmishRunsWavesAndReturnsToTheMenuAfterTheSixtieth()
 		{
 			using (Game game = new Game().Start())

@@ -162,6 +162,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EarthTowersThatAnswerAFingerAtRestOpenAgainWhenTapped()
+		{
+			using (Game game = Map4())
+				foreach (string line in new[] { "", "b1", "b2" })
+				{
+					MonoBehaviour tower = Build(game, "earth");
+					game.Tap(tower.name);
+					game.Click("UPGRADE");
+					game.ClickBlank(line == "b1" ? 1 : line == "" ? 2 : 3);
+					game.Click("Upgrade");
+					if (line == "")
+						game.Click("UPGRADE");
+					game.Click("CLOSE");
+					tower = Tower(game);
+					Assert.Equal("ca_h_earth_tower_" + (line == "" ? "lv3" : "lv2_" + line) + "(Clone)", tower.name);
+					game.Tap(tower.name);
+					game.Click("SELL");
+					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+				}
+		}
+
+		[Fact]
 		public void UpgradeOpensTheBranchWindowWhoseChoicesBuildTheirLines()
 		{
 			using (Game game = Map4())
