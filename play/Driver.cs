@@ -147,7 +147,7 @@ namespace Play
 
 		void Touch(Vector2 at, Vector2 delta, TouchPhase phase)
 		{
-			Input.AddTouch(new Touch { position = at, deltaPosition = delta, phase = phase, tapCount = 1 });
+			Input.AddTouch(new Touch { position = at, deltaPosition = delta, phase = phase });
 			Frames(1);
 		}
 

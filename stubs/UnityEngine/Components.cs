@@ -23,11 +23,9 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1;
 		public bool isPlaying { get; private set; }
-		/// <summary>The clips played, in order (one-shots included).</summary>
-		public readonly List<AudioClip> played = new List<AudioClip>();
-		public void Play() { isPlaying = true; played.Add(clip); }
+		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { played.Add(clip); }
+		public void PlayOneShot(AudioClip clip) { }
 
 		internal override void CopyFrom(Component source)
 		{
@@ -48,8 +46,6 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		/// <summary>The state last played or crossfaded to.</summary>
-		public string playing;
 
 		/// <summary>For the start: a clip the animation holds, as Unity's inspector lists them.</summary>
 		public void AddState(string name) { states[name] = new AnimationState { name = name }; }
@@ -63,15 +59,14 @@ namespace UnityEngine
 			}
 		}
 
-		public void CrossFade(string name) { playing = name; }
-		public bool Play(string name) { playing = name; return states.ContainsKey(name); }
+		public void CrossFade(string name) { }
+		public bool Play(string name) { return states.ContainsKey(name); }
 
 		internal override void CopyFrom(Component source)
 		{
 			Animation a = (Animation)source;
 			foreach (AnimationState s in a.states.Values)
 				states[s.name] = new AnimationState { name = s.name, speed = s.speed };
-			playing = a.playing;
 			enabled = a.enabled;
 		}
 	}
@@ -190,19 +185,19 @@ namespace UnityEngine
 				.SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed);
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			return Colliders(layerMask).Where(c => c.Distance(position) <= radius).ToArray();
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (Collider c in Colliders(layerMask))
+			foreach (Collider c in Colliders(DefaultRaycastLayers))
 			{
 				float d;
-				if (c.Raycast(ray, out d) && d <= distance && (!found || d < hitInfo.distance))
+				if (c.Raycast(ray, out d) && (!found || d < hitInfo.distance))
 				{
 					found = true;
 					hitInfo = new RaycastHit { collider = c, distance = d };

@@ -171,8 +171,7 @@ namespace UnityEngine
 					Call(b, "Update");
 			foreach (MonoBehaviour b in behaviours.ToList())
 				foreach (Coroutine c in b.coroutines.ToList())
-					if (Alive(b) && !c.done && Time.frameCount >= c.resumeFrame && Time.time + 1e-5 >= c.resumeAt
-						&& (c.waitingFor == null || c.waitingFor.done))
+					if (Alive(b) && !c.done && Time.frameCount >= c.resumeFrame && Time.time + 1e-5 >= c.resumeAt)
 						b.Step(c);
 			GUI.BeginPass();
 			foreach (MonoBehaviour b in behaviours.ToList())

@@ -14,7 +14,7 @@ namespace UnityEngine
 
 	public class GUISkin : Object
 	{
-		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), window = new GUIStyle();
+		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle();
 	}
 
 	public sealed class GUILayoutOption
@@ -118,7 +118,6 @@ namespace UnityEngine
 		static string Name(Texture t) { return t == null ? "(none)" : t.name; }
 
 		public static void Label(Rect position, string text) { Add("label", position, text); }
-		public static void Label(Rect position, Texture image) { Add("texture", position, Name(image)); }
 		public static void Box(Rect position, string text) { Add("box", position, text); }
 		public static void DrawTexture(Rect position, Texture image) { Add("texture", position, Name(image)); }
 		public static bool Button(Rect position, string text) { return Clicked(Add("button", position, text)); }

@@ -49,7 +49,6 @@ namespace UnityEngine
 
 		/// <summary>A new object in the loaded scene.</summary>
 		public GameObject(string name) : this(name, false) { }
-		public GameObject() : this("New Game Object") { }
 
 		GameObject(string name, bool prefab)
 		{

@@ -12,21 +12,12 @@ namespace Game.Tests
 			return new Game().Start().Level(5);
 		}
 
-		static ca_creep_params Spawn(Game game, string name)
-		{
-			ca_Spawner spawner = game.Find<ca_Spawner>();
-			GameObject prefab = spawner.ca_Spawns.First(p => p.GetComponent<ca_creep_params>().creepname == name);
-			GameObject creep = (GameObject)Object.Instantiate(prefab, spawner.transform.position, spawner.transform.rotation);
-			game.Wait(0.1f);
-			return creep.GetComponent<ca_creep_params>();
-		}
-
 		[Fact]
 		public void CentaurRegeneratesAndShamanHealsHimself()
 		{
 			using (Game game = Map5())
 			{
-				ca_creep_params centaur = Spawn(game, "Centaur"), shaman = Spawn(game, "Shaman");
+				ca_creep_params centaur = game.Creep("Centaur", Vector3.zero, false), shaman = game.Creep("Shaman", Vector3.zero, false);
 				centaur.AdjustCurrentHealth(50);
 				shaman.AdjustCurrentHealth(50);
 				float hurtCentaur = centaur.curHP, hurtShaman = shaman.curHP;
@@ -44,7 +35,7 @@ namespace Game.Tests
 		{
 			using (Game game = Map5())
 			{
-				ca_creep_params genie = Spawn(game, "Genie"), velo = Spawn(game, "Velociraptor");
+				ca_creep_params genie = game.Creep("Genie", Vector3.zero, false), velo = game.Creep("Velociraptor", Vector3.zero, false);
 				float genieSpeed = genie.moveSpeed, genieArmor = genie.armor, veloSpeed = velo.moveSpeed;
 				game.Wait(6.1f);
 				Assert.True(genie.moveSpeed == genieSpeed * 1.2f || genie.armor == genieArmor + 1.6f);
@@ -61,7 +52,7 @@ namespace Game.Tests
 		{
 			using (Game game = Map5())
 			{
-				ca_creep_params harpy = Spawn(game, "Harpy");
+				ca_creep_params harpy = game.Creep("Harpy", Vector3.zero, false);
 				for (int i = 0; i < 40; i++)
 				{
 					harpy.AdjustCurrentHealth(1);
@@ -77,7 +68,7 @@ namespace Game.Tests
 		{
 			using (Game game = Map5())
 			{
-				ca_creep_params salamander = Spawn(game, "Salamander");
+				ca_creep_params salamander = game.Creep("Salamander", Vector3.zero, false);
 				Assert.Equal(1, salamander.armor_type);
 				game.Wait(3.1f);
 				Assert.Equal(2, salamander.armor_type);
@@ -92,8 +83,8 @@ namespace Game.Tests
 		{
 			using (Game game = Map5())
 			{
-				ca_creep_params[] skeletons = Enumerable.Range(0, 8).Select(i => Spawn(game, "Skeleton")).ToArray();
-				ca_creep_params elementess = Spawn(game, "Elementess");
+				ca_creep_params[] skeletons = Enumerable.Range(0, 8).Select(i => game.Creep("Skeleton", Vector3.zero, false)).ToArray();
+				ca_creep_params elementess = game.Creep("Elementess", Vector3.zero, false);
 				foreach (ca_creep_params c in skeletons.Concat(new[] { elementess }))
 					c.AdjustCurrentHealth(1000);
 				game.Wait(0.1f);

@@ -116,21 +116,28 @@ namespace Game.Tests
 			Click("#" + GUI.LastPass.Where(e => e.Clickable && e.Text == "" && e.Window == null).OrderBy(e => e.Rect.x).ElementAt(n).Number);
 		}
 
-		/// <summary>A creep of the map's wave list, standing still at the point, with as many hit points as given.</summary>
-		public ca_creep_params Creep(string name, Vector3 at, float hp = 1000000)
+		/// <summary>A point beside spot1, within the range of a tower built there.</summary>
+		public static readonly Vector3 Near = new Vector3(1, 0, 3);
+
+		/// <summary>Map 4, whose spots open the full build menus, with gold for everything.</summary>
+		public static Game Map4()
+		{
+			Game game = new Game().Start().Level(4);
+			ca_GameCore.gold = 100000;
+			return game;
+		}
+
+		/// <summary>A creep of the map's wave list at the point; a still one stands there with a million hit points.</summary>
+		public ca_creep_params Creep(string name, Vector3 at, bool still = true)
 		{
 			GameObject prefab = Find<ca_Spawner>().ca_Spawns.First(p => p.GetComponent<ca_creep_params>().creepname == name);
 			ca_creep_params creep = ((GameObject)UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity)).GetComponent<ca_creep_params>();
-			creep.maxHP = creep.curHP = hp;
+			if (still)
+				creep.maxHP = creep.curHP = 1000000;
 			Driver.Frames(1);
-			creep.moveSpeed = creep.rotationSpeed = 0;
+			if (still)
+				creep.moveSpeed = creep.rotationSpeed = 0;
 			return creep;
-		}
-
-		/// <summary>A click on the nth (from 0) of the buttons with that text.</summary>
-		public void ClickAt(string text, int n)
-		{
-			Click("#" + GUI.LastPass.Where(e => e.Clickable && e.Text == text).ElementAt(n).Number);
 		}
 
 		public bool Shows(string text) { return Driver.Find(text) != null; }

@@ -71,6 +71,9 @@ namespace Game.Tests
 				Assert.Equal(30, ca_GameCore.killed_creeps + escaped);
 				Assert.True(ca_GameCore.killed_creeps > 20);
 				Assert.Equal(100 - 80 + ca_GameCore.killed_creeps + 10, ca_GameCore.gold);
+				Assert.Equal(ca_GameCore.killed_creeps, ca_GameCore.goldEarned);
+				Assert.Equal(ca_GameCore.killed_creeps, PlayerPrefs.GetInt("KilledGoblins"));
+				Assert.Equal(ca_GameCore.killed_creeps, AchievementWindow.KilledCreeps[1]);
 				Assert.Contains("texture WC", game.Screen);
 				game.Wait(4.5f);
 				Assert.Contains("Name: Elementess", game.Screen);
@@ -181,21 +184,6 @@ namespace Game.Tests
 				Assert.Equal(30, ca_GameCore.gold);
 				Assert.Single(game.Objects("ca_h_arrow_tower_lv1(Clone)"));
 				Assert.Contains("Cost: 40", game.Screen);
-			}
-		}
-
-		[Fact]
-		public void ArrowsKillTheClosestCreepWhichPaysItsRewardAndCountsForItsAchievement()
-		{
-			using (Game game = new Game().Start().Level(1))
-			{
-				game.Click("Start");
-				Assert.True(game.WaitFor(() => ca_GameCore.killed_creeps > 0, 30));
-				game.Wait(0.1f);
-				Assert.Equal(60 + ca_GameCore.killed_creeps, ca_GameCore.gold);
-				Assert.Equal(ca_GameCore.killed_creeps, ca_GameCore.goldEarned);
-				Assert.Equal(ca_GameCore.killed_creeps, PlayerPrefs.GetInt("KilledGoblins"));
-				Assert.Equal(ca_GameCore.killed_creeps, AchievementWindow.KilledCreeps[1]);
 			}
 		}
 
@@ -358,7 +346,10 @@ namespace Game.Tests
 				Assert.Equal(1, PlayerPrefs.GetInt("EndGame"));
 				Assert.Equal(5, PlayerPrefs.GetInt("Level12Grade"));
 				game.Click("Okay");
-				Assert.Contains("Congratulations", game.Screen);
+				Assert.Contains("window 1 \"Congratulations\"", game.Screen);
+				game.Click("Okay");
+				Assert.DoesNotContain("Congratulations", game.Screen);
+				Assert.Equal(0, PlayerPrefs.GetInt("EndGame"));
 			}
 		}
 

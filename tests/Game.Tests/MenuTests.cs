@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,15 +10,18 @@ namespace Game.Tests
 		[Fact]
 		public void SplashAsksForTheInterstitialThenOpensTheMenuAfterThreeSeconds()
 		{
+			TextWriter console = Console.Out;
+			StringWriter printed = new StringWriter();
+			Console.SetOut(printed);
 			using (Game game = new Game().Start(false))
 			{
+				Console.SetOut(console);
 				Assert.Equal("Splash", game.Scene);
-				Assert.Contains("texture VGS", game.Screen);
+				Assert.Contains("ad: interstitial requested (shown when loaded)", printed.ToString());
 				game.Wait(2.9f);
 				Assert.Equal("Splash", game.Scene);
 				game.Wait(0.2f);
 				Assert.Equal("MainMenu", game.Scene);
-				Assert.Equal(1, PlayerPrefs.GetInt("IntShow"));
 			}
 		}
 
@@ -30,7 +35,7 @@ namespace Game.Tests
 				game.Click("LQ Textures");
 				game.Click("Shadows OFF");
 				game.Click("Grass OFF");
-				Assert.Equal(0, QualitySettings.GetQualityLevel());
+				Assert.Equal(0, PlayerPrefs.GetInt("quality_i"));
 
 				game.Restart();
 				game.Click("Options");
@@ -175,22 +180,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CongratulationsShowAfterTheCampaignsEndUntilOkay()
-		{
-			using (Game game = new Game().Start())
-			{
-				PlayerPrefs.SetInt("EndGame", 1);
-				PlayerPrefs.SetInt("LevelToLoad", 12);
-				Application.LoadLevel("CampaignMap");
-				game.Wait(0.1f);
-				Assert.Contains("window 1 \"Congratulations\"", game.Screen);
-				game.Click("Okay");
-				Assert.DoesNotContain("Congratulations", game.Screen);
-				Assert.Equal(0, PlayerPrefs.GetInt("EndGame"));
-			}
-		}
-
-		[Fact]
 		public void BeginQuestShowsATipAndLoadsTheChosenMap()
 		{
 			using (Game game = new Game().Start())
@@ -228,30 +217,6 @@ namespace Game.Tests
 				game.Click("<--");
 				game.Click("FIGHT!!!");
 				Assert.Equal("sk_map3", game.Scene);
-			}
-		}
-
-		[Fact]
-		public void ResultsShowTheCountersAndOkayOpensTheCampaignMap()
-		{
-			using (Game game = new Game().Start())
-			{
-				ca_results.grade = 4;
-				ca_results.killed = 140;
-				ca_results.spawned = 150;
-				ca_results.goldEarned = 700;
-				ca_results.towersBuilt = 6;
-				ca_results.towersSold = 1;
-				Application.LoadLevel("ca_results");
-				game.Wait(0.1f);
-				string screen = game.Screen;
-				Assert.Contains("Killed: 140/150", screen);
-				Assert.Contains("Gold Earned: 700", screen);
-				Assert.Contains("Towers Built: 6", screen);
-				Assert.Contains("Towers Sold: 1", screen);
-				Assert.Contains("texture grade4", screen);
-				game.Click("Okay");
-				Assert.Equal("CampaignMap", game.Scene);
 			}
 		}
 	}

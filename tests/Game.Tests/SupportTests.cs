@@ -7,14 +7,7 @@ namespace Game.Tests
 {
 	public class SupportTests
 	{
-		static readonly Vector3 Near = new Vector3(1, 0, 3);
 
-		static Game Map4()
-		{
-			Game game = new Game().Start().Level(4);
-			ca_GameCore.gold = 100000;
-			return game;
-		}
 
 		static Game Skirmish()
 		{
@@ -36,7 +29,7 @@ namespace Game.Tests
 		[Fact]
 		public void SupportTowersAreBuiltFromTheCampaignAndSkirmishMenusForTheirPrice()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				game.Tap("spot1");
 				game.ClickIcon(6);
@@ -62,12 +55,12 @@ namespace Game.Tests
 		[Fact]
 		public void ThePulseSlowsAndUnarmoursCreepsInRangeForFourSecondsAndAStrongerTowerTakesOver()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				game.Tap("spot1");
 				game.ClickIcon(6);
 				game.Click("BUILD");
-				ca_creep_params creep = game.Creep("Golem", Near);
+				ca_creep_params creep = game.Creep("Golem", Game.Near);
 				creep.moveSpeed = 2;
 				float armor = creep.armor;
 				game.Wait(0.7f);
@@ -101,7 +94,7 @@ namespace Game.Tests
 		[Fact]
 		public void TowersInRangeShootHarderAndFaster()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				game.Tap("spot1");
 				game.Click("BUILD");
@@ -114,7 +107,7 @@ namespace Game.Tests
 				game.Wait(0.7f);
 				Assert.Equal(Mathf.RoundToInt(arrow.damage * 1.1f), boost.Damage);
 				Assert.Equal(arrow.AttackCD * 0.9f, boost.AttackCD, 3);
-				ca_creep_params creep = game.Creep("Goblin", Near);
+				ca_creep_params creep = game.Creep("Goblin", Game.Near);
 				Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 3));
 				Assert.Equal(boost.Damage, creep.maxHP - creep.curHP);
 			}
@@ -123,23 +116,10 @@ namespace Game.Tests
 		[Fact]
 		public void GiftsFromThePopularityWindowStrengthenTheCampaignSupportTower()
 		{
-			using (Game game = new Game().Start())
+			using (Game game = Game.Map4())
 			{
-				game.Click("Singleplayer");
-				game.Click("New Campaign");
-				PlayerPrefs.SetInt("gift", 1);
-				PlayerPrefs.SetInt("LevelToLoad", 4);
-				PlayerPrefs.SetInt("Level4Grade", 0);
-				Application.LoadLevel("CampaignMap");
-				game.Wait(0.1f);
-				game.Click("Popularity");
-				game.ClickAt("Send a gift", 0);
-				Assert.Equal(0.01f, PlayerPrefs.GetFloat("Damage_inc_b"), 3);
-				game.Key(KeyCode.Escape);
-				game.Click("Begin Quest");
-				game.Click("OK");
-				game.Click("OK");
-				ca_GameCore.gold = 1000;
+				// What the first gift of the popularity window saves (sent in MenuTests).
+				PlayerPrefs.SetFloat("Damage_inc_b", 0.01f);
 				game.Tap("spot1");
 				game.Click("BUILD");
 				game.Tap("spot2");
@@ -155,7 +135,7 @@ namespace Game.Tests
 		[Fact]
 		public void SupportTowersUpgradeToLevelFourAndSellInCampaignAndSkirmish()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				game.Tap("spot1");
 				game.ClickIcon(6);

@@ -9,14 +9,7 @@ namespace Game.Tests
 	public class TowerTests
 	{
 		static readonly string[] Kinds = { "arrow", "cannon", "fire", "water", "earth", "air", "support" };
-		static readonly Vector3 Near = new Vector3(1, 0, 3);
 
-		static Game Map4()
-		{
-			Game game = new Game().Start().Level(4);
-			ca_GameCore.gold = 100000;
-			return game;
-		}
 
 		/// <summary>Builds the kind on spot1 through its menu icon; the new tower's window is closed.</summary>
 		static MonoBehaviour Build(Game game, string kind)
@@ -84,7 +77,7 @@ namespace Game.Tests
 		[Fact]
 		public void EachTypeIsBuiltForItsPrice()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 				foreach (string kind in Kinds.Skip(1).Take(5))
 				{
 					int gold = ca_GameCore.gold;
@@ -108,11 +101,11 @@ namespace Game.Tests
 				new object[] { "fire", "Golem", 2f }, new object[] { "fire", "Elementess", 0.5f }, new object[] { "water", "Hellhound", 2f },
 				new object[] { "earth", "Harpy", 2f }, new object[] { "air", "Elementess", 2f }, new object[] { "cannon", "Goblin", 1f },
 			};
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 				foreach (object[] c in cases)
 				{
 					MonoBehaviour tower = Build(game, (string)c[0]);
-					ca_creep_params creep = game.Creep((string)c[1], Near);
+					ca_creep_params creep = game.Creep((string)c[1], Game.Near);
 					Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 5));
 					int damage = Field(tower, "damage");
 					Assert.Equal(Mathf.RoundToInt((damage - damage * creep.armor_p) * (float)c[2]), creep.maxHP - creep.curHP);
@@ -127,7 +120,7 @@ namespace Game.Tests
 		[Fact]
 		public void AtSpeedTwoEachShotAndShellHitsOnce()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				game.Click("Speed: 1");
 				foreach (string kind in Kinds.Take(6))
@@ -147,7 +140,7 @@ namespace Game.Tests
 						// places, each shot lands in a frame's first step and in its second.
 						foreach (float x in new[] { 0, 0.3f, 0.6f })
 						{
-							ca_creep_params creep = game.Creep("Goblin", Near + new Vector3(x, 0, 0));
+							ca_creep_params creep = game.Creep("Goblin", Game.Near + new Vector3(x, 0, 0));
 							Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 5, 0.02f));
 							Assert.True(Field(tower, "damage") == creep.maxHP - creep.curHP, tower.name);
 							Assert.True(game.Objects("ca_h_" + kind + "_p_b2_boom").Length <= 1, tower.name);
@@ -164,7 +157,7 @@ namespace Game.Tests
 		[Fact]
 		public void EarthTowersThatAnswerAFingerAtRestOpenAgainWhenTapped()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 				foreach (string line in new[] { "", "b1", "b2" })
 				{
 					MonoBehaviour tower = Build(game, "earth");
@@ -186,7 +179,7 @@ namespace Game.Tests
 		[Fact]
 		public void UpgradeOpensTheBranchWindowWhoseChoicesBuildTheirLines()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				MonoBehaviour tower = Build(game, "water");
 				game.Tap(tower.name);
@@ -207,12 +200,12 @@ namespace Game.Tests
 		[Fact]
 		public void ABeamBurnsItsTargetWhileInRangeAndStopsWithoutOne()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				Build(game, "fire");
 				MonoBehaviour tower = Upgrade(game, "fire", "b1");
 				Assert.Equal("ca_h_fire_tower_lv4_b1(Clone)", tower.name);
-				ca_creep_params creep = game.Creep("Goblin", Near);
+				ca_creep_params creep = game.Creep("Goblin", Game.Near);
 				game.Wait(1);
 				float hp = creep.curHP;
 				Assert.True(tower.GetComponentInChildren<h_tower_place>().particleSystem.enableEmission);
@@ -231,12 +224,12 @@ namespace Game.Tests
 		[Fact]
 		public void AShellsBlastHitsEveryLiveCreepWithinItsRange()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				Build(game, "earth");
 				Upgrade(game, "earth", "b2");
-				ca_creep_params first = game.Creep("Goblin", Near);
-				ca_creep_params beside = game.Creep("Goblin", Near + new Vector3(0, 0, 1.5f));
+				ca_creep_params first = game.Creep("Goblin", Game.Near);
+				ca_creep_params beside = game.Creep("Goblin", Game.Near + new Vector3(0, 0, 1.5f));
 				ca_creep_params far = game.Creep("Goblin", new Vector3(-3.5f, 0, 3));
 				Assert.True(game.WaitFor(() => first.curHP < first.maxHP, 5));
 				game.Wait(0.1f);
@@ -248,7 +241,7 @@ namespace Game.Tests
 		[Fact]
 		public void EveryLineUpgradesToLevelFourAndSells()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 				foreach (string kind in Kinds.Skip(1).Take(5))
 					foreach (string line in kind == "cannon" ? new[] { "" } : new[] { "", "b1", "b2" })
 					{
@@ -299,11 +292,11 @@ namespace Game.Tests
 				new object[] { "earth", "b2", typeof(ca_skill_et_fracture) },
 				new object[] { "air", "", null }, new object[] { "air", "b1", null }, new object[] { "air", "b2", null },
 			};
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 				foreach (object[] c in cases)
 				{
 					MonoBehaviour tower = Skilled(game, (string)c[0], (string)c[1], 1);
-					ca_creep_params creep = game.Creep("Goblin", Near);
+					ca_creep_params creep = game.Creep("Goblin", Game.Near);
 					Type debuff = (Type)c[2];
 					Func<bool> hit = () => debuff == null ? creep.knockback[0] : creep.GetComponent(debuff) != null;
 					Assert.True(game.WaitFor(hit, 60), tower.name);
@@ -318,11 +311,11 @@ namespace Game.Tests
 		[Fact]
 		public void FragmentationSlowsTheBlastAndHurtsTheTargetWithItsOwnArmour()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				MonoBehaviour cannon = Skilled(game, "cannon", "", 1);
-				ca_creep_params golem = game.Creep("Golem", Near);
-				ca_creep_params goblin = game.Creep("Goblin", Near + new Vector3(0, 0, 1.5f));
+				ca_creep_params golem = game.Creep("Golem", Game.Near);
+				ca_creep_params goblin = game.Creep("Goblin", Game.Near + new Vector3(0, 0, 1.5f));
 				Assert.True(game.WaitFor(() => golem.curHP < golem.maxHP || goblin.curHP < goblin.maxHP, 5));
 				int damage = Field(cannon, "damage");
 				Assert.Equal(Mathf.RoundToInt(damage - damage * golem.armor_p), golem.maxHP - golem.curHP);
@@ -335,10 +328,10 @@ namespace Game.Tests
 		[Fact]
 		public void ARepeatedIgniteKeepsTheCreepBurning()
 		{
-			using (Game game = Map4())
+			using (Game game = Game.Map4())
 			{
 				Skilled(game, "fire", "", 1);
-				ca_creep_params creep = game.Creep("Goblin", Near);
+				ca_creep_params creep = game.Creep("Goblin", Game.Near);
 				var shells = new System.Collections.Generic.HashSet<ca_h_fire_p>();
 				float lastIgnite = -100;
 				int refreshed = 0;
