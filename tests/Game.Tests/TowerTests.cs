@@ -25,8 +25,8 @@ namespace Game.Tests
 			return Engine.Objects.Where(o => o.name.Contains("_tower_lv")).Select(o => o.GetComponent(o.name.Replace("(Clone)", "")) as MonoBehaviour).Single();
 		}
 
-		/// <summary>From level 1 up the line ("", "b1" or "b2") to level 4.</summary>
-		static MonoBehaviour Upgrade(Game game, string kind, string line)
+		/// <summary>From level 1 up the line ("", "b1" or "b2") to the level, 4 unless given; the window is closed.</summary>
+		static MonoBehaviour Upgrade(Game game, string kind, string line, int level = 4)
 		{
 			game.Tap(Tower(game).name);
 			game.Click("UPGRADE");
@@ -35,8 +35,8 @@ namespace Game.Tests
 				game.ClickBlank(line == "b1" ? 1 : line == "" ? 2 : 3);
 				game.Click("Upgrade");
 			}
-			game.Click("UPGRADE");
-			game.Click("UPGRADE");
+			for (int next = 3; next <= level; next++)
+				game.Click("UPGRADE");
 			game.Click("CLOSE");
 			return Tower(game);
 		}
@@ -128,14 +128,7 @@ namespace Game.Tests
 					{
 						MonoBehaviour tower = Build(game, kind);
 						if (line == "b2")
-						{
-							game.Tap(tower.name);
-							game.Click("UPGRADE");
-							game.ClickBlank(3);
-							game.Click("Upgrade");
-							game.Click("CLOSE");
-							tower = Tower(game);
-						}
+							tower = Upgrade(game, kind, line, 2);
 						// A Goblin has no armour, so one hit takes the tower's damage. Among the three
 						// places, each shot lands in a frame's first step and in its second.
 						foreach (float x in new[] { 0, 0.3f, 0.6f })
@@ -160,15 +153,8 @@ namespace Game.Tests
 			using (Game game = Game.Map4())
 				foreach (string line in new[] { "", "b1", "b2" })
 				{
-					MonoBehaviour tower = Build(game, "earth");
-					game.Tap(tower.name);
-					game.Click("UPGRADE");
-					game.ClickBlank(line == "b1" ? 1 : line == "" ? 2 : 3);
-					game.Click("Upgrade");
-					if (line == "")
-						game.Click("UPGRADE");
-					game.Click("CLOSE");
-					tower = Tower(game);
+					Build(game, "earth");
+					MonoBehaviour tower = Upgrade(game, "earth", line, line == "" ? 3 : 2);
 					Assert.Equal("ca_h_earth_tower_" + (line == "" ? "lv3" : "lv2_" + line) + "(Clone)", tower.name);
 					game.Tap(tower.name);
 					game.Click("SELL");
