@@ -182,11 +182,13 @@ namespace Play
 			Set(s, "attack_type", k.AttackType);
 			Set(s, "damage", Mathf.RoundToInt(damage));
 			Set(s, "AttackCD", cooldown);
-			Set(s, "range", k.Range + RangeBonus[level]);
+			float range = k.Range + RangeBonus[level];
+			Set(s, "range", range);
 			Set(s, "price_lv1", k.Cost);
 			Set(s, "price", Mathf.RoundToInt(k.Cost * UpgradeFactor[level]));
 			Set(s, "sellprice", spent / 2);
-			Set(s, "boom_range", 2);
+			// The earth quake lands at the tower, so it reaches as far as the tower aims; other blasts land at the creep.
+			Set(s, "boom_range", kind == "earth" ? (int)Math.Ceiling(range) : 2);
 			Set(s, "exp_max", 10);
 			Set(s, "Range_Circle", circle);
 			Set(s, "towers", new[] { spot, t }.Concat(next).ToArray());

@@ -214,9 +214,10 @@ namespace Game.Tests
 			{
 				Build(game, "earth");
 				Upgrade(game, "earth", "b2");
-				ca_creep_params first = game.Creep("Goblin", Game.Near);
-				ca_creep_params beside = game.Creep("Goblin", Game.Near + new Vector3(0, 0, 1.5f));
-				ca_creep_params far = game.Creep("Goblin", new Vector3(-3.5f, 0, 3));
+				// The earth quake lands at the tower on spot1 (0, 0, 3); these creeps stand on the path.
+				ca_creep_params first = game.Creep("Goblin", new Vector3(0, 0, 0));
+				ca_creep_params beside = game.Creep("Goblin", new Vector3(2, 0, 6));
+				ca_creep_params far = game.Creep("Goblin", new Vector3(-6, 0, 0));
 				Assert.True(game.WaitFor(() => first.curHP < first.maxHP, 5));
 				game.Wait(0.1f);
 				Assert.True(beside.curHP < beside.maxHP);
