@@ -20,6 +20,14 @@ namespace Game.Tests
 			return Tower(game);
 		}
 
+		/// <summary>Sells the tower through its window; the spot it leaves is named spot1 again for the next Build.</summary>
+		static void Sell(Game game, MonoBehaviour tower)
+		{
+			game.Tap(tower.name);
+			game.Click("SELL");
+			game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+		}
+
 		static MonoBehaviour Tower(Game game)
 		{
 			return Engine.Objects.Where(o => o.name.Contains("_tower_lv")).Select(o => o.GetComponent(o.name.Replace("(Clone)", "")) as MonoBehaviour).Single();
@@ -84,10 +92,8 @@ namespace Game.Tests
 					MonoBehaviour tower = Build(game, kind);
 					Assert.Equal("ca_h_" + kind + "_tower_lv1(Clone)", tower.name);
 					Assert.Equal(gold - Field(tower, "price_lv1"), ca_GameCore.gold);
-					game.Tap(tower.name);
-					game.Click("SELL");
+					Sell(game, tower);
 					game.Wait(0.1f);
-					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
 				}
 		}
 
@@ -109,11 +115,9 @@ namespace Game.Tests
 					Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 5));
 					int damage = Field(tower, "damage");
 					Assert.Equal(Mathf.RoundToInt((damage - damage * creep.armor_p) * (float)c[2]), creep.maxHP - creep.curHP);
-					game.Tap(tower.name);
-					game.Click("SELL");
+					Sell(game, tower);
 					UnityEngine.Object.Destroy(creep.gameObject);
 					game.Wait(0.1f);
-					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
 				}
 		}
 
@@ -140,9 +144,7 @@ namespace Game.Tests
 							UnityEngine.Object.Destroy(creep.gameObject);
 							game.Wait(3);
 						}
-						game.Tap(tower.name);
-						game.Click("SELL");
-						game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+						Sell(game, tower);
 					}
 			}
 		}
@@ -156,9 +158,7 @@ namespace Game.Tests
 					Build(game, "earth");
 					MonoBehaviour tower = Upgrade(game, "earth", line, line == "" ? 3 : 2);
 					Assert.Equal("ca_h_earth_tower_" + (line == "" ? "lv3" : "lv2_" + line) + "(Clone)", tower.name);
-					game.Tap(tower.name);
-					game.Click("SELL");
-					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
+					Sell(game, tower);
 				}
 		}
 
@@ -236,10 +236,8 @@ namespace Game.Tests
 						MonoBehaviour top = Upgrade(game, kind, line);
 						Assert.Equal("ca_h_" + kind + "_tower_lv4" + (line == "" ? "" : "_" + line) + "(Clone)", top.name);
 						int gold = ca_GameCore.gold;
-						game.Tap(top.name);
-						game.Click("SELL");
+						Sell(game, top);
 						Assert.Equal(gold + Field(top, "sellprice"), ca_GameCore.gold);
-						game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
 					}
 		}
 	
@@ -287,11 +285,9 @@ namespace Game.Tests
 					Type debuff = (Type)c[2];
 					Func<bool> hit = () => debuff == null ? creep.knockback[0] : creep.GetComponent(debuff) != null;
 					Assert.True(game.WaitFor(hit, 60), tower.name);
-					game.Tap(tower.name);
-					game.Click("SELL");
+					Sell(game, tower);
 					Assert.True(game.WaitFor(() => !hit(), 5), tower.name);
 					UnityEngine.Object.Destroy(creep.gameObject);
-					game.Objects("ca_h_tf(Clone)")[0].name = "spot1";
 				}
 		}
 
