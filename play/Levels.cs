@@ -39,7 +39,7 @@ namespace Play
 			GameObject spot = skirmish ? Towers.SkirmishSpot : Towers.CampaignSpot;
 			GameObject cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0, ca_GameCore.scaleInt, -3);
+			cam.transform.position = new Vector3(0, 10, -3);
 			cam.transform.rotation = Quaternion.Euler(63, 0, 0);
 			cam.AddComponent<Camera>();
 			ca_GameCore core = cam.AddComponent<ca_GameCore>();

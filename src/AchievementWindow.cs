@@ -372,8 +372,7 @@ public class AchievementWindow : MonoBehaviour
 		}
 
 		
-		// The check uses 500 while the text says 2500.
-		if(KilledCreeps[16] >= 500)
+		if(KilledCreeps[16] >= 2500)
 		{
 			AchievementDescription[16] = "Modder \n \nUpgrade 2500 Towers " + "\n \n"+ "You Upgraded: " + KilledCreeps[16];																		
 			AchievementIndex[16] = 16;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The picker steps through level indexes 1 to 5. Index 0 is shown only if the saved value is 0,
+/// The picker steps through level indexes 1 to 4. Index 0 is shown only if the saved value is 0,
 /// and then FIGHT is hidden.
 /// </summary>
 public class SkirmishMap : MonoBehaviour {
@@ -57,7 +57,7 @@ public class SkirmishMap : MonoBehaviour {
 				else if (sk_LevelToLoad <= 1){}
 			}
 			if(GUI.Button(new Rect(Screen.width * 0.51f, Screen.height * 0.32f, Screen.width * 0.05f, Screen.height * 0.15f), "-->")){
-				// The upper bound of 3 means one more step reaches at most 4 + 1 = 5.
+				// The upper bound of 3 means one more step reaches at most 3 + 1 = 4.
 				if(sk_LevelToLoad <= 3){
 					PlayerPrefs.SetInt("sk_LevelToLoad",sk_LevelToLoad + 1);
 					sk_LevelToLoad = PlayerPrefs.GetInt("sk_LevelToLoad");

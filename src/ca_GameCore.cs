@@ -88,6 +88,8 @@ public class ca_GameCore : MonoBehaviour {
         Screen.sleepTimeout = unchecked((int)SleepTimeout.NeverSleep);
         boss = false;
         _camera = Camera.main;
+        // The scene's camera starts at height 10, so the zoom starts there again after a restart.
+        scaleInt = 10;
         enemycounter = 0;
         Wave = 0;
         // Touch pan multiplier; see the worked example at the drag offset below.
@@ -167,9 +169,11 @@ public class ca_GameCore : MonoBehaviour {
                     // Dragging clears the current selection so a pan is not read as a tap.
                     select_index = 0;
                     // The world offset is the finger delta times speed times deltaTime. Example: a
-                    // 10 px swipe at speed 4 with deltaTime 0.02 moves 0.8 units. It is subtracted
-                    // below so the map follows the finger.
-                    _offset += new Vector3(Input.GetTouch(0).deltaPosition.x * speed * Time.deltaTime, 0, Input.GetTouch(0).deltaPosition.y * speed * Time.deltaTime);
+                    // 10 px swipe at speed 4 with deltaTime 0.02 moves 0.8 units. At 2x a frame runs
+                    // two steps that read the same delta, so each takes its share (1 / timeScale), as
+                    // the arrow speed is halved above. It is subtracted below so the map follows the
+                    // finger.
+                    _offset += new Vector3(Input.GetTouch(0).deltaPosition.x * speed * Time.deltaTime / Time.timeScale, 0, Input.GetTouch(0).deltaPosition.y * speed * Time.deltaTime / Time.timeScale);
                 }
             }
             if (Input.touchCount > 0)

@@ -65,12 +65,12 @@ public class ca_Spawner : MonoBehaviour
                 Instantiate(ca_Spawns[ca_gc.Wave], this.transform.position, this.transform.rotation);
                 // Normal waves spawn for 30 s and boss waves for 0.4 s, which gives a single boss
                 // at a 1 s cooldown.
-                StartCoroutine(WaitAndStop(30));
+                StartCoroutine("WaitAndStop", 30);
             }
             if(ca_GameCore.boss == true)
             {
                 Instantiate(ca_Spawns[ca_gc.Wave], this.transform.position, this.transform.rotation);
-                StartCoroutine(WaitAndStop(0.4f));
+                StartCoroutine("WaitAndStop", 0.4f);
             }
         }
     }
@@ -79,8 +79,8 @@ public class ca_Spawner : MonoBehaviour
     {
         yield return new WaitForSeconds(waitTime);
         isActive = false;
-        // Stops every coroutine on this spawner, including a pending activegc.
-        StopAllCoroutines();
+        // Stops this wave's other spawn timers; a pending activegc still hides the banner.
+        StopCoroutine("WaitAndStop");
     }
 
     IEnumerator activegc(float waitTime)

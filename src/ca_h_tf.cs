@@ -17,9 +17,10 @@ public class ca_h_tf : MonoBehaviour {
 	
 	}
 
-	void FixedUpdate(){
+	void Update(){
+		// A tap's end lasts one frame, so it is read every frame; a paused game takes none.
 		if (Input.touchCount > 0) {
-			if (Input.GetTouch (0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0) {
+			if (Input.GetTouch (0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0 && Time.timeScale != 0) {
 				Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch (0).position);
 				
 				if (Physics.Raycast (ray, out hit)) {

@@ -12,9 +12,10 @@ public class sk_h_tf : MonoBehaviour {
 	transform.position = new Vector3(transform.position.x,0.1f,transform.position.z);
 	}
 	
-	void FixedUpdate () {
+	void Update () {
+	  // A tap's end lasts one frame, so it is read every frame; a paused game takes none.
 	  if (Input.touchCount > 0){		
-        if(Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false){	
+        if(Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && Time.timeScale != 0){	
             if(ca_GameCore.select_index == 0){
                 Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch(0).position);
                 if (Physics.Raycast(ray, out hit)) { 

@@ -77,6 +77,17 @@ namespace Game.Tests
 				Assert.Contains("texture WC", game.Screen);
 				game.Wait(4.5f);
 				Assert.Contains("Name: Elementess", game.Screen);
+
+				// A wave whose creeps are all gone before its spawning stops: the banner still hides.
+				game.Click("OK");
+				game.Click("Start");
+				Assert.True(game.WaitFor(() => ca_GameCore.spawned_creeps == 60, 40, 0.02f));
+				foreach (GameObject creep in game.Objects("ca_Creep2(Clone)"))
+					Object.Destroy(creep);
+				game.Wait(1);
+				Assert.True(ca_GameCore.enemycounter <= 0 && !ca_Spawner.isActive);
+				game.Wait(4);
+				Assert.Contains("Name: Hellhound", game.Screen);
 			}
 		}
 
@@ -127,8 +138,14 @@ namespace Game.Tests
 				Assert.Equal(x + 6, cam.position.x, 0);
 				game.Key(KeyCode.RightArrow, 5);
 				Assert.InRange(cam.position.x, 8, 8.2f);
+				float z = cam.position.z;
 				game.Driver.Drag(0, -100);
-				Assert.True(cam.position.z > -3, "a drag down moves the map with the finger");
+				Assert.Equal(z + 8, cam.position.z, 1);
+				game.Click("Speed: 1");
+				game.Driver.Drag(0, -100);
+				Assert.Equal(z + 16, cam.position.z, 1);
+				game.Click("Speed: 2");
+				game.Click("Speed: 0");
 
 				game.Key(KeyCode.Escape);
 				Assert.Equal(0, Time.timeScale);
