@@ -26,7 +26,9 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 
 	private void Start()
 	{
-		this.owner1 = this.owner.GetComponent<ca_h_air_tower_lv4_b2>();
+		// The owner is gone if its tower was sold while the shell flew; owner1 then stays null.
+		if (this.owner != null) this.owner1 = this.owner.GetComponent<ca_h_air_tower_lv4_b2>();
+		base.StartCoroutine("destr", 4.2f);
 	}
 
 	private void FixedUpdate()
@@ -75,8 +77,8 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 			{
 				this.owner1.exp += this.CP.Exp_Reward;
 			}
-            // This is started once per collider on every pulse, so the bomb ends 4.2 s after its
-            // first hit. If nothing is ever in range, it is never destroyed.
+            // This is started once per collider on every pulse, and once in Start, so the bomb
+            // ends 4.2 s after it lands, whether or not anything is in range.
             base.StartCoroutine("destr", 4.2f);
 		}
 		return result;

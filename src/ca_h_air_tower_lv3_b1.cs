@@ -225,7 +225,7 @@ public class ca_h_air_tower_lv3_b1 : MonoBehaviour {
 		GUILayout.Label(tname
 		+ "\n\nAttack Type: " + attack_type_str
 		+ "\nDamage: " + damage + "(" + cta.Damage + ")--->" + ca_h_airt_lv4_b1.damage
-		+ "\nReload Time: " + AttackCD + "(" + cta.AttackCD + ")--->" + ca_h_airt_lv4_b1.AttackCD
+		+ "\nReload Time: " + AttackCD + "(" + AttackCD + ")--->" + ca_h_airt_lv4_b1.AttackCD
 		+ "\nRange: " + range + "--->" + ca_h_airt_lv4_b1.range
 		+ "\nAoE: " + AoE
 		+ "\n"+ tdesc);

@@ -34,9 +34,9 @@ public class ca_h_earth_p_b2_boom : MonoBehaviour
 
 	private void Start()
 	{
-		// Assumes owner is set before Start runs; owner1 may still be null, and the experience
-		// code checks for that.
-		owner1 = owner.GetComponent<ca_h_earth_tower_lv4_b2>();
+		// The owner is gone if its tower was sold while the shell flew; owner1 then stays null,
+		// and the experience code checks for that.
+		if (owner != null) owner1 = owner.GetComponent<ca_h_earth_tower_lv4_b2>();
 		BoomTargets(transform.position);
 		StartCoroutine("destr", 2f);
 	}

@@ -294,9 +294,7 @@ public class ca_h_earth_tower_lv4_b1 : MonoBehaviour {
 						csets = target.GetComponent(typeof(ca_skill_et_slow)) as ca_skill_et_slow;
 						csets.CastUpdate();
 						}
-						// This branch scales the public damage field, while the other skills use
-						// cta.Damage.
-						cdamage = Mathf.RoundToInt(damage- (damage* CP.armor_p));
+						cdamage = Mathf.RoundToInt(cta.Damage- (cta.Damage* CP.armor_p));
 					}
 					
 					else if(CP.armor_type == 1)
@@ -310,7 +308,7 @@ public class ca_h_earth_tower_lv4_b1 : MonoBehaviour {
 						csets = target.GetComponent(typeof(ca_skill_et_slow)) as ca_skill_et_slow;
 						csets.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt((damage- (damage* CP.armor_p))*0.5f);
+						cdamage = Mathf.RoundToInt((cta.Damage- (cta.Damage* CP.armor_p))*0.5f);
 					}
 					
 					else if(CP.armor_type == 2)
@@ -324,7 +322,7 @@ public class ca_h_earth_tower_lv4_b1 : MonoBehaviour {
 						csets = target.GetComponent(typeof(ca_skill_et_slow)) as ca_skill_et_slow;
 						csets.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt(damage- (damage* CP.armor_p));
+						cdamage = Mathf.RoundToInt(cta.Damage- (cta.Damage* CP.armor_p));
 					}
 					
 					else if(CP.armor_type == 3)
@@ -338,7 +336,7 @@ public class ca_h_earth_tower_lv4_b1 : MonoBehaviour {
 						csets = target.GetComponent(typeof(ca_skill_et_slow)) as ca_skill_et_slow;
 						csets.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt((damage- (damage* CP.armor_p))*2.0f);
+						cdamage = Mathf.RoundToInt((cta.Damage- (cta.Damage* CP.armor_p))*2.0f);
 					}
 					
 					else if(CP.armor_type == 4)
@@ -352,7 +350,7 @@ public class ca_h_earth_tower_lv4_b1 : MonoBehaviour {
 						csets = target.GetComponent(typeof(ca_skill_et_slow)) as ca_skill_et_slow;
 						csets.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt((damage- (damage * CP.armor_p))*1.5f);
+						cdamage = Mathf.RoundToInt((cta.Damage- (cta.Damage * CP.armor_p))*1.5f);
 					}
 			}
 			

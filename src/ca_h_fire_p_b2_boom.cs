@@ -27,9 +27,9 @@ public class ca_h_fire_p_b2_boom : MonoBehaviour
 	void Start()
 	{
 		
-		// owner must be set before Start runs; a null owner throws here, while a missing tower
-		// component only skips the experience gain below.
-		owner1 = owner.GetComponent<ca_h_fire_tower_lv4_b2>();		
+		// A gone owner (its tower sold while the shell flew) or a missing tower component only
+		// skips the experience gain below.
+		if (owner != null) owner1 = owner.GetComponent<ca_h_fire_tower_lv4_b2>();		
 
 		
 		// Damage is applied in the first frame only, so enemies entering the radius afterwards are

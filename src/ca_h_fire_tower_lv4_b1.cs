@@ -224,7 +224,7 @@ public class ca_h_fire_tower_lv4_b1 : MonoBehaviour {
 						csftma = target.GetComponent<ca_skill_ft_melt_armor>();
 						csftma.CastUpdate();
 					}
-					cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));
+					cdamage = Mathf.RoundToInt(cta.Damage - (cta.Damage * CP.armor_p));
 				}
 				else if(CP.armor_type == 1){
 					if(target.GetComponent<ca_skill_ft_melt_armor>() == null){
@@ -234,7 +234,7 @@ public class ca_h_fire_tower_lv4_b1 : MonoBehaviour {
 						csftma = target.GetComponent<ca_skill_ft_melt_armor>();
 						csftma.CastUpdate();
 					}
-					cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));	
+					cdamage = Mathf.RoundToInt(cta.Damage - (cta.Damage * CP.armor_p));	
 				}
 				else if(CP.armor_type == 2){
 					if(target.GetComponent<ca_skill_ft_melt_armor>() == null){
@@ -244,7 +244,7 @@ public class ca_h_fire_tower_lv4_b1 : MonoBehaviour {
 						csftma = target.GetComponent<ca_skill_ft_melt_armor>();
 						csftma.CastUpdate();
 					}
-					cdamage = Mathf.RoundToInt((damage - (damage * CP.armor_p)) * 2);	
+					cdamage = Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p)) * 2);	
 				}
 				else if(CP.armor_type == 3){
 					if(target.GetComponent<ca_skill_ft_melt_armor>() == null){
@@ -254,7 +254,7 @@ public class ca_h_fire_tower_lv4_b1 : MonoBehaviour {
 						csftma = target.GetComponent<ca_skill_ft_melt_armor>();
 						csftma.CastUpdate();
 					}
-					cdamage = Mathf.RoundToInt((damage - (damage * CP.armor_p)) * 1.5f);	
+					cdamage = Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p)) * 1.5f);	
 				}		
 				else if(CP.armor_type == 4){
 					if(target.GetComponent<ca_skill_ft_melt_armor>() == null){
@@ -264,7 +264,7 @@ public class ca_h_fire_tower_lv4_b1 : MonoBehaviour {
 						csftma = target.GetComponent<ca_skill_ft_melt_armor>();
 						csftma.CastUpdate();
 					}
-					cdamage = Mathf.RoundToInt((damage - (damage * CP.armor_p)) * 0.5f);				
+					cdamage = Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p)) * 0.5f);				
 				}
 			}
 			else if(skill == 2){

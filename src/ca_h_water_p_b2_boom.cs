@@ -22,9 +22,9 @@ public class ca_h_water_p_b2_boom : MonoBehaviour
 
     void Start()
     {
-        // owner must be set before Start runs; owner1 stays null if owner lacks
+        // owner1 stays null if owner is gone (its tower sold while the shell flew) or lacks
         // ca_h_water_tower_lv4_b2, and then no experience is granted.
-        owner1 = owner.GetComponent<ca_h_water_tower_lv4_b2>();
+        if (owner != null) owner1 = owner.GetComponent<ca_h_water_tower_lv4_b2>();
         BoomTargets(transform.position);
         // The two-second delay only keeps the object alive briefly; damage is dealt once, here,
         // not over time.

@@ -280,9 +280,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 							caswts = target.GetComponent<ca_skill_wt_spiner>();
 							caswts.CastUpdate();
 						}
-						// This branch reads the inspector damage field, while the other skills
-						// read cta.Damage.
-						cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));
+						cdamage = Mathf.RoundToInt(cta.Damage - (cta.Damage * CP.armor_p));
 					}
 
 					else if(CP.armor_type == 1) ////light
@@ -296,7 +294,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 							caswts = target.GetComponent<ca_skill_wt_spiner>();
 							caswts.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt((damage - (damage * CP.armor_p))*2);
+						cdamage = Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p))*2);
 					}
 
 					else if(CP.armor_type == 2) ///medium
@@ -310,7 +308,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 							caswts = target.GetComponent<ca_skill_wt_spiner>();
 							caswts.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt((damage - (damage * CP.armor_p))*1.5f);
+						cdamage = Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p))*1.5f);
 					}
 
 					else if(CP.armor_type == 3) ///heavy
@@ -324,7 +322,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 							caswts = target.GetComponent<ca_skill_wt_spiner>();
 							caswts.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt((damage - (damage * CP.armor_p))*0.5f);
+						cdamage = Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p))*0.5f);
 					}
 	
 					else if(CP.armor_type == 4) ///magic-armor
@@ -338,7 +336,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 							caswts = target.GetComponent<ca_skill_wt_spiner>();
 							caswts.CastUpdate();
 						}
-						cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));
+						cdamage = Mathf.RoundToInt(cta.Damage - (cta.Damage * CP.armor_p));
 					}
 				}
 				
@@ -346,23 +344,23 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 				{
 					if(CP.armor_type == 0) ///unarmored
 					{
-						cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));
+						cdamage = Mathf.RoundToInt(cta.Damage - (cta.Damage * CP.armor_p));
 					}
 					else if(CP.armor_type == 1) ////light
 					{
-						cdamage = (Mathf.RoundToInt((damage - (damage * CP.armor_p))*2));
+						cdamage = (Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p))*2));
 					}
 					else if(CP.armor_type == 2) ///medium
 					{
-						cdamage = (Mathf.RoundToInt((damage - (damage * CP.armor_p))*1.5f));
+						cdamage = (Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p))*1.5f));
 					}
 					else if(CP.armor_type == 3) ///heavy
 					{
-						cdamage = (Mathf.RoundToInt((damage - (damage * CP.armor_p))*0.5f));
+						cdamage = (Mathf.RoundToInt((cta.Damage - (cta.Damage * CP.armor_p))*0.5f));
 					}
 					else if(CP.armor_type == 4) ///magic-armor
 					{
-						cdamage = Mathf.RoundToInt(damage - (damage * CP.armor_p));
+						cdamage = Mathf.RoundToInt(cta.Damage - (cta.Damage * CP.armor_p));
 					}
 				}
 			}

@@ -31,9 +31,9 @@ public class ca_skill_et_slow : MonoBehaviour {
 
 	IEnumerator dispell(float waitTime) {
 		yield return new WaitForSeconds( waitTime );
-		// At speed 0 this branch restores the stored amounts and destroys the component, so the
-		// second check adds nothing new.
-		if(CP.moveSpeed>=0){
+		// The stored amounts are added back only while the creep still moves; a creep stopped by
+		// death or another effect stays still and just loses the component.
+		if(CP.moveSpeed>0){
 			CP.moveSpeed = CP.moveSpeed + slow_p_ms;
 			CP.rotationSpeed = CP.rotationSpeed + slow_p_rs;
 			CP.animation["Walk"].speed = CP.animation["Walk"].speed + slow_p_as;	

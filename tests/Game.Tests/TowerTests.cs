@@ -278,6 +278,7 @@ namespace Game.Tests
 				new object[] { "air", "", null }, new object[] { "air", "b1", null }, new object[] { "air", "b2", null },
 			};
 			using (Game game = Game.Map4())
+			{
 				foreach (object[] c in cases)
 				{
 					MonoBehaviour tower = Skilled(game, (string)c[0], (string)c[1], 1);
@@ -289,6 +290,51 @@ namespace Game.Tests
 					Assert.True(game.WaitFor(() => !hit(), 5), tower.name);
 					UnityEngine.Object.Destroy(creep.gameObject);
 				}
+
+				// A creep killed while the earth beam slows it stays still when the slow ends.
+				Skilled(game, "earth", "b1", 1);
+				ca_creep_params slowed = game.Creep("Goblin", Game.Near);
+				slowed.moveSpeed = 2;
+				Assert.True(game.WaitFor(() => slowed.GetComponent<ca_skill_et_slow>() != null, 5, 0.02f));
+				slowed.AdjustCurrentHealth((int)slowed.curHP);
+				game.Wait(2.5f);
+				Assert.Null(slowed.GetComponent<ca_skill_et_slow>());
+				Assert.Equal(0, slowed.moveSpeed);
+			}
+		}
+
+		/// <summary>A support tower built on the spot; its first pulse has reached the towers around it.</summary>
+		static void Support(Game game, string spot)
+		{
+			game.Tap(spot);
+			game.ClickIcon(6);
+			game.Click("BUILD");
+			game.Wait(0.7f);
+		}
+
+		[Fact]
+		public void ASupportTowerRaisesABeamsDamageButNotItsReloadTime()
+		{
+			foreach (string kind in new[] { "fire", "water", "earth" })
+				using (Game game = Game.Map4())
+				{
+					MonoBehaviour beam = Skilled(game, kind, "b1", 1);
+					Support(game, "spot2");
+					ca_tower_accesor boost = beam.GetComponent<ca_tower_accesor>();
+					Assert.True(boost.Damage > Field(beam, "damage"));
+					ca_creep_params creep = game.Creep("Goblin", Game.Near);
+					Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 3, 0.02f));
+					Assert.Equal(Mathf.RoundToInt(boost.Damage - boost.Damage * creep.armor_p), creep.maxHP - creep.curHP);
+				}
+			using (Game game = Game.Map4())
+			{
+				Build(game, "air");
+				ca_h_air_tower_lv3_b1 air = (ca_h_air_tower_lv3_b1)Upgrade(game, "air", "b1", 3);
+				Support(game, "spot2");
+				Assert.True(air.GetComponent<ca_tower_accesor>().AttackCD < air.AttackCD);
+				game.Tap(air.name);
+				Assert.Contains("Reload Time: " + air.AttackCD + "(" + air.AttackCD + ")", game.Screen);
+			}
 		}
 
 		[Fact]
