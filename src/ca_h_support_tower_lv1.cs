@@ -86,11 +86,11 @@ public class ca_h_support_tower_lv1 : MonoBehaviour {
 	/// <summary>
 	/// Fixeds the update.
 	/// </summary>
-	void FixedUpdate(){//ChecktouchPhaseEnd
+	void Update(){//ChecktouchPhaseEnd
 		if (Input.touchCount>0){
 			// This reacts only to the end of the first touch, and only while no menu is open and
 			// select_index is 0.
-			if (Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0) {//Raycast	
+			if (Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0 && Time.timeScale != 0) {//Raycast	
 				Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 				
 				if(Physics.Raycast(ray, out hit)){
@@ -262,10 +262,13 @@ public class ca_h_support_tower_lv1 : MonoBehaviour {
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z-2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63,0,0);
 			isselected = false;
-			// cta holds the last tower touched by the most recent pulse.
-			if(cta!=null){
-				cta.DUpdate ();
-				cta.CDUpdate ();
+			// Every tower in range loses this tower's boosts.
+			foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+				cta = col.gameObject.GetComponent<ca_tower_accesor>();
+				if(cta!=null){
+					cta.DUpdate ();
+					cta.CDUpdate ();
+				}
 			}
 			Destroy(gameObject);
 		}

@@ -49,7 +49,7 @@ public class ca_h_support_tower_lv2 : MonoBehaviour {
     ca_h_support_tower_lv3 ca_h_st_lv3;
     //----------------------------------
     #endregion
-    #region awake/start/fixedupdate-
+    #region awake/start/update-
     //----------------------------------
     void Awake() {
         // Permanent bonuses are read from PlayerPrefs; a missing key reads as 0, so base values
@@ -89,12 +89,12 @@ public class ca_h_support_tower_lv2 : MonoBehaviour {
         StartCoroutine("Launch", 0.6f);
         Calculate();
     }
-    void FixedUpdate() {
+    void Update() {
         if(Input.touchCount > 0) { // execute code on every touch
             if(Input.GetTouch(0).phase == TouchPhase.Ended) { // perform the execute code only when the first finger leaves the screen
                 // Only when no build menu is open and nothing is selected, so one tap cannot open
                 // two panels.
-                if(!ca_GameCore.buildmenu && ca_GameCore.select_index == 0) {
+                if(!ca_GameCore.buildmenu && ca_GameCore.select_index == 0 && Time.timeScale != 0) {
                     Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
                     if(Physics.Raycast(ray, out hit)) {
                         // towers[1] is this tower's own object, so only a tap on this tower opens
@@ -259,11 +259,13 @@ public class ca_h_support_tower_lv2 : MonoBehaviour {
             ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2); // Move camera to base
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63, 0, 0); // Rotate camera to base
             isselected = false;
-            // cta is only the last tower touched by a pulse, so only that tower's boosts are
-            // removed on sale.
-            if(cta != null) {
-                cta.DUpdate();
-                cta.CDUpdate();
+            // Every tower in range loses this tower's boosts.
+            foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+                cta = col.gameObject.GetComponent<ca_tower_accesor>();
+                if(cta != null) {
+                    cta.DUpdate();
+                    cta.CDUpdate();
+                }
             }
             Destroy(this.gameObject);
         }

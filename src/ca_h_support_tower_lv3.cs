@@ -48,7 +48,7 @@ public class ca_h_support_tower_lv3 : MonoBehaviour {
     ca_h_support_tower_lv4 ca_h_st_lv4;
     //----------------------------------
     #endregion
-    #region awake/start/fixedupdate-
+    #region awake/start/update-
     //----------------------------------
     void Awake() {
         // Missing keys read as 0, leaving only the base values.
@@ -84,10 +84,10 @@ public class ca_h_support_tower_lv3 : MonoBehaviour {
         StartCoroutine("Launch", 0.6f);
         Calculate();
     }
-    void FixedUpdate() {
+    void Update() {
         if(Input.touchCount > 0) { // execute code on every touch
             if(Input.GetTouch(0).phase == TouchPhase.Ended) { // perform the execute code only when the first finger leaves the screen
-				if(!ca_GameCore.buildmenu && ca_GameCore.select_index == 0) {
+				if(!ca_GameCore.buildmenu && ca_GameCore.select_index == 0 && Time.timeScale != 0) {
                     Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
                     if(Physics.Raycast(ray, out hit)) {
                         // Only a tap on this tower's own object, towers[1], opens the panel.
@@ -244,10 +244,13 @@ public class ca_h_support_tower_lv3 : MonoBehaviour {
             ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2); // Move camera to base
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63, 0, 0); // Rotate camera to base
             isselected = false;
-            // Only the last tower touched by a pulse has its boosts removed on sale.
-            if(cta != null) {
-                cta.DUpdate();
-                cta.CDUpdate();
+            // Every tower in range loses this tower's boosts.
+            foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+                cta = col.gameObject.GetComponent<ca_tower_accesor>();
+                if(cta != null) {
+                    cta.DUpdate();
+                    cta.CDUpdate();
+                }
             }
             Destroy(this.gameObject);
         }

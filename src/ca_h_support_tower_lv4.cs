@@ -74,12 +74,12 @@ public class ca_h_support_tower_lv4 : MonoBehaviour {
 		Calculate();
 	}
 
-	void FixedUpdate(){
+	void Update(){
 
 		if (Input.touchCount > 0) {
 			// Taps only open this menu when no other menu is open and select_index is 0, so two
 			// menus can't open at once.
-			if (Input.GetTouch (0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0) {
+			if (Input.GetTouch (0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0 && Time.timeScale != 0) {
 				Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch (0).position);
 		
 				if (Physics.Raycast (ray, out hit)) {	
@@ -234,11 +234,13 @@ public class ca_h_support_tower_lv4 : MonoBehaviour {
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x,ca_GameCore.scaleInt,transform.position.z-2);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler (63, 0, 0);
 			isselected = false;
-			// cta is only the last tower buffed in the latest pulse, so just that one gets its
-			// buffs reset on sale.
-			if(cta != null){
-				cta.DUpdate();
-				cta.CDUpdate();
+			// Every tower in range loses this tower's boosts.
+			foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+				cta = col.gameObject.GetComponent<ca_tower_accesor>();
+				if(cta != null){
+					cta.DUpdate();
+					cta.CDUpdate();
+				}
 			}
 			Destroy(this.gameObject);
 		}

@@ -19,8 +19,8 @@ public class ca_skill_st_armor_reduce : MonoBehaviour {
 
 	public void CastUpdate () {
 
-		// Adds ar back without starting a new timer, while the running dispell will still add ar
-		// again.
+		// Adds ar back without starting a new timer; the support towers stop the running dispell
+		// first and then Cast again with the stronger value.
 		CP.armor = CP.armor + ar;
 		CP.calcarmor_p();
 

@@ -37,8 +37,8 @@ public class ca_skill_st_slow : MonoBehaviour {
 	
 	public void CastUpdate () {
 	
-		// Restores the stored amounts but leaves the dispell coroutine running, which adds them
-		// again on expiry.
+		// Restores the stored amounts without touching the timer; the support towers stop the
+		// running dispell first and then Cast again with the stronger slow.
 		CP.moveSpeed = CP.moveSpeed + slow_p_ms;
 
 		CP.rotationSpeed = CP.rotationSpeed + slow_p_rs;

@@ -80,11 +80,11 @@ public class sk_h_support_tower_lv1 : MonoBehaviour {
 		Calculate();
 	}
 	
-	void  FixedUpdate () {
+	void  Update () {
 		if(Input.touchCount >0){
 			// Only a finished touch opens the window, and only when no other menu is open and
 			// select_index is 0.
-			if(Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0){
+			if(Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && ca_GameCore.select_index == 0 && Time.timeScale != 0){
 				Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch(0).position);
 				if (Physics.Raycast(ray, out hit)) {
 					// towers[1] must be this tower's own collider object for the tap to select it.
@@ -231,11 +231,13 @@ public class sk_h_support_tower_lv1 : MonoBehaviour {
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x,ca_GameCore.scaleInt,transform.position.z-2);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63,0,0);
 			isselected = false;
-			// cta holds only the last tower buffed in the last pulse, so only that one has its
-			// buff reset on sale.
-			if(cta != null){
-				cta.DUpdate();
-				cta.CDUpdate();
+			// Every tower in range loses this tower's boosts.
+			foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+				cta = col.gameObject.GetComponent<ca_tower_accesor>();
+				if(cta != null){
+					cta.DUpdate();
+					cta.CDUpdate();
+				}
 			}
 			Destroy(gameObject);
 		}

@@ -87,12 +87,12 @@ public class sk_h_support_tower_lv2 : MonoBehaviour {
 		Calculate();
 	}
 	
-	void FixedUpdate() {
+	void Update() {
 		
 		if( Input.touchCount > 0 ) {
 			// A finished tap counts only while no build menu is open and select_index is 0, so one
 			// tap cannot open a second panel over another.
-			if( Input.GetTouch(0).phase == TouchPhase.Ended && !ca_GameCore.buildmenu && ca_GameCore.select_index == 0 ) {
+			if( Input.GetTouch(0).phase == TouchPhase.Ended && !ca_GameCore.buildmenu && ca_GameCore.select_index == 0 && Time.timeScale != 0 ) {
 				Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 				if(Physics.Raycast(ray,out hit)){
 					// Only a ray hit on towers[1] opens this tower's panel.
@@ -264,11 +264,13 @@ public class sk_h_support_tower_lv2 : MonoBehaviour {
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x,ca_GameCore.scaleInt,transform.position.z-2.0f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63,0,0);
 			isselected = false;
-			// cta holds the last tower handled by TowerTargets, and it is null when no tower was
-			// ever in range.
-			if ( cta != null ) {
-				cta.DUpdate();
-				cta.CDUpdate();
+			// Every tower in range loses this tower's boosts.
+			foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+				cta = col.gameObject.GetComponent<ca_tower_accesor>();
+				if ( cta != null ) {
+					cta.DUpdate();
+					cta.CDUpdate();
+				}
 			}
 			Destroy(gameObject);
 		}

@@ -89,11 +89,11 @@ public class sk_h_support_tower_lv3 : MonoBehaviour {
 		Calculate();
 	}
 	
-	void FixedUpdate() {
+	void Update() {
 		
 		if( Input.touchCount > 0 ) {
 			// A tap opens the panel only when no menu is open and select_index is 0.
-			if( Input.GetTouch(0).phase == TouchPhase.Ended && !ca_GameCore.buildmenu && ca_GameCore.select_index == 0 ) {
+			if( Input.GetTouch(0).phase == TouchPhase.Ended && !ca_GameCore.buildmenu && ca_GameCore.select_index == 0 && Time.timeScale != 0 ) {
 				Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 				if(Physics.Raycast(ray,out hit)){
 					// Only a ray hit on towers[1] selects this tower.
@@ -264,11 +264,13 @@ public class sk_h_support_tower_lv3 : MonoBehaviour {
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x,ca_GameCore.scaleInt,transform.position.z-2.0f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63,0,0);
 			isselected = false;
-			// cta refers to the last tower buffed by TowerTargets, and it stays null if no tower
-			// was ever in range.
-			if ( cta != null ) {
-				cta.DUpdate();
-				cta.CDUpdate();
+			// Every tower in range loses this tower's boosts.
+			foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+				cta = col.gameObject.GetComponent<ca_tower_accesor>();
+				if ( cta != null ) {
+					cta.DUpdate();
+					cta.CDUpdate();
+				}
 			}
 			Destroy(gameObject);
 		}

@@ -95,9 +95,9 @@ public class sk_h_support_tower_lv4 : MonoBehaviour {
 		Calculate();
 	}
 	
-	void FixedUpdate () {
+	void Update () {
 	  if (Input.touchCount > 0){		
-        if(Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false){	
+        if(Input.GetTouch(0).phase == TouchPhase.Ended && ca_GameCore.buildmenu == false && Time.timeScale != 0){	
             if(ca_GameCore.select_index == 0){
                 Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch(0).position);
                 if (Physics.Raycast(ray, out hit)) { 
@@ -239,10 +239,13 @@ public class sk_h_support_tower_lv4 : MonoBehaviour {
 		 ca_GameCore._camera.transform.position = new Vector3(transform.position.x,ca_GameCore.scaleInt,transform.position.z - 2f);
 	     ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f,0f,0f);;
          isselected=false;
-		 // cta holds only the tower buffed last, so just that one is reset here.
-		 if(cta != null){
-		  cta.DUpdate();
-		  cta.CDUpdate();
+		 // Every tower in range loses this tower's boosts.
+		 foreach(Collider col in Physics.OverlapSphere(transform.position, range, 1 << 10)) {
+		 	cta = col.gameObject.GetComponent<ca_tower_accesor>();
+		 	if(cta != null){
+		 	 cta.DUpdate();
+		 	 cta.CDUpdate();
+		 	}
 		 }
 		 Destroy(gameObject);
     }

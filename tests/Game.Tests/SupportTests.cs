@@ -111,6 +111,26 @@ namespace Game.Tests
 				Assert.True(game.WaitFor(() => creep.curHP < creep.maxHP, 3));
 				Assert.Equal(boost.Damage, creep.maxHP - creep.curHP);
 			}
+			// A sold support tower takes its boosts back from every tower in its range.
+			using (Game game = Game.Map4())
+			{
+				foreach (string spot in new[] { "spot2", "spot3" })
+				{
+					game.Tap(spot);
+					game.Click("BUILD");
+				}
+				game.Tap("spot1");
+				game.ClickIcon(6);
+				game.Click("BUILD");
+				game.Wait(0.7f);
+				ca_tower_accesor[] boosted = Engine.Objects.Select(o => o.GetComponent<ca_tower_accesor>()).Where(c => c != null).ToArray();
+				Assert.Equal(2, boosted.Length);
+				Assert.All(boosted, b => Assert.True(b.Damage > b.towerDamage && b.AttackCD < b.tower_AttackCD));
+				game.Tap(Support(game).name);
+				game.Click("SELL");
+				game.Wait(1.5f);
+				Assert.All(boosted, b => Assert.True(b.Damage == b.towerDamage && b.AttackCD == b.tower_AttackCD));
+			}
 		}
 
 		[Fact]
