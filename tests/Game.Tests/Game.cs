@@ -116,6 +116,15 @@ namespace Game.Tests
 			Click("#" + GUI.LastPass.Where(e => e.Clickable && e.Text == "" && e.Window == null).OrderBy(e => e.Rect.x).ElementAt(n).Number);
 		}
 
+		/// <summary>A support tower built on the spot from its build menu; its first pulse has reached the towers around it.</summary>
+		public void BuildSupport(string spot)
+		{
+			Tap(spot);
+			ClickIcon(6);
+			Click("BUILD");
+			Wait(0.7f);
+		}
+
 		/// <summary>A point beside spot1, within the range of a tower built there.</summary>
 		public static readonly Vector3 Near = new Vector3(1, 0, 3);
 

@@ -101,10 +101,7 @@ namespace Game.Tests
 				ca_h_arrow_tower_lv1 arrow = game.Find<ca_h_arrow_tower_lv1>();
 				ca_tower_accesor boost = arrow.GetComponent<ca_tower_accesor>();
 				Assert.Equal(arrow.damage, boost.Damage);
-				game.Tap("spot2");
-				game.ClickIcon(6);
-				game.Click("BUILD");
-				game.Wait(0.7f);
+				game.BuildSupport("spot2");
 				Assert.Equal(Mathf.RoundToInt(arrow.damage * 1.1f), boost.Damage);
 				Assert.Equal(arrow.AttackCD * 0.9f, boost.AttackCD, 3);
 				ca_creep_params creep = game.Creep("Goblin", Game.Near);
@@ -119,10 +116,7 @@ namespace Game.Tests
 					game.Tap(spot);
 					game.Click("BUILD");
 				}
-				game.Tap("spot1");
-				game.ClickIcon(6);
-				game.Click("BUILD");
-				game.Wait(0.7f);
+				game.BuildSupport("spot1");
 				ca_tower_accesor[] boosted = Engine.Objects.Select(o => o.GetComponent<ca_tower_accesor>()).Where(c => c != null).ToArray();
 				Assert.Equal(2, boosted.Length);
 				Assert.All(boosted, b => Assert.True(b.Damage > b.towerDamage && b.AttackCD < b.tower_AttackCD));

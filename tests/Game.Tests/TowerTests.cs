@@ -303,15 +303,6 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A support tower built on the spot; its first pulse has reached the towers around it.</summary>
-		static void Support(Game game, string spot)
-		{
-			game.Tap(spot);
-			game.ClickIcon(6);
-			game.Click("BUILD");
-			game.Wait(0.7f);
-		}
-
 		[Fact]
 		public void ASupportTowerRaisesABeamsDamageButNotItsReloadTime()
 		{
@@ -319,7 +310,7 @@ namespace Game.Tests
 				using (Game game = Game.Map4())
 				{
 					MonoBehaviour beam = Skilled(game, kind, "b1", 1);
-					Support(game, "spot2");
+					game.BuildSupport("spot2");
 					ca_tower_accesor boost = beam.GetComponent<ca_tower_accesor>();
 					Assert.True(boost.Damage > Field(beam, "damage"));
 					ca_creep_params creep = game.Creep("Goblin", Game.Near);
@@ -330,7 +321,7 @@ namespace Game.Tests
 			{
 				Build(game, "air");
 				ca_h_air_tower_lv3_b1 air = (ca_h_air_tower_lv3_b1)Upgrade(game, "air", "b1", 3);
-				Support(game, "spot2");
+				game.BuildSupport("spot2");
 				Assert.True(air.GetComponent<ca_tower_accesor>().AttackCD < air.AttackCD);
 				game.Tap(air.name);
 				Assert.Contains("Reload Time: " + air.AttackCD + "(" + air.AttackCD + ")", game.Screen);
