@@ -7,48 +7,48 @@ public class ca_map7_checker : MonoBehaviour
 {
     public GUISkin VGS; // viking GUI SKIN
 
-	private int grade; // 16.
+	private int grade;
 	private int nextlevel;
 	private int currgrade;
-	private int result; // 20.
+	private int result;
 
     Rect windowRect;
-    GameObject players_gc; // 27.
-    public static bool showad; // 29.
-    public Texture2D advisor; // 31.
+    GameObject players_gc;
+    public static bool showad;
+    public Texture2D advisor;
 
-    private int guiFontSize; // 51.
+    private int guiFontSize;
 
-    private ca_GameCore ca_gc; // 27.
-    private ca_Spawner ca_sp; // 33.
+    private ca_GameCore ca_gc;
+    private ca_Spawner ca_sp;
 
 
     void Awake()
     {
         // Heights above 800 pixels match no branch, so the font size stays 0.
-        if (Screen.height <= 480) // 56.
+        if (Screen.height <= 480)
         {
             guiFontSize = 20;
         }
 
-        if (Screen.height <= 600 && Screen.height >= 481) // 57.
+        if (Screen.height <= 600 && Screen.height >= 481)
         {
             guiFontSize = 24;
         }
 
-        if (Screen.height <= 800 && Screen.height >= 601) // 58.
+        if (Screen.height <= 800 && Screen.height >= 601)
         {
             guiFontSize = 30;
         }
 
-        players_gc = GameObject.FindWithTag("MainCamera"); // 27.
-        ca_gc = players_gc.GetComponent<ca_GameCore>(); // 27.
-        ca_sp = GetComponent<ca_Spawner>(); // 33.
+        players_gc = GameObject.FindWithTag("MainCamera");
+        ca_gc = players_gc.GetComponent<ca_GameCore>();
+        ca_sp = GetComponent<ca_Spawner>();
 
         // Must match the literal 35 used in FixedUpdate.
-        ca_gc.max_waves = 35; // 35.
+        ca_gc.max_waves = 35;
 
-        windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f); // 48.
+        windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f);
     }
 
 
@@ -56,11 +56,11 @@ public class ca_map7_checker : MonoBehaviour
 	void Start ()
     {
 		// A missing key reads as 0.
-		nextlevel = PlayerPrefs.GetInt("Level8Grade"); // 16.
-		currgrade = PlayerPrefs.GetInt("Level7Grade"); // 16.
-        showad = true; // 29.
-        ca_GameCore.buildmenu = true; // 27.
-        ca_GameCore.cameramove = false; // 27.
+		nextlevel = PlayerPrefs.GetInt("Level8Grade");
+		currgrade = PlayerPrefs.GetInt("Level7Grade");
+        showad = true;
+        ca_GameCore.buildmenu = true;
+        ca_GameCore.cameramove = false;
         ca_GameCore.gold = 100;
 	}
 
@@ -68,110 +68,110 @@ public class ca_map7_checker : MonoBehaviour
     {
         // Finishes at wave 35 with no enemies left, at least one life and no wave panel or
         // countdown active.
-        if (ca_gc.Wave == 35 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) // 20.
+        if (ca_gc.Wave == 35 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
         {
             // Escaped enemies; e.g. 40 spawned, 35 killed gives 5, which is grade 2.
-            result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps; // 20.
+            result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
 
             // Grade 5 always overwrites the stored grade.
-            if(result == 0) // 17.
+            if(result == 0)
             {
-                grade = 5; // 16.              
+                grade = 5;
 
-				PlayerPrefs.SetInt("Level7Grade", grade); // 16.
+				PlayerPrefs.SetInt("Level7Grade", grade);
             }
-			else if (result == 1 || result == 2) // 20.
+			else if (result == 1 || result == 2)
 			{
 				// Writes only if the saved grade is not higher, keeping the best result.
-				grade = 4; // 16.
-				if(currgrade <= 4) // 16. // 20.
+				grade = 4;
+				if(currgrade <= 4)
 				{
 
-					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level7Grade", grade);
 				}
 			}
-			else if (result == 3 || result == 4) // 20.
+			else if (result == 3 || result == 4)
 			{
-				grade = 3; // 16.
-				if(currgrade <= 3) // 16. // 20.
+				grade = 3;
+				if(currgrade <= 3)
 				{
 
-					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level7Grade", grade);
 				}
 			}
-			else if (result == 5 || result == 6) // 20.
+			else if (result == 5 || result == 6)
 			{
-				grade = 2; // 16.
-				if(currgrade <= 2) // 16. // 20.
+				grade = 2;
+				if(currgrade <= 2)
 				{
 
-					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level7Grade", grade);
 				}
 			}
-			else if (result == 7 || result == 8 || result == 9) // 20.
+			else if (result == 7 || result == 8 || result == 9)
 			{
 				// Ten or more escapes fall through and nothing is saved.
-				grade = 1; // 16.
-				if(currgrade <= 1) // 16. // 20.
+				grade = 1;
+				if(currgrade <= 1)
 				{
 
-					PlayerPrefs.SetInt("Level7Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level7Grade", grade);
 				}
 			}
 
 			// The gift is granted only when Level8Grade holds exactly 6, and that value is then
 			// reset to 0.
-			if(nextlevel == 6) // 16.
+			if(nextlevel == 6)
 			{
-				PlayerPrefs.SetInt("gift", 1); // 16.
-				PlayerPrefs.SetInt("Level8Grade", 0); // 16.
+				PlayerPrefs.SetInt("gift", 1);
+				PlayerPrefs.SetInt("Level8Grade", 0);
 			}
 
             // Stage 8 follows after the results screen.
-            PlayerPrefs.SetInt("LevelToLoad", 8); // 3.
+            PlayerPrefs.SetInt("LevelToLoad", 8);
 
-            ca_results.grade = grade; // 17.
-            ca_results.killed = ca_GameCore.killed_creeps; // 17.
-            ca_results.spawned = ca_GameCore.spawned_creeps; // 17.
-            ca_results.goldEarned = ca_GameCore.goldEarned; // 17.
-            ca_results.towersBuilt = ca_GameCore.towersBuilt; // 17.
-            ca_results.towersSold = ca_GameCore.towersSold; // 17.
+            ca_results.grade = grade;
+            ca_results.killed = ca_GameCore.killed_creeps;
+            ca_results.spawned = ca_GameCore.spawned_creeps;
+            ca_results.goldEarned = ca_GameCore.goldEarned;
+            ca_results.towersBuilt = ca_GameCore.towersBuilt;
+            ca_results.towersSold = ca_GameCore.towersSold;
 
-            Application.LoadLevel("ca_results"); // 2; 17. // 27.
+            Application.LoadLevel("ca_results");
         }
 
         // Stops spawning as soon as wave 35 is reached.
-        if(ca_gc.Wave == 35) // 33.
+        if(ca_gc.Wave == 35)
         {
-            ca_sp.stopall(); // 33.
+            ca_sp.stopall();
         }
     }
 
     void OnGUI()
     {
-        GUI.skin = VGS; // 49.
-        GUI.skin.label.fontSize = guiFontSize; // 52.
-        GUI.skin.button.fontSize = guiFontSize; // 53.
+        GUI.skin = VGS;
+        GUI.skin.label.fontSize = guiFontSize;
+        GUI.skin.button.fontSize = guiFontSize;
 
-        if (showad == true) // 29.
+        if (showad == true)
         {
             // Window id 2 is shared with the other stage checkers.
-            GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty); // 29.
+            GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
         }
     }
 
-    void DoAdvisorWindow(int windowID) // 32.
+    void DoAdvisorWindow(int windowID)
     {
-        GUI.DrawTexture(new Rect(Screen.width * 0.04f, Screen.height * 0.05f, Screen.width * 0.2f, Screen.height * 0.334f), advisor); // 32.
-        GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.05f, Screen.width * 0.45f, Screen.height * 0.5f), "My Lord, have you ever heard about centaurs? They are half-human, half-horse creatures. It is said that their wounds heal quickly."); // 29.
+        GUI.DrawTexture(new Rect(Screen.width * 0.04f, Screen.height * 0.05f, Screen.width * 0.2f, Screen.height * 0.334f), advisor);
+        GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.05f, Screen.width * 0.45f, Screen.height * 0.5f), "My Lord, have you ever heard about centaurs? They are half-human, half-horse creatures. It is said that their wounds heal quickly.");
 
-        if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK")) // 29.
+        if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK"))
         {
             // Hides the advisor and hands back control: menu closed, camera free, wave info shown.
-            showad = false; // 29.
-            ca_GameCore.buildmenu = false; // 27.
-            ca_GameCore.cameramove = true; // 27.
-            ca_gc.showwaveinfo = true; // 27.
+            showad = false;
+            ca_GameCore.buildmenu = false;
+            ca_GameCore.cameramove = true;
+            ca_gc.showwaveinfo = true;
         }
     }
 }

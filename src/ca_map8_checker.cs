@@ -7,32 +7,32 @@ public class ca_map8_checker : MonoBehaviour
 {
     public GUISkin VGS; // viking GUI SKIN
 
-	private int grade; // 16.
+	private int grade;
 	private int nextlevel;
 	private int currgrade;
-	private int result; // 20.
+	private int result;
 
     Rect windowRect;
-    GameObject players_gc; // 27.
-    public static bool showad; // 29.
-    public Texture2D advisor; // 31.
+    GameObject players_gc;
+    public static bool showad;
+    public Texture2D advisor;
 
-    private int guiFontSize; // 51.
+    private int guiFontSize;
 
-    private ca_GameCore ca_gc; // 27.
-    private ca_Spawner ca_sp; // 33.
+    private ca_GameCore ca_gc;
+    private ca_Spawner ca_sp;
 
 
     void Awake()
     {
-        players_gc = GameObject.FindWithTag("MainCamera"); // 27.
-        ca_gc = players_gc.GetComponent<ca_GameCore>(); // 27.
-        ca_sp = GetComponent<ca_Spawner>(); // 33.
+        players_gc = GameObject.FindWithTag("MainCamera");
+        ca_gc = players_gc.GetComponent<ca_GameCore>();
+        ca_sp = GetComponent<ca_Spawner>();
 
         // Must match the literal 40 checked in FixedUpdate.
-        ca_gc.max_waves = 40; // 35.
+        ca_gc.max_waves = 40;
 
-        windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f); // 48.
+        windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f);
     }
 
 
@@ -40,27 +40,27 @@ public class ca_map8_checker : MonoBehaviour
 	void Start ()
     {
         // Font size is chosen in Start here rather than Awake; heights above 800 leave it at 0.
-        if (Screen.height <= 480) // 56.
+        if (Screen.height <= 480)
         {
             guiFontSize = 20;
         }
 
-        if (Screen.height <= 600 && Screen.height >= 481) // 57.
+        if (Screen.height <= 600 && Screen.height >= 481)
         {
             guiFontSize = 24;
         }
 
-        if (Screen.height <= 800 && Screen.height >= 601) // 58.
+        if (Screen.height <= 800 && Screen.height >= 601)
         {
             guiFontSize = 30;
         }
 
 		// Both keys read 0 when never saved.
-		nextlevel = PlayerPrefs.GetInt("Level9Grade"); // 16.
-		currgrade = PlayerPrefs.GetInt("Level8Grade"); // 16.
-        showad = true; // 29.
-        ca_GameCore.buildmenu = true; // 27.
-        ca_GameCore.cameramove = false; // 27.
+		nextlevel = PlayerPrefs.GetInt("Level9Grade");
+		currgrade = PlayerPrefs.GetInt("Level8Grade");
+        showad = true;
+        ca_GameCore.buildmenu = true;
+        ca_GameCore.cameramove = false;
         ca_GameCore.gold = 100;
 	}
 
@@ -68,108 +68,108 @@ public class ca_map8_checker : MonoBehaviour
     {
         // Finishes at wave 40 with the field cleared, lives remaining and no wave panel or
         // countdown active.
-        if (ca_gc.Wave == 40 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) // 20.
+        if (ca_gc.Wave == 40 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
         {
             // Escaped enemies; e.g. 50 spawned, 49 killed gives 1, which is grade 4.
-            result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps; // 20.
+            result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
 
             // Unconditional overwrite for a flawless run.
-            if(result == 0) // 17.
+            if(result == 0)
             {
-                grade = 5; // 16.              
+                grade = 5;
 
-				PlayerPrefs.SetInt("Level8Grade", grade); // 16.
+				PlayerPrefs.SetInt("Level8Grade", grade);
             }
-			else if (result == 1 || result == 2) // 20.
+			else if (result == 1 || result == 2)
 			{
 				// Keeps the best grade; lower results do not overwrite it.
-				grade = 4; // 16.
-				if(currgrade <= 4) // 16. // 20.
+				grade = 4;
+				if(currgrade <= 4)
 				{
 
-					PlayerPrefs.SetInt("Level8Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level8Grade", grade);
 				}
 			}
-			else if (result == 3 || result == 4) // 20.
+			else if (result == 3 || result == 4)
 			{
-				grade = 3; // 16.
-				if(currgrade <= 3) // 16. // 20.
+				grade = 3;
+				if(currgrade <= 3)
 				{
 
-					PlayerPrefs.SetInt("Level8Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level8Grade", grade);
 				}
 			}
-			else if (result == 5 || result == 6) // 20.
+			else if (result == 5 || result == 6)
 			{
-				grade = 2; // 16.
-				if(currgrade <= 2) // 16. // 20.
+				grade = 2;
+				if(currgrade <= 2)
 				{
 
-					PlayerPrefs.SetInt("Level8Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level8Grade", grade);
 				}
 			}
-			else if (result == 7 || result == 8 || result == 9) // 20.
+			else if (result == 7 || result == 8 || result == 9)
 			{
 				// Results of 10 and above store nothing.
-				grade = 1; // 16.
-				if(currgrade <= 1) // 16. // 20.
+				grade = 1;
+				if(currgrade <= 1)
 				{
 
-					PlayerPrefs.SetInt("Level8Grade", grade); // 16.
+					PlayerPrefs.SetInt("Level8Grade", grade);
 				}
 			}
 
 			// Grants a gift only when Level9Grade is exactly 6, then resets it to 0.
-			if(nextlevel == 6) // 16.
+			if(nextlevel == 6)
 			{
-				PlayerPrefs.SetInt("gift", 1); // 16.
-				PlayerPrefs.SetInt("Level9Grade", 0); // 16.
+				PlayerPrefs.SetInt("gift", 1);
+				PlayerPrefs.SetInt("Level9Grade", 0);
 			}
 
             // Stage 9 follows after the results screen.
-            PlayerPrefs.SetInt("LevelToLoad", 9); // 3.
+            PlayerPrefs.SetInt("LevelToLoad", 9);
 
-            ca_results.grade = grade; // 17.
-            ca_results.killed = ca_GameCore.killed_creeps; // 17.
-            ca_results.spawned = ca_GameCore.spawned_creeps; // 17.
-            ca_results.goldEarned = ca_GameCore.goldEarned; // 17.
-            ca_results.towersBuilt = ca_GameCore.towersBuilt; // 17.
-            ca_results.towersSold = ca_GameCore.towersSold; // 17.
+            ca_results.grade = grade;
+            ca_results.killed = ca_GameCore.killed_creeps;
+            ca_results.spawned = ca_GameCore.spawned_creeps;
+            ca_results.goldEarned = ca_GameCore.goldEarned;
+            ca_results.towersBuilt = ca_GameCore.towersBuilt;
+            ca_results.towersSold = ca_GameCore.towersSold;
 
-            Application.LoadLevel("ca_results"); // 2; 17. // 27.
+            Application.LoadLevel("ca_results");
         }
 
         // Stops spawning once wave 40 begins.
-        if(ca_gc.Wave == 40) // 33.
+        if(ca_gc.Wave == 40)
         {
-            ca_sp.stopall(); // 33.
+            ca_sp.stopall();
         }
     }
 
     void OnGUI()
     {
-        GUI.skin = VGS; // 49.
-        GUI.skin.label.fontSize = guiFontSize; // 52.
-        GUI.skin.button.fontSize = guiFontSize; // 53.
+        GUI.skin = VGS;
+        GUI.skin.label.fontSize = guiFontSize;
+        GUI.skin.button.fontSize = guiFontSize;
 
-        if (showad == true) // 29.
+        if (showad == true)
         {
-            GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty); // 29.
+            GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
         }
     }
 
-    void DoAdvisorWindow(int windowID) // 32.
+    void DoAdvisorWindow(int windowID)
     {
-        GUI.DrawTexture(new Rect(Screen.width * 0.04f, Screen.height * 0.05f, Screen.width * 0.2f, Screen.height * 0.334f), advisor); // 32.
-        GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.05f, Screen.width * 0.45f, Screen.height * 0.5f), "My Lord, luckily I have never happened to visit these horrible dungeons. And you?"); // 29.
+        GUI.DrawTexture(new Rect(Screen.width * 0.04f, Screen.height * 0.05f, Screen.width * 0.2f, Screen.height * 0.334f), advisor);
+        GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.05f, Screen.width * 0.45f, Screen.height * 0.5f), "My Lord, luckily I have never happened to visit these horrible dungeons. And you?");
 
-        if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK")) // 29.
+        if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK"))
         {
             // Dismissing the advisor unlocks the camera and starts showing wave info.
-            showad = false; // 29.
-            ca_GameCore.buildmenu = false; // 27.
-            ca_GameCore.cameramove = true; // 27.
-            ca_gc.showwaveinfo = true; // 27.
+            showad = false;
+            ca_GameCore.buildmenu = false;
+            ca_GameCore.cameramove = true;
+            ca_gc.showwaveinfo = true;
         }
     }
 }

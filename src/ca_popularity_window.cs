@@ -7,40 +7,40 @@ using UnityEngine;
 /// </summary>
 public class ca_popularity_window : MonoBehaviour 
 {
-    public Texture2D[] LeaderPortraits; // Leader portraits; 31.
-    public int hqp; // 2.
-    public int eqp; // 2.
-    public int bqp; // 2.
-    public int dqp; // 2.
+    public Texture2D[] LeaderPortraits;
+    public int hqp;
+    public int eqp;
+    public int bqp;
+    public int dqp;
     /// <summary>
     /// Static and loaded from the "gift" key, which the stage checkers set to 1.
     /// </summary>
-    public static int gift_storage; // 16.
+    public static int gift_storage;
     public float damage_inc;
     public float atkspd_inc;
     public float slowing;
     public float armor_reduce;
 
-    public CampaignMap CM; // 2.
+    public CampaignMap CM;
 
 
     // Use this for initialization
     void Start()
     {
         // Needs a CampaignMap on the same object; Update dereferences it each frame.
-        CM = GetComponent<CampaignMap>(); // 2.
+        CM = GetComponent<CampaignMap>();
         // Only the value 1 enables the gift buttons, so a stored count above 1 shows none.
-        gift_storage = PlayerPrefs.GetInt("gift"); // 16.
+        gift_storage = PlayerPrefs.GetInt("gift");
     }
 	
     // Update is called once per frame
     void Update()
     {
         // Escape leaves this window and returns to the map window.
-        if (Input.GetKeyUp(KeyCode.Escape) && CM.doPopWindow == true) // 2.
+        if (Input.GetKeyUp(KeyCode.Escape) && CM.doPopWindow == true)
         {
-            CM.doMapWindow = true; // 2.
-            CM.doPopWindow = false; // 2.
+            CM.doMapWindow = true;
+            CM.doPopWindow = false;
         }
     }
 
@@ -48,7 +48,7 @@ public class ca_popularity_window : MonoBehaviour
     /// Window callback; the bonus fields are shown as stored and only change after a gift or a
     /// ReadPop call.
     /// </summary>
-    public void DoPopWindow(int windowID) // 2.
+    public void DoPopWindow(int windowID)
     {
         // Fractions are shown as percentages, e.g. 0.03 becomes "3%".
         GUI.Label(new Rect(Screen.width * 0.04f, Screen.height * 0.5f, Screen.width * 0.38f, Screen.height * 0.1f), "Damage + " + Mathf.RoundToInt(damage_inc * 100.0f) + "%");
@@ -57,19 +57,19 @@ public class ca_popularity_window : MonoBehaviour
         // Armor reduction is shown as a raw amount, not a percentage.
         GUI.Label(new Rect(Screen.width * 0.76f, Screen.height * 0.5f, Screen.width * 0.38f, Screen.height * 0.1f), "Armor Reduce + " + armor_reduce);
 
-        GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Humans"); // 31.
-        GUI.Label(new Rect(Screen.width * 0.35f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Elves"); // 31.
-        GUI.Label(new Rect(Screen.width * 0.56f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Barbarians"); // 31.
-        GUI.Label(new Rect(Screen.width * 0.81f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Dwarves"); // 31.
+        GUI.Label(new Rect(Screen.width * 0.1f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Humans");
+        GUI.Label(new Rect(Screen.width * 0.35f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Elves");
+        GUI.Label(new Rect(Screen.width * 0.56f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Barbarians");
+        GUI.Label(new Rect(Screen.width * 0.81f, Screen.height * 0.05f, Screen.width * 0.38f, Screen.height * 0.1f), "Dwarves");
 
-        GUI.DrawTexture(new Rect(Screen.width * 0.04f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[0]); // 31.
-        GUI.DrawTexture(new Rect(Screen.width * 0.28f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[1]); // 31.
-        GUI.DrawTexture(new Rect(Screen.width * 0.52f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[2]); // 31.
-        GUI.DrawTexture(new Rect(Screen.width * 0.76f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[3]); // 31.
+        GUI.DrawTexture(new Rect(Screen.width * 0.04f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[0]);
+        GUI.DrawTexture(new Rect(Screen.width * 0.28f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[1]);
+        GUI.DrawTexture(new Rect(Screen.width * 0.52f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[2]);
+        GUI.DrawTexture(new Rect(Screen.width * 0.76f, Screen.height * 0.15f, Screen.width * 0.2f, Screen.height * 0.334f), LeaderPortraits[3]);
 
         // Allows one gift per grant; after a click gift_storage becomes 0 and the buttons
         // disappear.
-        if(gift_storage == 1) // 16.
+        if(gift_storage == 1)
         {     
             if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.6f, Screen.width * 0.2f, Screen.height * 0.15f), "Send a gift") == true)
             {
@@ -121,13 +121,13 @@ public class ca_popularity_window : MonoBehaviour
             }
         }
 
-        GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.8f, Screen.width * 0.4f, Screen.height * 0.2f), "WORKS ONLY FOR SUPPORT TOWERS"); // 7.
+        GUI.Label(new Rect(Screen.width * 0.3f, Screen.height * 0.8f, Screen.width * 0.4f, Screen.height * 0.2f), "WORKS ONLY FOR SUPPORT TOWERS");
     }
 
     /// <summary>
     /// Reloads gift counts and bonuses; unsaved keys read as 0.
     /// </summary>
-    public void ReadPop() // 2.
+    public void ReadPop()
     {
         hqp = PlayerPrefs.GetInt("HQP");
         eqp = PlayerPrefs.GetInt("EQP");
