@@ -30,7 +30,7 @@ public class ca_map10_checker : MonoBehaviour {
 		
 		// Sets the wave limit in Awake so the game core has it before any Start runs.
 		ca_gc.max_waves = 50;
-		windowRect = new Rect(0, 0, (float)Screen.width*0.8f, (float)Screen.height*0.7f);
+		windowRect = new Rect(0, 0, Screen.width*0.8f, Screen.height*0.7f);
 	}
 	
 	void Start() {
@@ -60,7 +60,7 @@ public class ca_map10_checker : MonoBehaviour {
 	void FixedUpdate() {
 		// The level ends only when the last wave is cleared, at least one life remains, and no
 		// wave info or wave panel is showing.
-		if((ca_gc.Wave == 50) && (ca_GameCore.enemycounter <= 0) && (ca_GameCore.Lives >= 1) && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) {
+		if((ca_gc.Wave == ca_gc.max_waves) && (ca_GameCore.enemycounter <= 0) && (ca_GameCore.Lives >= 1) && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) {
 			// Escaped enemies = spawned - killed. Example: 30 spawned, 27 killed gives 3, which is
 			// grade 3.
 			result = (ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps);
@@ -113,7 +113,7 @@ public class ca_map10_checker : MonoBehaviour {
 		
 		// This runs every step on wave 50, so the spawner is kept stopped while the last wave is
 		// being cleared.
-		if(ca_gc.Wave == 50) {
+		if(ca_gc.Wave == ca_gc.max_waves) {
 			ca_sp.stopall();
 		}
 			

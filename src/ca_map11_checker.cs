@@ -30,7 +30,7 @@ public class ca_map11_checker : MonoBehaviour {
 		
 		// The wave limit is set before any Start so the game core sees 55.
 		ca_gc.max_waves = 55;
-		windowRect = new Rect(0, 0, (float)Screen.width*0.8f, (float)Screen.height*0.7f);
+		windowRect = new Rect(0, 0, Screen.width*0.8f, Screen.height*0.7f);
 	}
 	
 	void Start() {
@@ -58,7 +58,7 @@ public class ca_map11_checker : MonoBehaviour {
 	// Check condition after every wave
 	void FixedUpdate() {
 		// Requires the final wave cleared, at least one life left and no wave UI showing.
-		if((ca_gc.Wave == 55) && (ca_GameCore.enemycounter <= 0) && (ca_GameCore.Lives >= 1) && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) {
+		if((ca_gc.Wave == ca_gc.max_waves) && (ca_GameCore.enemycounter <= 0) && (ca_GameCore.Lives >= 1) && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) {
 			// Escaped = spawned - killed. Example: 40 spawned, 35 killed gives 5, which is grade
 			// 2.
 			result = (ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps);
@@ -110,7 +110,7 @@ public class ca_map11_checker : MonoBehaviour {
 		}
 		
 		// Called every step while on wave 55, so no more creeps are spawned after the last wave.
-		if(ca_gc.Wave == 55) {
+		if(ca_gc.Wave == ca_gc.max_waves) {
 			ca_sp.stopall();
 		}
 			

@@ -29,7 +29,7 @@ public class ca_map12_checker : MonoBehaviour {
 		
 		// The wave limit is set in Awake, ahead of every Start.
 		ca_gc.max_waves = 60;
-		windowRect = new Rect(0, 0, (float)Screen.width*0.8f, (float)Screen.height*0.7f);
+		windowRect = new Rect(0, 0, Screen.width*0.8f, Screen.height*0.7f);
 	}
 	
 	void Start() {
@@ -56,7 +56,7 @@ public class ca_map12_checker : MonoBehaviour {
 	void FixedUpdate() {
 		// The level ends once the last wave is cleared with at least one life left and no wave UI
 		// open.
-		if((ca_gc.Wave == 60) && (ca_GameCore.enemycounter <= 0) && (ca_GameCore.Lives >= 1) && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) {
+		if((ca_gc.Wave == ca_gc.max_waves) && (ca_GameCore.enemycounter <= 0) && (ca_GameCore.Lives >= 1) && ca_gc.showwaveinfo == false && ca_gc.wc_active == false) {
 			// Escaped = spawned - killed. Example: 25 spawned, 24 killed gives 1, which is grade
 			// 4.
 			result = (ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps);
@@ -103,7 +103,7 @@ public class ca_map12_checker : MonoBehaviour {
 		}
 		
 		// Calling stopall every step keeps spawning halted while on wave 60.
-		if(ca_gc.Wave == 60) {
+		if(ca_gc.Wave == ca_gc.max_waves) {
 			ca_sp.stopall();
 		}
 			

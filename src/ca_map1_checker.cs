@@ -37,8 +37,7 @@ public class ca_map1_checker : MonoBehaviour
 		ca_gc = players_gc.GetComponent<ca_GameCore>(); 
 		ca_sp = GetComponent<ca_Spawner>();
 		windowRect = new Rect(0,0, Screen.width* 0.8f, Screen.height*0.7f);
-		// Set in Awake so ca_GameCore has the wave limit before any Start runs; it must match the
-		// Wave == 5 checks below.
+		// Set in Awake so ca_GameCore has the wave limit before any Start runs.
 		ca_gc.max_waves = 5; 
 	}
 	
@@ -74,7 +73,7 @@ public class ca_map1_checker : MonoBehaviour
 	void FixedUpdate()
 	{	
 		//if  the enemycounter will be 0 itll end the game
-		if (ca_gc.Wave == 5  && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
+		if (ca_gc.Wave == ca_gc.max_waves && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
 		    && (ca_gc.showwaveinfo == false) && (ca_gc.wc_active == false))
 			{
 				// Escaped enemies, e.g. 10 spawned and 7 killed gives 3, which is 3 stars; 10 or
@@ -147,7 +146,7 @@ public class ca_map1_checker : MonoBehaviour
 		
 		// Runs every physics step once the last wave is reached, independent of whether it is
 		// cleared.
-		if (ca_gc.Wave == 5)
+		if (ca_gc.Wave == ca_gc.max_waves)
 		{
 			ca_sp.stopall();
 		}	

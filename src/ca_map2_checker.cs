@@ -31,7 +31,6 @@ public class ca_map2_checker : MonoBehaviour
 		players_gc = GameObject.FindWithTag("MainCamera");
 		ca_gc = players_gc.GetComponent<ca_GameCore>();
 		ca_sp = GetComponent<ca_Spawner>();
-		// Must match the Wave == 10 checks in FixedUpdate.
 		ca_gc.max_waves = 10; 
 		windowRect = new Rect(0,0, Screen.width* 0.8f, Screen.height*0.7f);
 	}
@@ -67,7 +66,7 @@ public class ca_map2_checker : MonoBehaviour
 	void FixedUpdate()
 	{
 		//if  the enemycounter will be 0 itll end the game
-		if (ca_gc.Wave == 10  && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
+		if (ca_gc.Wave == ca_gc.max_waves && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
 		    && (ca_gc.showwaveinfo == false) && (ca_gc.wc_active == false))
 			{
 				// Escapes are spawned minus killed; 0 gives 5 stars, 9 gives 1, and 10 or more
@@ -132,7 +131,7 @@ public class ca_map2_checker : MonoBehaviour
 			
 			}
 			// Stops spawning once the final wave is reached, cleared or not.
-			if (ca_gc.Wave == 10)
+			if (ca_gc.Wave == ca_gc.max_waves)
 		{
 			ca_sp.stopall();
 		}	

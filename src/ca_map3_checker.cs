@@ -27,7 +27,7 @@ public class ca_map3_checker : MonoBehaviour
 		players_gc = GameObject.FindWithTag("MainCamera");
 		ca_gc = players_gc.GetComponent<ca_GameCore>(); 
 		ca_sp = GetComponent<ca_Spawner>();
-		// Must agree with the Wave == 15 checks below; set in Awake ahead of any Start.
+		// Set in Awake ahead of any Start.
 		ca_gc.max_waves = 15; 
 		windowRect = new Rect(0,0, Screen.width* 0.8f, Screen.height*0.7f);
 	}
@@ -63,7 +63,7 @@ public class ca_map3_checker : MonoBehaviour
 	void FixedUpdate()
 	{
 		//if  the enemycounter will be 0 itll end the game
-		if (ca_gc.Wave == 15  && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
+		if (ca_gc.Wave == ca_gc.max_waves && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
 		    && (ca_gc.showwaveinfo == false) && (ca_gc.wc_active == false))
 			{
 				// For example 20 spawned and 15 killed is 5 escapes, giving 2 stars; 10 or more
@@ -130,7 +130,7 @@ public class ca_map3_checker : MonoBehaviour
 			}
 		
 			// Halts the spawner from the final wave on, every physics step.
-			if (ca_gc.Wave == 15)
+			if (ca_gc.Wave == ca_gc.max_waves)
 			{
 				ca_sp.stopall();
 			}	

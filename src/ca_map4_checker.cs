@@ -44,7 +44,6 @@ public class ca_map4_checker : MonoBehaviour
 		players_gc = GameObject.FindWithTag("MainCamera");
 		ca_gc = players_gc.GetComponent<ca_GameCore>(); 
 		ca_sp = GetComponent<ca_Spawner>();
-		// Has to equal the Wave == 20 checks in FixedUpdate.
 		ca_gc.max_waves = 20; 
 		windowRect = new Rect(0,0, Screen.width* 0.8f, Screen.height*0.7f);
 	}
@@ -64,7 +63,7 @@ public class ca_map4_checker : MonoBehaviour
 	void FixedUpdate()
 	{
 		//if  the enemycounter will be 0 itll end the game
-		if (ca_gc.Wave == 20 && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
+		if (ca_gc.Wave == ca_gc.max_waves && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
 		    && (ca_gc.showwaveinfo == false) && (ca_gc.wc_active == false))
 			{
 				// Escapes decide the stars: 0 is 5, 1–2 is 4, 3–4 is 3, 5–6 is 2, 7–9 is 1, more
@@ -130,7 +129,7 @@ public class ca_map4_checker : MonoBehaviour
 			}
 		
 		// Runs each physics step once wave 20 is reached, stopping all spawning.
-		if (ca_gc.Wave == 20)
+		if (ca_gc.Wave == ca_gc.max_waves)
 		{
 			ca_sp.stopall();
 		}	

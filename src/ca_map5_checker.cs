@@ -43,7 +43,6 @@ public class ca_map5_checker : MonoBehaviour
 		players_gc = GameObject.FindWithTag("MainCamera");
 		ca_gc = players_gc.GetComponent<ca_GameCore>(); 
 		ca_sp = GetComponent<ca_Spawner>();
-		// Must match the Wave == 25 checks below.
 		ca_gc.max_waves = 25; 
 		windowRect = new Rect(0,0, Screen.width* 0.8f, Screen.height*0.7f);
 	}
@@ -63,7 +62,7 @@ public class ca_map5_checker : MonoBehaviour
 	void FixedUpdate()
 	{
 		//if  the enemycounter will be 0 itll end the game
-		if (ca_gc.Wave == 25  && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
+		if (ca_gc.Wave == ca_gc.max_waves && (ca_GameCore.enemycounter <= 0) && ca_GameCore.Lives >= 1
 		    && (ca_gc.showwaveinfo == false) && (ca_gc.wc_active == false))
 			{
 				// For example 40 spawned and 38 killed is 2 escapes, 4 stars; 10 or more escapes
@@ -128,7 +127,7 @@ public class ca_map5_checker : MonoBehaviour
 		Application.LoadLevel("ca_results");
 			}
 		
-		if (ca_gc.Wave == 25)
+		if (ca_gc.Wave == ca_gc.max_waves)
 		{
 			ca_sp.stopall();
 		}	

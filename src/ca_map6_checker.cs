@@ -48,8 +48,6 @@ public class ca_map6_checker : MonoBehaviour
         ca_gc = players_gc.GetComponent<ca_GameCore>();
         ca_sp = GetComponent<ca_Spawner>();
 
-        // This stage runs 30 waves; the checks in FixedUpdate compare against the same literal, so
-        // both must change together.
         ca_gc.max_waves = 30;
 
         windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f);
@@ -75,7 +73,7 @@ public class ca_map6_checker : MonoBehaviour
         // Finishes only once wave 30 is reached, no enemies remain, at least one life is left and
         // no wave panel or wave countdown is active; it runs every physics step until the scene
         // load takes effect.
-        if (ca_gc.Wave == 30 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
+        if (ca_gc.Wave == ca_gc.max_waves && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
         {
             // Escaped enemies, e.g. 32 spawned and 29 killed gives 3, which earns grade 3.
             result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
@@ -151,7 +149,7 @@ public class ca_map6_checker : MonoBehaviour
 
         // Runs even before the finish conditions hold, so the spawner is told to stop as soon as
         // the final wave begins.
-        if(ca_gc.Wave == 30)
+        if(ca_gc.Wave == ca_gc.max_waves)
         {
             ca_sp.stopall();
         }

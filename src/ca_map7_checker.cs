@@ -45,7 +45,6 @@ public class ca_map7_checker : MonoBehaviour
         ca_gc = players_gc.GetComponent<ca_GameCore>();
         ca_sp = GetComponent<ca_Spawner>();
 
-        // Must match the literal 35 used in FixedUpdate.
         ca_gc.max_waves = 35;
 
         windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f);
@@ -68,7 +67,7 @@ public class ca_map7_checker : MonoBehaviour
     {
         // Finishes at wave 35 with no enemies left, at least one life and no wave panel or
         // countdown active.
-        if (ca_gc.Wave == 35 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
+        if (ca_gc.Wave == ca_gc.max_waves && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
         {
             // Escaped enemies; e.g. 40 spawned, 35 killed gives 5, which is grade 2.
             result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
@@ -141,7 +140,7 @@ public class ca_map7_checker : MonoBehaviour
         }
 
         // Stops spawning as soon as wave 35 is reached.
-        if(ca_gc.Wave == 35)
+        if(ca_gc.Wave == ca_gc.max_waves)
         {
             ca_sp.stopall();
         }

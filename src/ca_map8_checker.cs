@@ -29,7 +29,6 @@ public class ca_map8_checker : MonoBehaviour
         ca_gc = players_gc.GetComponent<ca_GameCore>();
         ca_sp = GetComponent<ca_Spawner>();
 
-        // Must match the literal 40 checked in FixedUpdate.
         ca_gc.max_waves = 40;
 
         windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f);
@@ -68,7 +67,7 @@ public class ca_map8_checker : MonoBehaviour
     {
         // Finishes at wave 40 with the field cleared, lives remaining and no wave panel or
         // countdown active.
-        if (ca_gc.Wave == 40 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
+        if (ca_gc.Wave == ca_gc.max_waves && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
         {
             // Escaped enemies; e.g. 50 spawned, 49 killed gives 1, which is grade 4.
             result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
@@ -140,7 +139,7 @@ public class ca_map8_checker : MonoBehaviour
         }
 
         // Stops spawning once wave 40 begins.
-        if(ca_gc.Wave == 40)
+        if(ca_gc.Wave == ca_gc.max_waves)
         {
             ca_sp.stopall();
         }

@@ -29,7 +29,6 @@ public class ca_map9_checker : MonoBehaviour
         ca_gc = players_gc.GetComponent<ca_GameCore>();
         ca_sp = GetComponent<ca_Spawner>();
 
-        // Must match the literal 45 checked in FixedUpdate.
         ca_gc.max_waves = 45;
 
         windowRect = new Rect(0, 0, Screen.width * 0.8f, Screen.height * 0.7f);
@@ -68,7 +67,7 @@ public class ca_map9_checker : MonoBehaviour
     {
         // Finishes at wave 45 once no enemies remain, lives are left and no wave panel or
         // countdown is active.
-        if (ca_gc.Wave == 45 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
+        if (ca_gc.Wave == ca_gc.max_waves && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false)
         {
             // Escaped enemies; e.g. 60 spawned, 52 killed gives 8, which is grade 1.
             result = ca_GameCore.spawned_creeps - ca_GameCore.killed_creeps;
@@ -140,7 +139,7 @@ public class ca_map9_checker : MonoBehaviour
         }
 
         // Stops spawning once wave 45 begins.
-        if(ca_gc.Wave == 45)
+        if(ca_gc.Wave == ca_gc.max_waves)
         {
             ca_sp.stopall();
         }

@@ -24,11 +24,11 @@ public class sk_map1_checker : MonoBehaviour {
 	
 	void FixedUpdate () {
 	  // Back to the menu only once wave 60 is cleared, with a life left and no wave info showing.
-	  if(ca_gc.Wave == 60 && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false){
+	  if(ca_gc.Wave == ca_gc.max_waves && ca_GameCore.enemycounter <= 0 && ca_GameCore.Lives >= 1 && ca_gc.showwaveinfo == false && ca_gc.wc_active == false){
 	   Application.LoadLevel ("MainMenu");
 	  }
 	  // Spawning is stopped on every physics step while the wave is 60.
-	  if(ca_gc.Wave == 60){
+	  if(ca_gc.Wave == ca_gc.max_waves){
 	  ca_sp.stopall();
 	  }
 	}
