@@ -83,9 +83,8 @@ public class ca_GameCore : MonoBehaviour {
         towersBuilt = 0;
         towersSold = 0;
         select_index = 0;
-        // Keeps the device screen on during play; the cast is unchecked because
-        // SleepTimeout.NeverSleep is a negative constant.
-        Screen.sleepTimeout = unchecked((int)SleepTimeout.NeverSleep);
+        // Keeps the device screen on during play.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         boss = false;
         _camera = Camera.main;
         // The scene's camera starts at height 10, so the zoom starts there again after a restart.

@@ -21,7 +21,7 @@ public class sk_h_tf : MonoBehaviour {
                 if (Physics.Raycast(ray, out hit)) { 
                     // A tap on this spot builds towerG[0] here and opens the build menu; the spot
                     // itself is removed.
-                    if(System.Object.Equals(hit.collider.gameObject,_sk_h_tf)){
+                    if(hit.collider.gameObject == _sk_h_tf){
 				     Instantiate(towerG[0],transform.position, transform.rotation);
                      ca_GameCore.buildmenu=true;
                      ca_GameCore.cameramove = false;
