@@ -121,11 +121,11 @@ void DoArrowTowerWindow(int windowID){
 			Destroy(gameObject);
 		// This still runs after Destroy, because Destroy only takes effect at the end of the
 		// frame. It reopens the build menu state for the map 1 tutorial step.
-		if(ca_map1_checker.showtad){
+		if(ca_map1_checker.showAdvisorOnBuild){
 			ca_GameCore.buildmenu = true;
 			ca_GameCore.cameramove = false;
-			ca_map1_checker.showad1 = true;
-			ca_map1_checker.showtad = false;
+			ca_map1_checker.showAdvisor1 = true;
+			ca_map1_checker.showAdvisorOnBuild = false;
 		}
 			
 	}}

@@ -14,7 +14,7 @@ public class ca_map10_checker : MonoBehaviour {
 	
 	private GameObject players_gc;
 	
-	public static bool showad;
+	public static bool showAdvisor;
 	public Texture2D advisor;
 	
 	public GUISkin VGS;
@@ -46,7 +46,7 @@ public class ca_map10_checker : MonoBehaviour {
 		nextlevel = PlayerPrefs.GetInt("Level11Grade");
 		currgrade = PlayerPrefs.GetInt("Level10Grade");
 		
-		showad = true;
+		showAdvisor = true;
 		
 		// The build menu stays locked and the camera fixed until the advisor window is dismissed.
 		ca_GameCore.buildmenu = true;
@@ -127,7 +127,7 @@ public class ca_map10_checker : MonoBehaviour {
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize;
 		
-		if(showad == true) {
+		if(showAdvisor == true) {
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
 		}	
 	}
@@ -138,7 +138,7 @@ public class ca_map10_checker : MonoBehaviour {
 		GUI.Label(new Rect(Screen.width*0.3f, Screen.height*0.05f, Screen.width*0.45f, Screen.height*0.5f), "My Lord, I've just remembered that one elvish archer boasted that he had killed a dragon. Sure, nobody believed him. Dragons have no objective existence.");
 	
 		if(GUI.Button(new Rect(Screen.width*0.4f, Screen.height*0.55f, Screen.width*0.2f, Screen.height*0.1f), "OK")) {
-      		showad = false;
+      		showAdvisor = false;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			// Closing the advisor starts the wave info, which also keeps the end check above from

@@ -14,7 +14,7 @@ public class ca_map11_checker : MonoBehaviour {
 	
 	private GameObject players_gc;
 	
-	public static bool showad;
+	public static bool showAdvisor;
 	public Texture2D advisor;
 	
 	public GUISkin VGS;
@@ -46,7 +46,7 @@ public class ca_map11_checker : MonoBehaviour {
 		nextlevel = PlayerPrefs.GetInt("Level12Grade");
 		currgrade = PlayerPrefs.GetInt("Level11Grade");
 		
-		showad = true;
+		showAdvisor = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -124,7 +124,7 @@ public class ca_map11_checker : MonoBehaviour {
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize;
 		
-		if(showad == true) {
+		if(showAdvisor == true) {
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
 		}	
 	}
@@ -136,7 +136,7 @@ public class ca_map11_checker : MonoBehaviour {
 	
 		if(GUI.Button(new Rect(Screen.width*0.4f, Screen.height*0.55f, Screen.width*0.2f, Screen.height*0.1f), "OK")) {
       		// Unlocks building and the camera, and hands control to the wave info display.
-      		showad = false;
+      		showAdvisor = false;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_gc.showwaveinfo = true;

@@ -13,7 +13,7 @@ public class ca_map12_checker : MonoBehaviour {
 	
 	private GameObject players_gc;
 	
-	public static bool showad;
+	public static bool showAdvisor;
 	public Texture2D advisor;
 	
 	public GUISkin VGS;
@@ -43,7 +43,7 @@ public class ca_map12_checker : MonoBehaviour {
 			guiFontSize = 30;
 		}
 		currgrade = PlayerPrefs.GetInt("Level12Grade");
-		showad = true;
+		showAdvisor = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -117,7 +117,7 @@ public class ca_map12_checker : MonoBehaviour {
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize;
 		
-		if(showad == true) {
+		if(showAdvisor == true) {
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
 		}	
 	}
@@ -129,7 +129,7 @@ public class ca_map12_checker : MonoBehaviour {
 	
 		if(GUI.Button(new Rect(Screen.width*0.4f, Screen.height*0.55f, Screen.width*0.2f, Screen.height*0.1f), "OK")) {
       		// Dismissing the advisor unlocks input and starts the wave info.
-      		showad = false;
+      		showAdvisor = false;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_gc.showwaveinfo = true;

@@ -17,13 +17,13 @@ public class ca_map1_checker : MonoBehaviour
 	private GameObject players_gc;
 	
 	/// <summary>
-	/// These flags are static, so other scripts can raise a pop-up; showad1 and showad2 start false
-	/// and are only set by code outside Start.
+	/// These flags are static, so other scripts can raise a pop-up; showAdvisor1 and showAdvisor2
+	/// start false and are only set by code outside Start.
 	/// </summary>
-	public static bool showtad;
-	public static bool showad;
-	public static bool showad1;
-	public static bool showad2;
+	public static bool showAdvisorOnBuild;
+	public static bool showAdvisor;
+	public static bool showAdvisor1;
+	public static bool showAdvisor2;
 	
 	public Texture2D advisor;
 	private int guiFontSize;
@@ -62,8 +62,8 @@ public class ca_map1_checker : MonoBehaviour
 		nextlevel = PlayerPrefs.GetInt("Level2Grade");
 		currgrade = PlayerPrefs.GetInt("Level1Grade");
 		
-		showad = true;
-		showtad = true;
+		showAdvisor = true;
+		showAdvisorOnBuild = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -158,7 +158,7 @@ public class ca_map1_checker : MonoBehaviour
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize; 
 		
-		if (showad == true)
+		if (showAdvisor == true)
 		{
 			// All three pop-ups use window ID 2 and the same rect; only one flag is meant to be
 			// true at a time.
@@ -168,13 +168,13 @@ public class ca_map1_checker : MonoBehaviour
 			ca_gc.enabled = false;
 		}
 		
-		if (showad1 == true)
+		if (showAdvisor1 == true)
 		{
 			GUI.Window(2, windowRect, DoAdvisorWindow1, string.Empty);
 			ca_gc.enabled = false;
 		}
 		
-		if (showad2 == true)
+		if (showAdvisor2 == true)
 		{
 			GUI.Window(2, windowRect, DoAdvisorWindow2, string.Empty);
 			ca_gc.enabled = false;
@@ -189,7 +189,7 @@ public class ca_map1_checker : MonoBehaviour
 		
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
-			showad = false;
+			showAdvisor = false;
 			ca_gc.enabled = true;
 			// Closing the first pop-up hands control back to the player so they can build the
 			// Arrow Tower it asks for.
@@ -208,9 +208,9 @@ public class ca_map1_checker : MonoBehaviour
 			
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
-			showad1 = false;
+			showAdvisor1 = false;
 			// Chains straight to the next pop-up, so ca_gc stays disabled until the second OK.
-			showad2 = true;
+			showAdvisor2 = true;
 			
 			ca_h_arrow_tower_g_map1.ct_bool = true;
 		}	
@@ -224,7 +224,7 @@ public class ca_map1_checker : MonoBehaviour
 		
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
-			showad2 = false;
+			showAdvisor2 = false;
 			// Only the last pop-up starts wave info; the end check needs showwaveinfo false again,
 			// so it waits for that to clear.
 			ca_gc.showwaveinfo = true;

@@ -19,7 +19,7 @@ public class ca_map2_checker : MonoBehaviour
 	/// <summary>
 	/// Unlike the other levels this flag is an instance field, not static.
 	/// </summary>
-	public bool showad;
+	public bool showAdvisor;
 	public Texture2D advisor;
 	private int guiFontSize;
 	
@@ -56,7 +56,7 @@ public class ca_map2_checker : MonoBehaviour
 		nextlevel = PlayerPrefs.GetInt("Level3Grade");
 		currgrade = PlayerPrefs.GetInt("Level2Grade");
 		
-		showad = true;
+		showAdvisor = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -143,7 +143,7 @@ public class ca_map2_checker : MonoBehaviour
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize; 
 		
-		if (showad == true)
+		if (showAdvisor == true)
 		{
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
 			// ca_gc stays disabled while the pop-up is up; the OK handler here does not re-enable
@@ -161,7 +161,7 @@ public class ca_map2_checker : MonoBehaviour
 		
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
-			showad = false;
+			showAdvisor = false;
 			// Starting wave info here means the end check cannot pass until wave info is
 			// dismissed.
 			ca_gc.showwaveinfo = true;

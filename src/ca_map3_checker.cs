@@ -15,7 +15,7 @@ public class ca_map3_checker : MonoBehaviour
 	private Rect windowRect;
 	private GameObject players_gc;
 	
-	public static bool showad;
+	public static bool showAdvisor;
 	public Texture2D advisor;
 	private int guiFontSize;
 	
@@ -53,7 +53,7 @@ public class ca_map3_checker : MonoBehaviour
 		nextlevel = PlayerPrefs.GetInt("Level4Grade");
 		currgrade = PlayerPrefs.GetInt("Level3Grade");
 		
-		showad = true;
+		showAdvisor = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -142,7 +142,7 @@ public class ca_map3_checker : MonoBehaviour
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize; 
 		
-		if (showad == true)
+		if (showAdvisor == true)
 		{
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
 			ca_gc.enabled = false;
@@ -157,7 +157,7 @@ public class ca_map3_checker : MonoBehaviour
 		
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
-			showad = false;
+			showAdvisor = false;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_gc.showwaveinfo = true;

@@ -15,7 +15,7 @@ public class ca_map4_checker : MonoBehaviour
 	private Rect windowRect;
 	private GameObject players_gc;
 	
-	public static bool showad;
+	public static bool showAdvisor;
 	public Texture2D advisor;
 	private int guiFontSize;
 	
@@ -53,7 +53,7 @@ public class ca_map4_checker : MonoBehaviour
 		nextlevel = PlayerPrefs.GetInt("Level5Grade");
 		currgrade = PlayerPrefs.GetInt("Level4Grade");
 		
-		showad = true;
+		showAdvisor = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -141,7 +141,7 @@ public class ca_map4_checker : MonoBehaviour
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize; 
 		
-		if (showad == true)
+		if (showAdvisor == true)
 		{
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
 			// The pop-up suspends the core each frame it is drawn until OK re-enables it.
@@ -158,7 +158,7 @@ public class ca_map4_checker : MonoBehaviour
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
 			ca_gc.enabled = true;
-			showad = false;
+			showAdvisor = false;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			// Wave info must be dismissed before the end-of-level check can pass.

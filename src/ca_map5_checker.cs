@@ -15,7 +15,7 @@ public class ca_map5_checker : MonoBehaviour
 	private Rect windowRect;
 	private GameObject players_gc;
 	
-	public static bool showad;
+	public static bool showAdvisor;
 	public Texture2D advisor;
 	private int guiFontSize;
 	
@@ -52,7 +52,7 @@ public class ca_map5_checker : MonoBehaviour
 		nextlevel = PlayerPrefs.GetInt("Level6Grade");
 		currgrade = PlayerPrefs.GetInt("Level5Grade");
 		
-		showad = true;
+		showAdvisor = true;
 		
 		ca_GameCore.buildmenu = true;
 		ca_GameCore.cameramove = false;
@@ -139,7 +139,7 @@ public class ca_map5_checker : MonoBehaviour
 		GUI.skin.label.fontSize = guiFontSize;
 		GUI.skin.button.fontSize = guiFontSize; 
 		
-		if (showad == true)
+		if (showAdvisor == true)
 		{
 			// Unlike the earlier levels, ca_gc is not disabled while this pop-up shows.
 			GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
@@ -153,7 +153,7 @@ public class ca_map5_checker : MonoBehaviour
 		
 		if(GUI.Button(new Rect(Screen.width*0.4f,Screen.height*0.55f,Screen.width*0.2f,Screen.height*0.1f),"OK"))
 		{
-			showad = false;
+			showAdvisor = false;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			// The end check needs showwaveinfo false, so the level cannot finish until wave info

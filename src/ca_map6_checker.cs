@@ -16,7 +16,7 @@ public class ca_map6_checker : MonoBehaviour
 
     Rect windowRect;
     GameObject players_gc;
-    public static bool showad;
+    public static bool showAdvisor;
     public Texture2D advisor;
 
     private int guiFontSize;
@@ -62,7 +62,7 @@ public class ca_map6_checker : MonoBehaviour
 		currgrade = PlayerPrefs.GetInt("Level6Grade");
         // Static, so it survives scene loads; it is reset here so the advisor shows on every entry
         // to the stage.
-        showad = true;
+        showAdvisor = true;
         ca_GameCore.buildmenu = true;
         ca_GameCore.cameramove = false;
         ca_GameCore.gold = 100;
@@ -161,7 +161,7 @@ public class ca_map6_checker : MonoBehaviour
         GUI.skin.label.fontSize = guiFontSize;
         GUI.skin.button.fontSize = guiFontSize;
 
-        if (showad == true)
+        if (showAdvisor == true)
         {
             // Window id 2 must not clash with other GUI.Window ids drawn in the same scene.
             GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
@@ -177,7 +177,7 @@ public class ca_map6_checker : MonoBehaviour
         {
             // Closing the advisor hands control back: the build menu closes, the camera moves
             // again and the wave info is shown.
-            showad = false;
+            showAdvisor = false;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             ca_gc.showwaveinfo = true;

@@ -14,7 +14,7 @@ public class ca_map7_checker : MonoBehaviour
 
     Rect windowRect;
     GameObject players_gc;
-    public static bool showad;
+    public static bool showAdvisor;
     public Texture2D advisor;
 
     private int guiFontSize;
@@ -57,7 +57,7 @@ public class ca_map7_checker : MonoBehaviour
 		// A missing key reads as 0.
 		nextlevel = PlayerPrefs.GetInt("Level8Grade");
 		currgrade = PlayerPrefs.GetInt("Level7Grade");
-        showad = true;
+        showAdvisor = true;
         ca_GameCore.buildmenu = true;
         ca_GameCore.cameramove = false;
         ca_GameCore.gold = 100;
@@ -152,7 +152,7 @@ public class ca_map7_checker : MonoBehaviour
         GUI.skin.label.fontSize = guiFontSize;
         GUI.skin.button.fontSize = guiFontSize;
 
-        if (showad == true)
+        if (showAdvisor == true)
         {
             // Window id 2 is shared with the other stage checkers.
             GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
@@ -167,7 +167,7 @@ public class ca_map7_checker : MonoBehaviour
         if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK"))
         {
             // Hides the advisor and hands back control: menu closed, camera free, wave info shown.
-            showad = false;
+            showAdvisor = false;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             ca_gc.showwaveinfo = true;

@@ -14,7 +14,7 @@ public class ca_map8_checker : MonoBehaviour
 
     Rect windowRect;
     GameObject players_gc;
-    public static bool showad;
+    public static bool showAdvisor;
     public Texture2D advisor;
 
     private int guiFontSize;
@@ -57,7 +57,7 @@ public class ca_map8_checker : MonoBehaviour
 		// Both keys read 0 when never saved.
 		nextlevel = PlayerPrefs.GetInt("Level9Grade");
 		currgrade = PlayerPrefs.GetInt("Level8Grade");
-        showad = true;
+        showAdvisor = true;
         ca_GameCore.buildmenu = true;
         ca_GameCore.cameramove = false;
         ca_GameCore.gold = 100;
@@ -151,7 +151,7 @@ public class ca_map8_checker : MonoBehaviour
         GUI.skin.label.fontSize = guiFontSize;
         GUI.skin.button.fontSize = guiFontSize;
 
-        if (showad == true)
+        if (showAdvisor == true)
         {
             GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
         }
@@ -165,7 +165,7 @@ public class ca_map8_checker : MonoBehaviour
         if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK"))
         {
             // Dismissing the advisor unlocks the camera and starts showing wave info.
-            showad = false;
+            showAdvisor = false;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             ca_gc.showwaveinfo = true;

@@ -14,7 +14,7 @@ public class ca_map9_checker : MonoBehaviour
 
     Rect windowRect;
     GameObject players_gc;
-    public static bool showad;
+    public static bool showAdvisor;
     public Texture2D advisor;
 
     private int guiFontSize;
@@ -57,7 +57,7 @@ public class ca_map9_checker : MonoBehaviour
 		// Missing keys read as 0.
 		nextlevel = PlayerPrefs.GetInt("Level10Grade");
 		currgrade = PlayerPrefs.GetInt("Level9Grade");
-        showad = true;
+        showAdvisor = true;
         ca_GameCore.buildmenu = true;
         ca_GameCore.cameramove = false;
         ca_GameCore.gold = 100;
@@ -151,7 +151,7 @@ public class ca_map9_checker : MonoBehaviour
         GUI.skin.label.fontSize = guiFontSize;
         GUI.skin.button.fontSize = guiFontSize;
 
-        if (showad == true)
+        if (showAdvisor == true)
         {
             GUI.Window(2, windowRect, DoAdvisorWindow, string.Empty);
         }
@@ -165,7 +165,7 @@ public class ca_map9_checker : MonoBehaviour
         if (GUI.Button(new Rect(Screen.width * 0.4f, Screen.height * 0.55f, Screen.width * 0.2f, Screen.height * 0.1f), "OK"))
         {
             // Closing the advisor hands control back to the player.
-            showad = false;
+            showAdvisor = false;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             ca_gc.showwaveinfo = true;
