@@ -17,7 +17,7 @@ public class AchievementWindow : MonoBehaviour
 	/// <summary>
 	/// Slot whose description fills the top box; stays 0 until a badge is clicked.
 	/// </summary>
-	private int ADint;
+	private int selectedSlot;
 	
 	/// <summary>
 	/// Per slot, which image to draw; ReadAchievements sets entry n to n once earned. Needs at
@@ -78,68 +78,68 @@ public class AchievementWindow : MonoBehaviour
 	private void MainWindow(int windowID)
 	{
 		
-		// Shows the text of the slot last clicked; ADint ranges from 0 to 16.
-		GUI.Box(new Rect(Screen.width * 0.05f, Screen.height * 0.05f, Screen.width * 0.9f, Screen.height * 0.3f ), AchievementDescription[ADint] );
+		// Shows the text of the slot last clicked; selectedSlot ranges from 0 to 16.
+		GUI.Box(new Rect(Screen.width * 0.05f, Screen.height * 0.05f, Screen.width * 0.9f, Screen.height * 0.3f ), AchievementDescription[selectedSlot] );
 
 		// The button has no label; the texture drawn over the same rect serves as its face.
 		if(GUI.Button(new Rect(Screen.width * 0.05f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 1;
+			selectedSlot = 1;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.05f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[1]] );
 		
 		if( GUI.Button(new Rect(Screen.width * 0.15f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 2;
+			selectedSlot = 2;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.15f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[2]] );
 			
 		
 		if( GUI.Button(new Rect(Screen.width * 0.25f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 3;
+			selectedSlot = 3;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.25f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[3]] );
 			
 
 		if( GUI.Button(new Rect(Screen.width * 0.35f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty) )
 		{
-			ADint = 4;
+			selectedSlot = 4;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.35f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[4]] );
 		
 
 		if( GUI.Button(new Rect(Screen.width * 0.45f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 5;
+			selectedSlot = 5;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.45f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[5]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.55f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 6;
+			selectedSlot = 6;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.55f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[6]] );
 		
 		
 		if( GUI.Button(new Rect(Screen.width * 0.65f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 7;
+			selectedSlot = 7;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.65f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[7]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.75f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 8;
+			selectedSlot = 8;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.75f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[8]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.85f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 9;
+			selectedSlot = 9;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.85f, Screen.height * 0.4f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[9]] );
 		
@@ -147,49 +147,49 @@ public class AchievementWindow : MonoBehaviour
 		// Second row starts at 57% of screen height and holds slots 10 to 16.
 		if( GUI.Button(new Rect(Screen.width * 0.05f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 10;
+			selectedSlot = 10;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.05f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[10]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.15f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 11;
+			selectedSlot = 11;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.15f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[11]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.25f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 12;
+			selectedSlot = 12;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.25f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[12]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.35f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty) )
 		{
-			ADint = 13;
+			selectedSlot = 13;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.35f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[13]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.45f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 14;
+			selectedSlot = 14;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.45f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[14]] );
 
 		
 		if( GUI.Button(new Rect(Screen.width * 0.55f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 15;
+			selectedSlot = 15;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.55f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[15]] );
 		
 		
 		if( GUI.Button(new Rect(Screen.width * 0.65f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), string.Empty ) )
 		{
-			ADint = 16;
+			selectedSlot = 16;
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.65f, Screen.height * 0.57f, Screen.width * 0.09f, Screen.height * 0.15f ), AchievementImages[AchievementIndex[16]] );
 

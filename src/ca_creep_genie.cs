@@ -9,9 +9,9 @@ public class ca_creep_genie : MonoBehaviour
     public ParticleSystem speedup;
     public ParticleSystem armorup;
     private ca_creep_params cp;
-    private float slow_p_ms;
-    private float slow_p_rs;
-    private float slow_p_as;
+    private float boost_ms;
+    private float boost_rs;
+    private float boost_as;
     private int roll;
 
     private void Start()
@@ -29,14 +29,14 @@ public class ca_creep_genie : MonoBehaviour
         {
             // The bonus is stored so DebuffMS removes exactly what was added. Example: moveSpeed 5
             // gets +1 and then -1.
-            slow_p_ms = cp.moveSpeed * 0.2f;
-            slow_p_rs = cp.rotationSpeed * 0.2f;
-            slow_p_as = cp.animation["Walk"].speed * 0.2f;
+            boost_ms = cp.moveSpeed * 0.2f;
+            boost_rs = cp.rotationSpeed * 0.2f;
+            boost_as = cp.animation["Walk"].speed * 0.2f;
             speedup.enableEmission = true;
             speedup.Play();
-            cp.moveSpeed = cp.moveSpeed + slow_p_ms;
-            cp.rotationSpeed = cp.rotationSpeed + slow_p_rs;
-            cp.animation["Walk"].speed = cp.animation["Walk"].speed + slow_p_as;
+            cp.moveSpeed = cp.moveSpeed + boost_ms;
+            cp.rotationSpeed = cp.rotationSpeed + boost_rs;
+            cp.animation["Walk"].speed = cp.animation["Walk"].speed + boost_as;
             StartCoroutine("DebuffMS", 3.0f);
         }
         else if (roll == 1)
@@ -59,9 +59,9 @@ public class ca_creep_genie : MonoBehaviour
     IEnumerator DebuffMS(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
-        cp.moveSpeed = cp.moveSpeed - slow_p_ms;
-        cp.rotationSpeed = cp.rotationSpeed - slow_p_rs;
-        cp.animation["Walk"].speed = cp.animation["Walk"].speed - slow_p_as;
+        cp.moveSpeed = cp.moveSpeed - boost_ms;
+        cp.rotationSpeed = cp.rotationSpeed - boost_rs;
+        cp.animation["Walk"].speed = cp.animation["Walk"].speed - boost_as;
         StartCoroutine("RandomSpell", 6.0f);
     }
 

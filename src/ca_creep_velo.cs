@@ -4,9 +4,9 @@ using System.Collections;
 public class ca_creep_velo : MonoBehaviour {
 	public ParticleSystem rage;
 	private ca_creep_params cp;
-	private float slow_p_ms;
-	private float slow_p_rs;
-	private float slow_p_as;
+	private float boost_ms;
+	private float boost_rs;
+	private float boost_as;
 	
 	void Start ()
 	{
@@ -29,12 +29,12 @@ public class ca_creep_velo : MonoBehaviour {
 		rage.enableEmission = true;
 		rage.Play();
 		
-		slow_p_ms = cp.moveSpeed*0.6f; 
-		slow_p_rs = cp.rotationSpeed*0.6f;
-		slow_p_as = animation["Walk"].speed*0.6f;
-		cp.moveSpeed = cp.moveSpeed+slow_p_ms;
-		cp.rotationSpeed = cp.rotationSpeed+slow_p_rs;
-		animation["Walk"].speed = animation["Walk"].speed+slow_p_as;
+		boost_ms = cp.moveSpeed*0.6f; 
+		boost_rs = cp.rotationSpeed*0.6f;
+		boost_as = animation["Walk"].speed*0.6f;
+		cp.moveSpeed = cp.moveSpeed+boost_ms;
+		cp.rotationSpeed = cp.rotationSpeed+boost_rs;
+		animation["Walk"].speed = animation["Walk"].speed+boost_as;
 		
 		StartCoroutine("DebuffMS", 6.0f);
 	}
@@ -43,9 +43,9 @@ public class ca_creep_velo : MonoBehaviour {
 	IEnumerator DebuffMS(float waitTime) {
 		yield return new WaitForSeconds(waitTime);
 		
-		cp.moveSpeed = cp.moveSpeed-slow_p_ms;
-		cp.rotationSpeed = cp.rotationSpeed-slow_p_rs;
-		animation["Walk"].speed = animation["Walk"].speed-slow_p_as;
+		cp.moveSpeed = cp.moveSpeed-boost_ms;
+		cp.rotationSpeed = cp.rotationSpeed-boost_rs;
+		animation["Walk"].speed = animation["Walk"].speed-boost_as;
 
 		StartCoroutine("Rage", 6.0f);
 	}

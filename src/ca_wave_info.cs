@@ -14,7 +14,7 @@ public class ca_wave_info : MonoBehaviour {
 	private int guiFontSize;
 	private ca_GameCore ca_gc;
 	private ca_Spawner ca_spwn;
-	private ca_creep_params curspwn1;
+	private ca_creep_params creep;
 	
 	void Awake ()
 	{
@@ -25,7 +25,7 @@ public class ca_wave_info : MonoBehaviour {
 		// throws.
 		spindex = ca_gc.ind;
         curspwn = ca_spwn.ca_Spawns[spindex].gameObject;
-        curspwn1 = curspwn.GetComponent<ca_creep_params>();
+        creep = curspwn.GetComponent<ca_creep_params>();
 	}
 	
 	void Start () {
@@ -53,7 +53,7 @@ public class ca_wave_info : MonoBehaviour {
 	void FixedUpdate () {
 		spindex = ca_gc.ind;
 		curspwn = ca_spwn.ca_Spawns[spindex].gameObject;
-        curspwn1 = curspwn.GetComponent<ca_creep_params>();
+        creep = curspwn.GetComponent<ca_creep_params>();
 	}
 	
 	void OnGUI () {
@@ -72,13 +72,13 @@ public class ca_wave_info : MonoBehaviour {
 	
 	void DoMonsterInfoWave1 (int windowID){
 		GUI.Label(new Rect(Screen.width * 0.2f,Screen.height * 0.05f,Screen.width * 0.6f,Screen.height * 0.1f),"Wave Informer");
-		GUI.Label (new Rect(Screen.width * 0.02f,Screen.height * 0.10f,Screen.width * 0.46f,Screen.height),"\nName: "+curspwn1.creepname+
-		"\nHealth: "+curspwn1.maxHP+
-		"\nMovespeed: "+curspwn1.moveSpeed+
-		"\nArmor Type: "+curspwn1.armor_type_str+
-		"\nArmor: "+curspwn1.armor+" ("+curspwn1.armor_p_str+"% incoming damage reduction)"+
-		"\nGold Reward: "+curspwn1.Reward+
-		"\nAbilities: "+curspwn1.ability);
+		GUI.Label (new Rect(Screen.width * 0.02f,Screen.height * 0.10f,Screen.width * 0.46f,Screen.height),"\nName: "+creep.creepname+
+		"\nHealth: "+creep.maxHP+
+		"\nMovespeed: "+creep.moveSpeed+
+		"\nArmor Type: "+creep.armor_type_str+
+		"\nArmor: "+creep.armor+" ("+creep.armor_p_str+"% incoming damage reduction)"+
+		"\nGold Reward: "+creep.Reward+
+		"\nAbilities: "+creep.ability);
 		
 		if(GUI.Button(new Rect(Screen.width * 0.09f,Screen.height * 0.82f,Screen.width * 0.32f,Screen.height * 0.13f),"OK")){
 			ca_gc.showwaveinfo = false;
