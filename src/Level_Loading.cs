@@ -4,7 +4,7 @@ public class Level_Loading : MonoBehaviour {
 	public GUISkin VGS;
 	public string[] Tips;
 	public Texture2D Loading_BG;
-	private int randomint;
+	private int tipIndex;
 	public int LevelToLoad;
 	private int guiFontSize;
 
@@ -22,7 +22,7 @@ public class Level_Loading : MonoBehaviour {
 		}
 		// Random.Range with ints excludes the upper bound, so only Tips[1] to Tips[5] are shown
 		// and Tips needs at least six entries.
-		randomint = Random.Range(1,6);
+		tipIndex = Random.Range(1,6);
 		LevelToLoad= PlayerPrefs.GetInt("LevelToLoad");
 	}
 
@@ -36,7 +36,7 @@ public class Level_Loading : MonoBehaviour {
 		GUI.skin.label.fontSize=guiFontSize;
 		GUI.skin.button.fontSize=guiFontSize;
 		GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), Loading_BG);
-		GUI.Label(new Rect(Screen.width*0.05f,Screen.height*0.8f,Screen.width*0.9f,Screen.height*0.2f),Tips[randomint]);
+		GUI.Label(new Rect(Screen.width*0.05f,Screen.height*0.8f,Screen.width*0.9f,Screen.height*0.2f),Tips[tipIndex]);
 
 	}
 

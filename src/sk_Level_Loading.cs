@@ -10,7 +10,7 @@ public class sk_Level_Loading : MonoBehaviour {
 	
 	public int LevelToLoad;
 	
-	private int randomint;
+	private int tipIndex;
 
 	private int guiFontSize;
 
@@ -29,7 +29,7 @@ public class sk_Level_Loading : MonoBehaviour {
 					
 		// The int Range excludes its upper bound, so this gives 1 to 5. Tips needs at least 6
 		// entries, and Tips[0] is never shown.
-		randomint = UnityEngine.Random.Range(1,6);
+		tipIndex = UnityEngine.Random.Range(1,6);
 		LevelToLoad = PlayerPrefs.GetInt("sk_LevelToLoad");
 	}
 		
@@ -45,7 +45,7 @@ public class sk_Level_Loading : MonoBehaviour {
 		GUI.skin.button.fontSize = guiFontSize;
 		
 		GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),Loading_BG);
-		GUI.Label(new Rect(Screen.width*0.05f,Screen.height*0.8f,Screen.width*0.9f,Screen.height*0.2f),Tips[randomint]);
+		GUI.Label(new Rect(Screen.width*0.05f,Screen.height*0.8f,Screen.width*0.9f,Screen.height*0.2f),Tips[tipIndex]);
 	}
 	
 	void InMenu(){}
