@@ -219,7 +219,7 @@ public class ca_h_arrow_tower_lv2 : MonoBehaviour {
 			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
 			
 		    // The empty base is put back in place before this tower is destroyed.
-		    GameObject basen = (GameObject)Instantiate(towers[0], transform.position, transform.rotation);
+		    Instantiate(towers[0], transform.position, transform.rotation);
 		    ca_GameCore.gold += sellprice; 
 		    //show camera
 		    ca_GameCore.buildmenu = false;

@@ -217,7 +217,7 @@ public class ca_h_arrow_tower_lv3 : MonoBehaviour {
 			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
 			
 		    // Selling restores towers[0], the base, at the same position and rotation.
-		    GameObject basen = (GameObject)Instantiate(towers[0], transform.position, transform.rotation);
+		    Instantiate(towers[0], transform.position, transform.rotation);
 		    ca_GameCore.gold += sellprice; 
 		    //show camera
 		    ca_GameCore.buildmenu = false;

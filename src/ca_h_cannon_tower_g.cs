@@ -44,12 +44,12 @@ public class ca_h_cannon_tower_g : MonoBehaviour
 		GUI.skin.button.fontSize = guiFontSize;	
 		
 		GUI.Window(0, windowRect, DoArrowTowerWindow, string.Empty);
-		if(GUI.Button(new Rect(((Screen.width) * 0), Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
+		if(GUI.Button(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
 			Instantiate(towersG[0], transform.position, transform.rotation);
 			Destroy(gameObject);
 		}
-		GUI.DrawTexture(new Rect(((Screen.width) * 0), Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[0]);
+		GUI.DrawTexture(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[0]);
 		
 		// Slot 1 is this tower's own type, so its button does nothing.
 		if(GUI.Button(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
