@@ -28,7 +28,7 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 	{
 		// The owner is gone if its tower was sold while the shell flew; owner1 then stays null.
 		if (this.owner != null) this.owner1 = this.owner.GetComponent<ca_h_air_tower_lv4_b2>();
-		base.StartCoroutine("destr", 4.2f);
+		StartCoroutine("destr", 4.2f);
 	}
 
 	private void FixedUpdate()
@@ -38,7 +38,7 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 		// FixedUpdate. The gap between hits is about 0.1 s plus one step.
 		if (this.atk_t == 0f)
 		{
-			this.BoomTargets(base.transform.position);
+			this.BoomTargets(transform.position);
 			this.atk_t = 0.1f;
 		}
 		if (this.atk_t < 0f)
@@ -50,23 +50,20 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 			this.atk_t -= Time.deltaTime;
 		}
 		// Spin is purely visual at 120 degrees per second and does not affect hits.
-		base.transform.Rotate(Vector3.up * 120f * Time.deltaTime);
+		transform.Rotate(Vector3.up * 120f * Time.deltaTime);
 	}
 
 	private GameObject BoomTargets(Vector3 position)
 	{
 		// 256 is the bit mask for layer 8 only. Each hit collider is assumed to carry
 		// ca_creep_params, otherwise CP is null and the damage step throws.
-		Collider[] array = Physics.OverlapSphere(position, (float)this.boom_range, 256);
-		if (array.Length == 0)
+		Collider[] hitColliders = Physics.OverlapSphere(position, this.boom_range, 256);
+		if (hitColliders.Length == 0)
 		{
 			return null;
 		}
-		GameObject result = null;
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		foreach (Collider collider in hitColliders)
 		{
-			Collider collider = array2[i];
 			this.CP = collider.GetComponent<ca_creep_params>();
 			this.calcdamage();
 			this.CP.AdjustCurrentHealth(this.cdamage);
@@ -79,9 +76,9 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 			}
             // This is started once per collider on every pulse, and once in Start, so the bomb
             // ends 4.2 s after it lands, whether or not anything is in range.
-            base.StartCoroutine("destr", 4.2f);
+            StartCoroutine("destr", 4.2f);
 		}
-		return result;
+		return null;
 	}
 
 	/// <summary>
@@ -95,23 +92,23 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 		{
 			if (this.CP.armor_type == 0)
 			{
-				this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+				this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 			}
 			if (this.CP.armor_type == 1)
 			{
-				this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 1.5f);
+				this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 1.5f);
 			}
 			if (this.CP.armor_type == 2)
 			{
-				this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 0.5f);
+				this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 0.5f);
 			}
 			if (this.CP.armor_type == 3)
 			{
-				this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+				this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 			}
 			if (this.CP.armor_type == 4)
 			{
-				this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 2f);
+				this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 2f);
 			}
 		}
 		else if (this.skill > 0)
@@ -125,31 +122,31 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 				{
 					if (this.CP.armor_type == 0)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 						this.CP.knockback[0] = true;
 						this.CP.knockback[3] = true;
 					}
 					else if (this.CP.armor_type == 1)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 1.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 1.5f);
 						this.CP.knockback[0] = true;
 						this.CP.knockback[3] = true;
 					}
 					else if (this.CP.armor_type == 2)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 0.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 0.5f);
 						this.CP.knockback[0] = true;
 						this.CP.knockback[3] = true;
 					}
 					else if (this.CP.armor_type == 3)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 						this.CP.knockback[0] = true;
 						this.CP.knockback[3] = true;
 					}
 					else if (this.CP.armor_type == 4)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 2f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 2f);
 						this.CP.knockback[0] = true;
 						this.CP.knockback[3] = true;
 					}
@@ -158,23 +155,23 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 				{
 					if (this.CP.armor_type == 0)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 					}
 					else if (this.CP.armor_type == 1)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 1.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 1.5f);
 					}
 					else if (this.CP.armor_type == 2)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 0.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 0.5f);
 					}
 					else if (this.CP.armor_type == 3)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 					}
 					else if (this.CP.armor_type == 4)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 2f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 2f);
 					}
 				}
 			}
@@ -183,23 +180,23 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 				// Skill 2 ignores armor_p, so only the armour-type multiplier applies.
 				if (this.CP.armor_type == 0)
 				{
-					this.cdamage = Mathf.RoundToInt((float)this.damage);
+					this.cdamage = Mathf.RoundToInt(this.damage);
 				}
 				else if (this.CP.armor_type == 1)
 				{
-					this.cdamage = Mathf.RoundToInt((float)this.damage * 1.5f);
+					this.cdamage = Mathf.RoundToInt(this.damage * 1.5f);
 				}
 				else if (this.CP.armor_type == 2)
 				{
-					this.cdamage = Mathf.RoundToInt((float)this.damage * 0.5f);
+					this.cdamage = Mathf.RoundToInt(this.damage * 0.5f);
 				}
 				else if (this.CP.armor_type == 3)
 				{
-					this.cdamage = Mathf.RoundToInt((float)this.damage);
+					this.cdamage = Mathf.RoundToInt(this.damage);
 				}
 				else if (this.CP.armor_type == 4)
 				{
-					this.cdamage = Mathf.RoundToInt((float)this.damage * 2f);
+					this.cdamage = Mathf.RoundToInt(this.damage * 2f);
 				}
 			}
 			else if (this.skill == 3)
@@ -211,27 +208,27 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 				{
 					if (this.CP.armor_type == 0)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 						this.cdamage *= 2;
 					}
 					else if (this.CP.armor_type == 1)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 1.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 1.5f);
 						this.cdamage *= 2;
 					}
 					else if (this.CP.armor_type == 2)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 0.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 0.5f);
 						this.cdamage *= 2;
 					}
 					else if (this.CP.armor_type == 3)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 						this.cdamage *= 2;
 					}
 					else if (this.CP.armor_type == 4)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 2f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 2f);
 						this.cdamage *= 2;
 					}
 				}
@@ -239,23 +236,23 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 				{
 					if (this.CP.armor_type == 0)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 					}
 					else if (this.CP.armor_type == 1)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 1.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 1.5f);
 					}
 					else if (this.CP.armor_type == 2)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 0.5f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 0.5f);
 					}
 					else if (this.CP.armor_type == 3)
 					{
-						this.cdamage = Mathf.RoundToInt((float)this.damage - (float)this.damage * this.CP.armor_p);
+						this.cdamage = Mathf.RoundToInt(this.damage - this.damage * this.CP.armor_p);
 					}
 					else if (this.CP.armor_type == 4)
 					{
-						this.cdamage = Mathf.RoundToInt(((float)this.damage - (float)this.damage * this.CP.armor_p) * 2f);
+						this.cdamage = Mathf.RoundToInt((this.damage - this.damage * this.CP.armor_p) * 2f);
 					}
 				}
 			}
@@ -265,7 +262,6 @@ public class ca_h_air_p_b2_boom : MonoBehaviour
 	private IEnumerator destr(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		UnityEngine.Object.Destroy(base.gameObject);
-		yield break;
+		Destroy(gameObject);
 	}
 }
