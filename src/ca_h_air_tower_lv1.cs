@@ -46,7 +46,7 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
     {
         // The panel covers the left half of the screen at full height; all button rects below are
         // fractions of Screen size so they stay inside this half.
-        this.windowRect = new Rect(0f, 0f, (float) (Screen.width / 2), (float) Screen.height);
+        this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
         this.rc = this.GetComponentInChildren<range_circle>();
         this.rc.renderer.enabled = false;
         this.cta = this.GetComponent<ca_tower_accesor>();
@@ -56,7 +56,7 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
         this.cta.towerDamage = this.damage;
         // The circle is scaled by range on X and Z with zero height, so the range value is the
         // circle's scale factor.
-        this.Range_Circle.transform.localScale = new Vector3((float) this.range, 0f, (float) this.range);
+        this.Range_Circle.transform.localScale = new Vector3(this.range, 0f, this.range);
         // towers[2..4] must hold the three level-two prefabs; their components supply the preview
         // stats and are what gets instantiated on upgrade.
         this.ca_h_airt_lv2 = this.towers[2].gameObject.GetComponent<ca_h_air_tower_lv2>();
@@ -70,40 +70,40 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
     /// </summary>
     private void DoTowerWindow(int windowID)
     {
-        GUILayout.BeginVertical(new GUILayoutOption[0]);
-        GUILayout.Label((((((((this.tname + "\n\nAttack Type: " + this.attack_type_str) + "\nDamage: " + this.damage) + "(" + this.cta.Damage) + ")\nReload Time: " + this.AttackCD) + "(" + this.cta.AttackCD) + ")\nRange: " + this.range) + "\nAoE: " + this.AoE) + "\n" + this.tdesc, new GUILayoutOption[0]);
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.73f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "UPGRADE"))
+        GUILayout.BeginVertical();
+        GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")\nRange: " + this.range + "\nAoE: " + this.AoE + "\n" + this.tdesc);
+        if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE"))
         {
             // Upgrade swaps to the branch window; isselected goes false so OnGUI does not draw
             // both windows under the same window ID 0.
             this.isselected = false;
             this.do_up_window = true;
         }
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.18f, ((float) Screen.height) * 0.73f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "SELL\n" + this.sellprice))
+        if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice))
         {
             AchievementWindow.KilledCreeps[15]++;
             PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
             ca_GameCore.towersSold++;
             // towers[0] is spawned in place of this tower before it is destroyed, so the spot is
             // replaced rather than left empty.
-            UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+            Instantiate(this.towers[0], transform.position, transform.rotation);
             ca_GameCore.gold += this.sellprice;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             // Camera returns to the tilted play view at 63 degrees, height scaleInt, offset 2
             // units back from the tower.
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
             this.isselected = false;
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.32f, ((float) Screen.height) * 0.73f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "CLOSE"))
+        if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
         {
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             this.isselected = false;
             this.rc.renderer.enabled = false;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
         }
         GUILayout.EndVertical();
@@ -117,92 +117,92 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
     {
         // The empty-labelled button is drawn first and the icon texture over the same rect, so the
         // icon is what is seen but the button takes the tap.
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.05f, ((float) Screen.height) * 0.04f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), string.Empty))
+        if (GUI.Button(new Rect(Screen.width * 0.05f, Screen.height * 0.04f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
         {
             // The left icon maps to updesc 2 (branch b1) and the middle icon to 1 (plain lv2);
             // this order must match the preview and buy blocks below.
             this.updesc = 2;
         }
-        GUI.DrawTexture(new Rect(((float) Screen.width) * 0.05f, ((float) Screen.height) * 0.04f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), this.towericons[1]);
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.19f, ((float) Screen.height) * 0.04f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), string.Empty))
+        GUI.DrawTexture(new Rect(Screen.width * 0.05f, Screen.height * 0.04f, Screen.width * 0.12f, Screen.height * 0.2f), this.towericons[1]);
+        if (GUI.Button(new Rect(Screen.width * 0.19f, Screen.height * 0.04f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
         {
             this.updesc = 1;
         }
-        GUI.DrawTexture(new Rect(((float) Screen.width) * 0.19f, ((float) Screen.height) * 0.04f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), this.towericons[2]);
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.33f, ((float) Screen.height) * 0.04f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), string.Empty))
+        GUI.DrawTexture(new Rect(Screen.width * 0.19f, Screen.height * 0.04f, Screen.width * 0.12f, Screen.height * 0.2f), this.towericons[2]);
+        if (GUI.Button(new Rect(Screen.width * 0.33f, Screen.height * 0.04f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
         {
             this.updesc = 3;
         }
-        GUI.DrawTexture(new Rect(((float) Screen.width) * 0.33f, ((float) Screen.height) * 0.04f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), this.towericons[3]);
+        GUI.DrawTexture(new Rect(Screen.width * 0.33f, Screen.height * 0.04f, Screen.width * 0.12f, Screen.height * 0.2f), this.towericons[3]);
         if (this.updesc == 1)
         {
-            GUI.Label(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.25f, ((float) Screen.width) * 0.4f, ((float) Screen.height) * 0.5f), (((((((((this.ca_h_airt_lv2.tname + "\n\nAttack Type: " + this.attack_type_str) + "\nDamage: " + this.damage) + "(" + this.cta.Damage) + ")-->" + this.ca_h_airt_lv2.damage) + "\nReload Time: " + this.AttackCD) + "(" + this.cta.AttackCD) + ")-->" + this.ca_h_airt_lv2.AttackCD) + "\nRange: " + this.range) + "-->" + this.ca_h_airt_lv2.range) + "\nAoE: " + this.AoE);
+            GUI.Label(new Rect(Screen.width * 0.04f, Screen.height * 0.25f, Screen.width * 0.4f, Screen.height * 0.5f), this.ca_h_airt_lv2.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_airt_lv2.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_airt_lv2.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_airt_lv2.range + "\nAoE: " + this.AoE);
         }
         if (this.updesc == 2)
         {
-            GUI.Label(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.25f, ((float) Screen.width) * 0.4f, ((float) Screen.height) * 0.5f), (((((((((this.ca_h_airt_lv2_b1.tname + "\n\nAttack Type: " + this.attack_type_str) + "\nDamage: " + this.damage) + "(" + this.cta.Damage) + ")-->" + this.ca_h_airt_lv2_b1.damage) + "\nReload Time: " + this.AttackCD) + "(" + this.cta.AttackCD) + ")-->" + this.ca_h_airt_lv2_b1.AttackCD) + "\nRange: " + this.range) + "-->" + this.ca_h_airt_lv2_b1.range) + "\nAoE: " + this.AoE);
+            GUI.Label(new Rect(Screen.width * 0.04f, Screen.height * 0.25f, Screen.width * 0.4f, Screen.height * 0.5f), this.ca_h_airt_lv2_b1.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_airt_lv2_b1.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_airt_lv2_b1.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_airt_lv2_b1.range + "\nAoE: " + this.AoE);
         }
         if (this.updesc == 3)
         {
             // Only branch b2 shows an AoE change, read from the b2 prefab.
-            GUI.Label(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.25f, ((float) Screen.width) * 0.4f, ((float) Screen.height) * 0.5f), ((((((((((this.ca_h_airt_lv2_b2.tname + "\n\nAttack Type: " + this.attack_type_str) + "\nDamage: " + this.damage) + "(" + this.cta.Damage) + ")-->" + this.ca_h_airt_lv2_b2.damage) + "\nReload Time: " + this.AttackCD) + "(" + this.cta.AttackCD) + ")-->" + this.ca_h_airt_lv2_b2.AttackCD) + "\nRange: " + this.range) + "-->" + this.ca_h_airt_lv2_b2.range) + "\nAoE: " + this.AoE) + "-->" + this.ca_h_airt_lv2_b2.AoE);
+            GUI.Label(new Rect(Screen.width * 0.04f, Screen.height * 0.25f, Screen.width * 0.4f, Screen.height * 0.5f), this.ca_h_airt_lv2_b2.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_airt_lv2_b2.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_airt_lv2_b2.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_airt_lv2_b2.range + "\nAoE: " + this.AoE + "-->" + this.ca_h_airt_lv2_b2.AoE);
         }
         if (this.updesc > 0)
         {
             // Every branch costs this tower's price, not the price of the target prefab.
-            if ((this.updesc == 1) && GUI.Button(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.76f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "Upgrade\n" + this.price + "G"))
+            if ((this.updesc == 1) && GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.76f, Screen.width * 0.12f, Screen.height * 0.2f), "Upgrade\n" + this.price + "G"))
             {
                 // With too little gold the click does nothing and the window stays open.
                 if (ca_GameCore.gold >= this.price)
                 {
-                    AchievementWindow.KilledCreeps[0x10]++;
-                    PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+                    AchievementWindow.KilledCreeps[16]++;
+                    PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
                     ca_GameCore.gold -= this.price;
                     // The new tower opens already selected with its range circle shown, so the
                     // panel continues on the upgraded tower; its rc is set in its own Awake, which
                     // Instantiate runs before returning.
-                    ca_h_air_tower_lv2 upgraded = (ca_h_air_tower_lv2) UnityEngine.Object.Instantiate(this.ca_h_airt_lv2, base.transform.position, base.transform.rotation);
+                    ca_h_air_tower_lv2 upgraded = (ca_h_air_tower_lv2)Instantiate(this.ca_h_airt_lv2, transform.position, transform.rotation);
                     upgraded.isselected = true;
                     upgraded.audio.PlayOneShot(this.ca_h_air_tower_sounds[1]);
                     upgraded.rc.renderer.enabled = true;
-                    UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
+                    Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
                     // Destroy takes effect at frame end, so the rest of this GUI call still runs
                     // on this object.
-                    UnityEngine.Object.Destroy(base.gameObject);
+                    Destroy(gameObject);
                 }
             }
-            if ((this.updesc == 2) && GUI.Button(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.76f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "Upgrade\n" + this.price + "G"))
+            if ((this.updesc == 2) && GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.76f, Screen.width * 0.12f, Screen.height * 0.2f), "Upgrade\n" + this.price + "G"))
             {
                 if (ca_GameCore.gold >= this.price)
                 {
-                    AchievementWindow.KilledCreeps[0x10]++;
-                    PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+                    AchievementWindow.KilledCreeps[16]++;
+                    PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
                     ca_GameCore.gold -= this.price;
-                    ca_h_air_tower_lv2_b1 upgradedB1 = (ca_h_air_tower_lv2_b1) UnityEngine.Object.Instantiate(this.ca_h_airt_lv2_b1, base.transform.position, base.transform.rotation);
+                    ca_h_air_tower_lv2_b1 upgradedB1 = (ca_h_air_tower_lv2_b1)Instantiate(this.ca_h_airt_lv2_b1, transform.position, transform.rotation);
                     upgradedB1.isselected = true;
                     upgradedB1.audio.PlayOneShot(this.ca_h_air_tower_sounds[1]);
                     upgradedB1.rc.renderer.enabled = true;
-                    UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
-                    UnityEngine.Object.Destroy(base.gameObject);
+                    Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
+                    Destroy(gameObject);
                 }
             }
-            if ((this.updesc == 3) && GUI.Button(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.76f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "Upgrade\n" + this.price + "G"))
+            if ((this.updesc == 3) && GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.76f, Screen.width * 0.12f, Screen.height * 0.2f), "Upgrade\n" + this.price + "G"))
             {
                 if (ca_GameCore.gold >= this.price)
                 {
-                    AchievementWindow.KilledCreeps[0x10]++;
-                    PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+                    AchievementWindow.KilledCreeps[16]++;
+                    PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
                     ca_GameCore.gold -= this.price;
-                    ca_h_air_tower_lv2_b2 upgradedB2 = (ca_h_air_tower_lv2_b2) UnityEngine.Object.Instantiate(this.ca_h_airt_lv2_b2, base.transform.position, base.transform.rotation);
+                    ca_h_air_tower_lv2_b2 upgradedB2 = (ca_h_air_tower_lv2_b2)Instantiate(this.ca_h_airt_lv2_b2, transform.position, transform.rotation);
                     upgradedB2.isselected = true;
                     upgradedB2.audio.PlayOneShot(this.ca_h_air_tower_sounds[1]);
                     upgradedB2.rc.renderer.enabled = true;
-                    UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
-                    UnityEngine.Object.Destroy(base.gameObject);
+                    Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
+                    Destroy(gameObject);
                 }
             }
         }
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.32f, ((float) Screen.height) * 0.76f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "CANCEL"))
+        if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.76f, Screen.width * 0.12f, Screen.height * 0.2f), "CANCEL"))
         {
             // Cancel clears the chosen branch and returns to the stats window.
             this.updesc = 0;
@@ -212,12 +212,12 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
     }
 
     /// <summary>
-    /// Nearest collider on layer 8 (mask 0x100) within range; squared distances are compared to
+    /// Nearest collider on layer 8 (mask 256) within range; squared distances are compared to
     /// skip square roots. Returns null when nothing overlaps.
     /// </summary>
     private GameObject GetClosestTarget(Vector3 position)
     {
-        Collider[] hitColliders = Physics.OverlapSphere(position, this.range, 0x100);
+        Collider[] hitColliders = Physics.OverlapSphere(position, this.range, 256);
         if (hitColliders.Length == 0)
         {
             return null;
@@ -226,8 +226,8 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
         GameObject closest = null;
         foreach (Collider o in hitColliders)
         {
-            Transform transform = o.transform;
-            float sqrDistance = (transform.position - position).sqrMagnitude;
+            Transform t = o.transform;
+            float sqrDistance = (t.position - position).sqrMagnitude;
             if (sqrDistance < closestDistance)
             {
                 closestDistance = sqrDistance;
@@ -246,11 +246,11 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
         // time.
         if (this.isselected)
         {
-            GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+            GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
         }
         if (this.do_up_window)
         {
-            GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoUpWindow), string.Empty);
+            GUI.Window(0, this.windowRect, this.DoUpWindow, string.Empty);
         }
     }
 
@@ -262,30 +262,30 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
         {
             this.guiFontSize = 20;
         }
-        if ((Screen.height <= 600) && (Screen.height >= 0x1e1))
+        if ((Screen.height <= 600) && (Screen.height >= 481))
         {
-            this.guiFontSize = 0x18;
+            this.guiFontSize = 24;
         }
-        if ((Screen.height <= 800) && (Screen.height >= 0x259))
+        if ((Screen.height <= 800) && (Screen.height >= 601))
         {
             this.guiFontSize = 30;
         }
         // Cast runs after Awake has set the base cooldown and damage on the accessor.
         this.cta.Cast();
         // Projectiles spawn 1.7 units up, above the tower's position.
-        this.AttackPoint = new Vector3(base.transform.position.x, 1.7f, base.transform.position.z);
+        this.AttackPoint = new Vector3(transform.position.x, 1.7f, transform.position.z);
     }
 
     private void Attack()
     {
-        base.audio.PlayOneShot(this.ca_h_air_tower_sounds[0]);
-        ca_h_air_p projectile = (ca_h_air_p) UnityEngine.Object.Instantiate(this.ca_h_air_p_go, this.AttackPoint, base.transform.rotation);
+        audio.PlayOneShot(this.ca_h_air_tower_sounds[0]);
+        ca_h_air_p projectile = (ca_h_air_p)Instantiate(this.ca_h_air_p_go, this.AttackPoint, transform.rotation);
         projectile.attacktype = this.attack_type;
         projectile.target = this.target;
         // Damage is read from the accessor at fire time, so changes made through cta apply to
         // later shots.
         projectile.damage = this.cta.Damage;
-        projectile.owner = base.gameObject;
+        projectile.owner = gameObject;
     }
 
     private void FixedUpdate()
@@ -293,7 +293,7 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
         // A target tagged "Dead" counts as lost and a new one is searched for.
         if ((this.target == null) || (this.target.tag == "Dead"))
         {
-            this.target = this.GetClosestTarget(base.transform.position);
+            this.target = this.GetClosestTarget(transform.position);
         }
         if (this.target != null)
         {
@@ -304,7 +304,7 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
                 this.Attack();
                 this.AttackTimer = this.cta.AttackCD;
             }
-            float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+            float distance = Vector3.Distance(this.target.transform.position, transform.position);
             // Dropping an out-of-range target lets the next step pick the nearest one again.
             if (distance > this.range)
             {
@@ -334,7 +334,7 @@ public class ca_h_air_tower_lv1 : MonoBehaviour
                 {
                     // Camera switches to a top-down view 13 units above the tower while the panel
                     // is open.
-                    ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+                    ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
                     ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
                     ca_GameCore.buildmenu = true;
                     ca_GameCore.cameramove = false;

@@ -41,7 +41,7 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
 
     private void Awake()
     {
-        this.windowRect = new Rect(0f, 0f, (float) (Screen.width / 2), (float) Screen.height);
+        this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
         this.rc = this.GetComponentInChildren<range_circle>();
         this.rc.renderer.enabled = false;
         this.cta = this.GetComponent<ca_tower_accesor>();
@@ -55,49 +55,49 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
 
     private void DoTowerWindow(int windowID)
     {
-        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        GUILayout.BeginVertical();
         // Values after "-->" are the level-three prefab's base stats, not modified by any
         // accessor.
-        GUILayout.Label(((((((((((this.tname + "\n\nAttack Type: " + this.attack_type_str) + "\nDamage: " + this.damage) + "(" + this.cta.Damage) + ")-->" + this.ca_h_airt_lv3.damage) + "\nReload Time: " + this.AttackCD) + "(" + this.cta.AttackCD) + ")-->" + this.ca_h_airt_lv3.AttackCD) + "\nRange: " + this.range) + "-->" + this.ca_h_airt_lv3.range) + "\nAoE: " + this.AoE) + "\n" + this.tdesc, new GUILayoutOption[0]);
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.04f, ((float) Screen.height) * 0.73f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "UPGRADE\n" + this.price + "G"))
+        GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_airt_lv3.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_airt_lv3.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_airt_lv3.range + "\nAoE: " + this.AoE + "\n" + this.tdesc);
+        if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + this.price + "G"))
         {
             // With too little gold the click does nothing and the panel stays open.
             if (ca_GameCore.gold >= this.price)
             {
-                AchievementWindow.KilledCreeps[0x10]++;
-                PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+                AchievementWindow.KilledCreeps[16]++;
+                PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
                 ca_GameCore.gold -= this.price;
                 // The new tower opens already selected with its range circle on, so the panel
                 // carries over to level three.
-                ca_h_air_tower_lv3 upgraded = (ca_h_air_tower_lv3) UnityEngine.Object.Instantiate(this.ca_h_airt_lv3, base.transform.position, base.transform.rotation);
+                ca_h_air_tower_lv3 upgraded = (ca_h_air_tower_lv3)Instantiate(this.ca_h_airt_lv3, transform.position, transform.rotation);
                 upgraded.isselected = true;
                 upgraded.audio.PlayOneShot(this.ca_h_air_tower_sounds[1]);
                 upgraded.rc.renderer.enabled = true;
-                UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
-                UnityEngine.Object.Destroy(base.gameObject);
+                Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
+                Destroy(gameObject);
             }
         }
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.18f, ((float) Screen.height) * 0.73f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "SELL\n" + this.sellprice))
+        if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice))
         {
             AchievementWindow.KilledCreeps[15]++;
             PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
             ca_GameCore.towersSold++;
             // towers[0] is spawned in place of this tower before it is destroyed.
-            UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+            Instantiate(this.towers[0], transform.position, transform.rotation);
             ca_GameCore.gold += this.sellprice;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect(((float) Screen.width) * 0.32f, ((float) Screen.height) * 0.73f, ((float) Screen.width) * 0.12f, ((float) Screen.height) * 0.2f), "CLOSE"))
+        if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
         {
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             this.isselected = false;
             this.rc.renderer.enabled = false;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
         }
         GUILayout.EndVertical();
@@ -105,7 +105,7 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
 
     private GameObject GetClosestTarget(Vector3 position)
     {
-        Collider[] hitColliders = Physics.OverlapSphere(position, this.range, 0x100);
+        Collider[] hitColliders = Physics.OverlapSphere(position, this.range, 256);
         if (hitColliders.Length == 0)
         {
             return null;
@@ -114,8 +114,8 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
         GameObject closest = null;
         foreach (Collider o in hitColliders)
         {
-            Transform transform = o.transform;
-            float sqrDistance = (transform.position - position).sqrMagnitude;
+            Transform t = o.transform;
+            float sqrDistance = (t.position - position).sqrMagnitude;
             if (sqrDistance < closestDistance)
             {
                 closestDistance = sqrDistance;
@@ -134,7 +134,7 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
         // branch choice.
         if (this.isselected)
         {
-            GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+            GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
         }
     }
 
@@ -146,34 +146,34 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
         }
         // Font size by screen height: up to 480 gives 20, 481-600 gives 24, 601-800 gives 30;
         // above 800 it stays 0.
-        if ((Screen.height <= 600) && (Screen.height >= 0x1e1))
+        if ((Screen.height <= 600) && (Screen.height >= 481))
         {
-            this.guiFontSize = 0x18;
+            this.guiFontSize = 24;
         }
-        if ((Screen.height <= 800) && (Screen.height >= 0x259))
+        if ((Screen.height <= 800) && (Screen.height >= 601))
         {
             this.guiFontSize = 30;
         }
         // Cast runs after Awake has passed base cooldown and damage to the accessor.
         this.cta.Cast();
-        this.AttackPoint = new Vector3(base.transform.position.x, 1.7f, base.transform.position.z);
+        this.AttackPoint = new Vector3(transform.position.x, 1.7f, transform.position.z);
     }
 
     private void Attack()
     {
-        base.audio.PlayOneShot(this.ca_h_air_tower_sounds[0]);
-        ca_h_air_p projectile = (ca_h_air_p) UnityEngine.Object.Instantiate(this.ca_h_air_p_go, this.AttackPoint, base.transform.rotation);
+        audio.PlayOneShot(this.ca_h_air_tower_sounds[0]);
+        ca_h_air_p projectile = (ca_h_air_p)Instantiate(this.ca_h_air_p_go, this.AttackPoint, transform.rotation);
         projectile.attacktype = this.attack_type;
         projectile.target = this.target;
         projectile.damage = this.cta.Damage;
-        projectile.owner = base.gameObject;
+        projectile.owner = gameObject;
     }
 
     private void FixedUpdate()
     {
         if ((this.target == null) || (this.target.tag == "Dead"))
         {
-            this.target = this.GetClosestTarget(base.transform.position);
+            this.target = this.GetClosestTarget(transform.position);
         }
         if (this.target != null)
         {
@@ -184,7 +184,7 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
                 this.Attack();
                 this.AttackTimer = this.cta.AttackCD;
             }
-            float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+            float distance = Vector3.Distance(this.target.transform.position, transform.position);
             // A 0.3 margin over the search radius keeps a target that sits right on the edge from
             // being dropped and picked again each step.
             if (distance > (this.range + 0.3f))
@@ -209,7 +209,7 @@ public class ca_h_air_tower_lv2 : MonoBehaviour
                 // towers[1] must be this tower's own clickable collider object.
                 if (this.hit.collider.gameObject == this.towers[1])
                 {
-                    ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+                    ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
                     ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
                     ca_GameCore.buildmenu = true;
                     ca_GameCore.cameramove = false;

@@ -237,13 +237,13 @@ public class ca_h_air_tower_lv3_b1 : MonoBehaviour {
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
 			ca_GameCore.gold -= price;
 			
-			ca_h_air_tower_lv4_b1 towers33;
+			ca_h_air_tower_lv4_b1 upgraded;
 			// The new tower opens already selected with its range circle shown, so the panel stays
 			// open across the upgrade.
-			towers33 = (ca_h_air_tower_lv4_b1)Instantiate(ca_h_airt_lv4_b1, transform.position,transform.rotation);
-			towers33.isselected = true;
-			towers33.audio.PlayOneShot(ca_h_air_tower_sounds[1]);
-			towers33.rc.renderer.enabled = true;
+			upgraded = (ca_h_air_tower_lv4_b1)Instantiate(ca_h_airt_lv4_b1, transform.position,transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot(ca_h_air_tower_sounds[1]);
+			upgraded.rc.renderer.enabled = true;
 			Instantiate(fx[0], transform.position,transform.rotation);
 			Destroy(gameObject);
 		}

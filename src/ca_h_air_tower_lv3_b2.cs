@@ -188,11 +188,11 @@ public class ca_h_air_tower_lv3_b2 : MonoBehaviour {
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
 			ca_GameCore.gold -= price;
 			
-			ca_h_air_tower_lv4_b2 towers22;
-			towers22 = (ca_h_air_tower_lv4_b2)Instantiate(ca_h_airt_lv4_b2, transform.position,transform.rotation);
-			towers22.isselected = true;
-			towers22.audio.PlayOneShot(ca_h_air_tower_sounds[1]);
-			towers22.rc.renderer.enabled = true;
+			ca_h_air_tower_lv4_b2 upgraded;
+			upgraded = (ca_h_air_tower_lv4_b2)Instantiate(ca_h_airt_lv4_b2, transform.position,transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot(ca_h_air_tower_sounds[1]);
+			upgraded.rc.renderer.enabled = true;
 			Instantiate(fx[0], AttackPoint,transform.rotation);
 			Destroy(gameObject);
 		}

@@ -73,7 +73,7 @@ public class ca_h_air_tower_lv4_b1 : MonoBehaviour
 		
 		cta = GetComponent<ca_tower_accesor>();
 		cta.tower_AttackCD = AttackCD;
-		cta.towerDamage = (int)damage;
+		cta.towerDamage = damage;
 		
 		lu=GetComponentInChildren<level_up>();
 		lu.renderer.enabled=false;

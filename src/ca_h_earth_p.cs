@@ -214,7 +214,7 @@ public class ca_h_earth_p : MonoBehaviour {
 				// Skill 2 skips the armor_p reduction and keeps only the armour-type multiplier.
 				if(CP.armor_type==0)
 				{
-					cdamage = Mathf.RoundToInt((float)damage);
+					cdamage = Mathf.RoundToInt(damage);
 				}
 				else if(CP.armor_type==1)
 				{
@@ -222,7 +222,7 @@ public class ca_h_earth_p : MonoBehaviour {
 				}
 				else if(CP.armor_type==2)
 				{
-					cdamage = Mathf.RoundToInt((float)damage);
+					cdamage = Mathf.RoundToInt(damage);
 				}
 				else if(CP.armor_type==3)
 				{

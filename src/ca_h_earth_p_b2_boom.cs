@@ -235,7 +235,7 @@ public class ca_h_earth_p_b2_boom : MonoBehaviour
 				}
 				else if (CP.armor_type == 1)
 				{
-					cdamage = Mathf.RoundToInt((float)damage * 0.5f);
+					cdamage = Mathf.RoundToInt(damage * 0.5f);
 				}
 				else if (CP.armor_type == 2)
 				{
@@ -243,11 +243,11 @@ public class ca_h_earth_p_b2_boom : MonoBehaviour
 				}
 				else if (CP.armor_type == 3)
 				{
-					cdamage = Mathf.RoundToInt((float)damage * 2f);
+					cdamage = Mathf.RoundToInt(damage * 2f);
 				}
 				else if (CP.armor_type == 4)
 				{
-					cdamage = Mathf.RoundToInt((float)damage * 1.5f);
+					cdamage = Mathf.RoundToInt(damage * 1.5f);
 				}
 			}
 			else
@@ -323,6 +323,6 @@ public class ca_h_earth_p_b2_boom : MonoBehaviour
 	private IEnumerator destr(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		UnityEngine.Object.Destroy(gameObject);
+		Destroy(gameObject);
 	}
 }

@@ -67,26 +67,26 @@ public class ca_h_earth_tower_g : MonoBehaviour
 		// icon over it, so a click opens the menu in towersG at the same index.
 		if (GUI.Button(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[0], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[0], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[0]);
 		if (GUI.Button(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[1], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[1], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[1]);
 		if (GUI.Button(new Rect(Screen.width * 0.24f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[2], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[2], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.24f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[2]);
 		if (GUI.Button(new Rect(Screen.width * 0.36f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[3], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[3], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.36f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[3]);
 		// The fifth slot only shows icons[4] and does nothing, since it is this tower's own menu.
@@ -96,14 +96,14 @@ public class ca_h_earth_tower_g : MonoBehaviour
 		GUI.DrawTexture(new Rect(Screen.width * 0.48f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[4]);
 		if (GUI.Button(new Rect(Screen.width * 0.6f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[5], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[5], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.6f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[5]);
 		if (GUI.Button(new Rect(Screen.width * 0.72f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[6], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[6], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.72f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[6]);
 	}
@@ -123,22 +123,22 @@ public class ca_h_earth_tower_g : MonoBehaviour
 			PlayerPrefs.SetInt("TowersBuilt", AchievementWindow.KilledCreeps[14]);
 			ca_GameCore.gold -= ca_h_et_lv1.price_lv1;
 			// Built at the menu's position, which Start has already set to y = 0.
-			UnityEngine.Object.Instantiate(_ca_h_earth_tower, transform.position, transform.rotation);
+			Instantiate(_ca_h_earth_tower, transform.position, transform.rotation);
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.53f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
 		{
 			// Closing puts back the _ca_h_tf object in place of the menu.
-			UnityEngine.Object.Instantiate(_ca_h_tf, transform.position, transform.rotation);
+			Instantiate(_ca_h_tf, transform.position, transform.rotation);
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 		GUILayout.EndVertical();
 	}

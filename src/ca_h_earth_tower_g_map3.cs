@@ -64,26 +64,26 @@ public class ca_h_earth_tower_g_map3 : MonoBehaviour
 		// the same index.
 		if (GUI.Button(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[0], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[0], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[0]);
 		if (GUI.Button(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[1], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[1], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[1]);
 		if (GUI.Button(new Rect(Screen.width * 0.24f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[2], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[2], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.24f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[2]);
 		if (GUI.Button(new Rect(Screen.width * 0.36f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[3], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[3], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.36f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[3]);
 		// The fifth slot only shows icons[4] and does nothing, since it is this tower's own menu.
@@ -95,8 +95,8 @@ public class ca_h_earth_tower_g_map3 : MonoBehaviour
 		// icons[5], so the arrays here need only six entries.
 		if (GUI.Button(new Rect(Screen.width * 0.72f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(towersG[5], transform.position, transform.rotation);
-			UnityEngine.Object.Destroy(gameObject);
+			Instantiate(towersG[5], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		GUI.DrawTexture(new Rect(Screen.width * 0.72f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), icons[5]);
 	}
@@ -115,22 +115,22 @@ public class ca_h_earth_tower_g_map3 : MonoBehaviour
 			// towersBuilt count.
 			PlayerPrefs.SetInt("TowersBuilt", AchievementWindow.KilledCreeps[14]);
 			ca_GameCore.gold -= ca_h_et_lv1.price_lv1;
-			UnityEngine.Object.Instantiate(_ca_h_earth_tower, transform.position, transform.rotation);
+			Instantiate(_ca_h_earth_tower, transform.position, transform.rotation);
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.53f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
 		{
 			// Closing puts back the _ca_h_tf object in place of the menu.
-			UnityEngine.Object.Instantiate(_ca_h_tf, transform.position, transform.rotation);
+			Instantiate(_ca_h_tf, transform.position, transform.rotation);
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 		GUILayout.EndVertical();
 	}

@@ -72,14 +72,14 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 	private void Awake()
 	{
 		windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
-		rc = base.GetComponentInChildren<range_circle>();
+		rc = GetComponentInChildren<range_circle>();
 		rc.renderer.enabled = false;
-		cta = base.GetComponent<ca_tower_accesor>();
+		cta = GetComponent<ca_tower_accesor>();
 		cta.tower_AttackCD = AttackCD;
 		cta.towerDamage = damage;
 		Range_Circle.transform.localScale = new Vector3(range, 0f, range);
 		ca_h_et_lv4_b1 = towers[2].gameObject.GetComponent<ca_h_earth_tower_lv4_b1>();
-		htp2 = base.GetComponentInChildren<h_tower_place_2>();
+		htp2 = GetComponentInChildren<h_tower_place_2>();
 	}
 
 	private void Start()
@@ -97,7 +97,7 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 			guiFontSize = 30;
 		}
 		cta.Cast();
-		htp = base.GetComponentInChildren<h_tower_place>();
+		htp = GetComponentInChildren<h_tower_place>();
 	}
 
 	private void FixedUpdate()
@@ -108,18 +108,18 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 		{
 			AttackTimer = 0.2f;
 			htp.particleSystem.enableEmission = false;
-			target = GetClosestTarget(base.transform.position);
+			target = GetClosestTarget(transform.position);
 			// The loop sound starts only when a target is found and nothing is playing, so it is
 			// not restarted every physics step.
-			if (!base.audio.isPlaying && target != null)
+			if (!audio.isPlaying && target != null)
 			{
-				base.audio.clip = ca_h_earth_tower_sounds[0];
-				base.audio.loop = true;
-				base.audio.Play();
+				audio.clip = ca_h_earth_tower_sounds[0];
+				audio.loop = true;
+				audio.Play();
 			}
 			if (target == null)
 			{
-				base.audio.Stop();
+				audio.Stop();
 			}
 		}
 		if (target != null)
@@ -134,10 +134,10 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 			}
 			htp.particleSystem.enableEmission = true;
 			htp2.transform.LookAt(target.transform.collider.bounds.center);
-			float num = Vector3.Distance(target.transform.position, base.transform.position);
+			float distance = Vector3.Distance(target.transform.position, transform.position);
 			// The 0.3 margin lets a target stay locked a little past the search radius, so enemies
 			// on the edge do not flip in and out.
-			if (num > range + 0.3f)
+			if (distance > range + 0.3f)
 			{
 				target = null;
 			}
@@ -161,7 +161,7 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 			// on sale and towers[2] holds the level-4 prefab.
 			if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == towers[1])
 			{
-				ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+				ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
 				ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 				ca_GameCore.buildmenu = true;
 				ca_GameCore.cameramove = false;
@@ -175,20 +175,20 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 	{
 		// Layer mask 256 is bit 8, so only colliders on layer 8 are candidates. Squared distances
 		// are compared to skip square roots; the order is unchanged.
-		Collider[] array = Physics.OverlapSphere(position, range, 256);
-		if (array.Length == 0)
+		Collider[] hitColliders = Physics.OverlapSphere(position, range, 256);
+		if (hitColliders.Length == 0)
 		{
 			return null;
 		}
-		float num = float.PositiveInfinity;
+		float minSqrDistance = float.PositiveInfinity;
 		GameObject result = null;
-		foreach (Collider hitCollider in array)
+		foreach (Collider hitCollider in hitColliders)
 		{
-			Transform transform = hitCollider.transform;
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
-			if (sqrMagnitude < num)
+			Transform t = hitCollider.transform;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
+			if (sqrMagnitude < minSqrDistance)
 			{
-				num = sqrMagnitude;
+				minSqrDistance = sqrMagnitude;
 				result = hitCollider.gameObject;
 			}
 		}
@@ -204,23 +204,23 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 	{
 		if (CP.armor_type == 0)
 		{
-			cdamage = Mathf.RoundToInt((float)cta.Damage - (float)cta.Damage * CP.armor_p);
+			cdamage = Mathf.RoundToInt(cta.Damage - cta.Damage * CP.armor_p);
 		}
 		if (CP.armor_type == 1)
 		{
-			cdamage = Mathf.RoundToInt(((float)cta.Damage - (float)cta.Damage * CP.armor_p) * 0.5f);
+			cdamage = Mathf.RoundToInt((cta.Damage - cta.Damage * CP.armor_p) * 0.5f);
 		}
 		if (CP.armor_type == 2)
 		{
-			cdamage = Mathf.RoundToInt((float)cta.Damage - (float)cta.Damage * CP.armor_p);
+			cdamage = Mathf.RoundToInt(cta.Damage - cta.Damage * CP.armor_p);
 		}
 		if (CP.armor_type == 3)
 		{
-			cdamage = Mathf.RoundToInt(((float)cta.Damage - (float)cta.Damage * CP.armor_p) * 2f);
+			cdamage = Mathf.RoundToInt((cta.Damage - cta.Damage * CP.armor_p) * 2f);
 		}
 		if (CP.armor_type == 4)
 		{
-			cdamage = Mathf.RoundToInt(((float)cta.Damage - (float)cta.Damage * CP.armor_p) * 1.5f);
+			cdamage = Mathf.RoundToInt((cta.Damage - cta.Damage * CP.armor_p) * 1.5f);
 		}
 		CP.AdjustCurrentHealth(cdamage);
 	}
@@ -244,43 +244,43 @@ public class ca_h_earth_tower_lv3_b1 : MonoBehaviour
 		GUILayout.Label(tname + "\n\nAttack Type: " + attack_type_str + "\nDamage: " + damage + "(" + cta.Damage + ")--->" + ca_h_et_lv4_b1.damage + "\nReload Time: " + AttackCD + "(" + AttackCD + ")--->" + ca_h_et_lv4_b1.AttackCD + "\nRange: " + range + "--->" + ca_h_et_lv4_b1.range + "\nAoE: " + AoE + "\n" + tdesc);
 		// The gold check follows the button call, so the button is drawn every frame even when the
 		// player cannot afford it.
-		if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + price + "G") && ca_GameCore.gold >= price)
+		if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + price + "G") && ca_GameCore.gold >= price)
 		{
 			AchievementWindow.KilledCreeps[16]++;
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
 			ca_GameCore.gold -= price;
 			// The level-4 tower is spawned selected with its range circle shown, so the panel
 			// stays open across the upgrade.
-			ca_h_earth_tower_lv4_b1 ca_h_earth_tower_lv4_b = (ca_h_earth_tower_lv4_b1)UnityEngine.Object.Instantiate(ca_h_et_lv4_b1, base.transform.position, base.transform.rotation);
-			ca_h_earth_tower_lv4_b.isselected = true;
-			ca_h_earth_tower_lv4_b.audio.PlayOneShot(ca_h_earth_tower_sounds[1]);
-			ca_h_earth_tower_lv4_b.rc.renderer.enabled = true;
-			UnityEngine.Object.Instantiate(fx[0], base.transform.position, base.transform.rotation);
+			ca_h_earth_tower_lv4_b1 upgraded = (ca_h_earth_tower_lv4_b1)Instantiate(ca_h_et_lv4_b1, transform.position, transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot(ca_h_earth_tower_sounds[1]);
+			upgraded.rc.renderer.enabled = true;
+			Instantiate(fx[0], transform.position, transform.rotation);
 			// The old tower is destroyed last, after every read of its own fields and transform.
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + sellprice))
+		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + sellprice))
 		{
 			ca_GameCore.towersSold++;
 			AchievementWindow.KilledCreeps[15]++;
 			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
 			// towers[0] is spawned in place of the sold tower before this object is destroyed.
-			UnityEngine.Object.Instantiate(towers[0], base.transform.position, base.transform.rotation);
+			Instantiate(towers[0], transform.position, transform.rotation);
 			ca_GameCore.gold += sellprice;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
 			isselected = false;
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "Close"))
+		if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "Close"))
 		{
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			isselected = false;
 			rc.renderer.enabled = false;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
 		}
 		GUILayout.EndVertical();

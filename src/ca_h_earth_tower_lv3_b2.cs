@@ -65,9 +65,9 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 	private void Awake()
 	{
 		windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
-		rc = base.GetComponentInChildren<range_circle>();
+		rc = GetComponentInChildren<range_circle>();
 		rc.renderer.enabled = false;
-		cta = base.GetComponent<ca_tower_accesor>();
+		cta = GetComponent<ca_tower_accesor>();
 		cta.tower_AttackCD = AttackCD;
 		cta.towerDamage = damage;
 		Range_Circle.transform.localScale = new Vector3(range, 0f, range);
@@ -91,14 +91,14 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 		cta.Cast();
 		// The shell spawns 2.7 units up at the tower's x and z; this is set in Start, so the tower
 		// is taken to be placed by then.
-		AttackPoint = new Vector3(base.transform.position.x, 2.7f, base.transform.position.z);
+		AttackPoint = new Vector3(transform.position.x, 2.7f, transform.position.z);
 	}
 
 	private void FixedUpdate()
 	{
 		if (target == null || target.tag == "Dead")
 		{
-			target = GetClosestTarget(base.transform.position);
+			target = GetClosestTarget(transform.position);
 		}
 		if (target != null)
 		{
@@ -109,8 +109,8 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 				// current value, not the AttackCD field.
 				AttackTimer = cta.AttackCD;
 			}
-			float num = Vector3.Distance(target.transform.position, base.transform.position);
-			if (num > range + 0.3f)
+			float distance = Vector3.Distance(target.transform.position, transform.position);
+			if (distance > range + 0.3f)
 			{
 				target = null;
 			}
@@ -130,7 +130,7 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 			Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 			if (Physics.Raycast(ray, out hit) && hit.collider.gameObject == towers[1])
 			{
-				ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+				ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
 				ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 				ca_GameCore.buildmenu = true;
 				ca_GameCore.cameramove = false;
@@ -143,20 +143,20 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 	private GameObject GetClosestTarget(Vector3 position)
 	{
 		// Only layer 8 is searched, and the closest collider is picked by squared distance.
-		Collider[] array = Physics.OverlapSphere(position, range, 256);
-		if (array.Length == 0)
+		Collider[] hitColliders = Physics.OverlapSphere(position, range, 256);
+		if (hitColliders.Length == 0)
 		{
 			return null;
 		}
-		float num = float.PositiveInfinity;
+		float minSqrDistance = float.PositiveInfinity;
 		GameObject result = null;
-		foreach (Collider hitCollider in array)
+		foreach (Collider hitCollider in hitColliders)
 		{
-			Transform transform = hitCollider.transform;
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
-			if (sqrMagnitude < num)
+			Transform t = hitCollider.transform;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
+			if (sqrMagnitude < minSqrDistance)
 			{
-				num = sqrMagnitude;
+				minSqrDistance = sqrMagnitude;
 				result = hitCollider.gameObject;
 			}
 		}
@@ -165,14 +165,14 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 
 	private void Attack()
 	{
-		base.audio.PlayOneShot(ca_h_earth_tower_sounds[0]);
+		audio.PlayOneShot(ca_h_earth_tower_sounds[0]);
 		// The shell gets its blast radius, target, current damage and owner; the hit itself is
 		// left to ca_h_earth_p_b2.
-		ca_h_earth_p_b2 ca_h_earth_p_b = (ca_h_earth_p_b2)UnityEngine.Object.Instantiate(ca_h_earth_p_go, AttackPoint, base.transform.rotation);
-		ca_h_earth_p_b.boom_range = boom_range;
-		ca_h_earth_p_b.target = target;
-		ca_h_earth_p_b.damage = cta.Damage;
-		ca_h_earth_p_b.owner = base.gameObject;
+		ca_h_earth_p_b2 shell = (ca_h_earth_p_b2)Instantiate(ca_h_earth_p_go, AttackPoint, transform.rotation);
+		shell.boom_range = boom_range;
+		shell.target = target;
+		shell.damage = cta.Damage;
+		shell.owner = gameObject;
 	}
 
 	private void OnGUI()
@@ -193,40 +193,40 @@ public class ca_h_earth_tower_lv3_b2 : MonoBehaviour
 		// arrow.
 		GUILayout.Label(tname + "\n\nAttack Type: " + attack_type_str + "\nDamage: " + damage + "(" + cta.Damage + ")-->" + ca_h_et_lv4_b2.damage + "\nReload Time: " + AttackCD + "(" + cta.AttackCD + ")-->" + ca_h_et_lv4_b2.AttackCD + "\nRange: " + range + "-->" + ca_h_et_lv4_b2.range + "\nAoE: " + AoE + "-->" + ca_h_et_lv4_b2.AoE + "\n" + tdesc);
 		// Upgrading costs price gold and adds one to the upgrade count saved as TowersUpgraded.
-		if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + price + "G") && ca_GameCore.gold >= price)
+		if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + price + "G") && ca_GameCore.gold >= price)
 		{
 			AchievementWindow.KilledCreeps[16]++;
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
 			ca_GameCore.gold -= price;
-			ca_h_earth_tower_lv4_b2 ca_h_earth_tower_lv4_b = (ca_h_earth_tower_lv4_b2)UnityEngine.Object.Instantiate(ca_h_et_lv4_b2, base.transform.position, base.transform.rotation);
-			ca_h_earth_tower_lv4_b.isselected = true;
-			ca_h_earth_tower_lv4_b.audio.PlayOneShot(ca_h_earth_tower_sounds[1]);
-			ca_h_earth_tower_lv4_b.rc.renderer.enabled = true;
-			UnityEngine.Object.Instantiate(fx[0], AttackPoint, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			ca_h_earth_tower_lv4_b2 upgraded = (ca_h_earth_tower_lv4_b2)Instantiate(ca_h_et_lv4_b2, transform.position, transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot(ca_h_earth_tower_sounds[1]);
+			upgraded.rc.renderer.enabled = true;
+			Instantiate(fx[0], AttackPoint, transform.rotation);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + sellprice + "G"))
+		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + sellprice + "G"))
 		{
 			ca_GameCore.towersSold++;
 			AchievementWindow.KilledCreeps[15]++;
 			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
 			// Selling returns sellprice gold, restores the camera to its tilted view and puts
 			// towers[0] in the tower's place.
-			UnityEngine.Object.Instantiate(towers[0], base.transform.position, base.transform.rotation);
+			Instantiate(towers[0], transform.position, transform.rotation);
 			ca_GameCore.gold += sellprice;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "Close"))
+		if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "Close"))
 		{
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			isselected = false;
 			rc.renderer.enabled = false;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
 		}
 		GUILayout.EndVertical();
