@@ -113,7 +113,7 @@ public class ca_h_earth_p : MonoBehaviour {
 			if(skill==1)
 			{
 				// Range(0,100) gives 0 to 99, so roll <= 10 is 11 of 100 values, an 11% chance.
-				roll = UnityEngine.Random.Range(0,100);
+				roll = Random.Range(0,100);
 						if(roll<=10)
 						{
 							if(CP.armor_type==0)
@@ -235,7 +235,7 @@ public class ca_h_earth_p : MonoBehaviour {
 			}
 			else if(skill==3)
 			{
-				roll = UnityEngine.Random.Range(0,100);
+				roll = Random.Range(0,100);
 				// roll <= 25 covers 26 of 100 values, a 26% chance of doubling.
 				if(roll<=25)
 				{

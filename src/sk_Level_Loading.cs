@@ -29,7 +29,7 @@ public class sk_Level_Loading : MonoBehaviour {
 					
 		// The int Range excludes its upper bound, so this gives 1 to 5. Tips needs at least 6
 		// entries, and Tips[0] is never shown.
-		tipIndex = UnityEngine.Random.Range(1,6);
+		tipIndex = Random.Range(1,6);
 		LevelToLoad = PlayerPrefs.GetInt("sk_LevelToLoad");
 	}
 		
