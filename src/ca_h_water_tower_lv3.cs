@@ -118,21 +118,19 @@ public class ca_h_water_tower_lv3 : MonoBehaviour
 	{
 		// Layer mask 256 is bit 8, so only colliders on layer 8 count as enemies; returns null
 		// when none are within range.
-		Collider[] array = Physics.OverlapSphere (position, range, 256);
-		if (array.Length == 0) {
+		Collider[] hitColliders = Physics.OverlapSphere (position, range, 256);
+		if (hitColliders.Length == 0) {
 			return null;
 		}
-		float num = float.PositiveInfinity;
+		float minSqrDistance = float.PositiveInfinity;
 		GameObject result = null;
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++) {
-			Collider collider = array2 [i];
-			Transform transform = collider.transform;
+		foreach (Collider collider in hitColliders) {
+			Transform t = collider.transform;
 			// Squared distance gives the same ordering as true distance without a square root;
 			// ties keep the first collider found.
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
-			if (sqrMagnitude < num) {
-				num = sqrMagnitude;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
+			if (sqrMagnitude < minSqrDistance) {
+				minSqrDistance = sqrMagnitude;
 				result = collider.gameObject;
 			}
 		}
@@ -142,11 +140,11 @@ public class ca_h_water_tower_lv3 : MonoBehaviour
 	private void Attack ()
 	{
 		audio.PlayOneShot (ca_h_water_tower_sounds [0]);
-		ca_h_water_p ca_h_water_p = (ca_h_water_p)Instantiate (ca_h_water_p_go, AttackPoint, transform.rotation);
-		ca_h_water_p.attacktype = attack_type;
-		ca_h_water_p.target = target;
-		ca_h_water_p.damage = cta.Damage;
-		ca_h_water_p.owner = gameObject;
+		ca_h_water_p projectile = (ca_h_water_p)Instantiate (ca_h_water_p_go, AttackPoint, transform.rotation);
+		projectile.attacktype = attack_type;
+		projectile.target = target;
+		projectile.damage = cta.Damage;
+		projectile.owner = gameObject;
 	}
 
 	private void OnGUI ()
@@ -170,10 +168,10 @@ public class ca_h_water_tower_lv3 : MonoBehaviour
 			// Achievement slot 16 counts upgrades and is saved straight to PlayerPrefs.
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps [16]);
 			ca_GameCore.gold -= price;
-			ca_h_water_tower_lv4 ca_h_water_tower_lv4 = (ca_h_water_tower_lv4)Instantiate (ca_h_wt_lv4, transform.position, transform.rotation);
-			ca_h_water_tower_lv4.isselected = true;
-			ca_h_water_tower_lv4.audio.PlayOneShot (ca_h_water_tower_sounds [1]);
-			ca_h_water_tower_lv4.rc.renderer.enabled = true;
+			ca_h_water_tower_lv4 upgraded = (ca_h_water_tower_lv4)Instantiate (ca_h_wt_lv4, transform.position, transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot (ca_h_water_tower_sounds [1]);
+			upgraded.rc.renderer.enabled = true;
 			Instantiate (fx [0], AttackPoint, transform.rotation);
 			// The new tower is created already selected with its range circle visible, so the
 			// panel stays open after this one is destroyed.

@@ -132,19 +132,17 @@ public class ca_h_water_tower_lv3_b1 : MonoBehaviour
 	private GameObject GetClosestTarget (Vector3 position)
 	{
 		// Only layer 8 colliders (mask 256) are candidates; null when none are within range.
-		Collider[] array = Physics.OverlapSphere (position, range, 256);
-		if (array.Length == 0) {
+		Collider[] hitColliders = Physics.OverlapSphere (position, range, 256);
+		if (hitColliders.Length == 0) {
 			return null;
 		}
-		float num = float.PositiveInfinity;
+		float minSqrDistance = float.PositiveInfinity;
 		GameObject result = null;
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++) {
-			Collider collider = array2 [i];
-			Transform transform = collider.transform;
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
-			if (sqrMagnitude < num) {
-				num = sqrMagnitude;
+		foreach (Collider collider in hitColliders) {
+			Transform t = collider.transform;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
+			if (sqrMagnitude < minSqrDistance) {
+				minSqrDistance = sqrMagnitude;
 				result = collider.gameObject;
 			}
 		}
@@ -196,10 +194,10 @@ public class ca_h_water_tower_lv3_b1 : MonoBehaviour
 			ca_GameCore.gold -= price;
 			// The upgraded tower starts selected with its range circle shown so the panel carries
 			// over.
-			ca_h_water_tower_lv4_b1 ca_h_wt_lv4_b = (ca_h_water_tower_lv4_b1)Instantiate (ca_h_wt_lv4_b1, transform.position, transform.rotation);
-			ca_h_wt_lv4_b.isselected = true;
-			ca_h_wt_lv4_b.audio.PlayOneShot (ca_h_water_tower_sounds [1]);
-			ca_h_wt_lv4_b.rc.renderer.enabled = true;
+			ca_h_water_tower_lv4_b1 upgraded = (ca_h_water_tower_lv4_b1)Instantiate (ca_h_wt_lv4_b1, transform.position, transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot (ca_h_water_tower_sounds [1]);
+			upgraded.rc.renderer.enabled = true;
 			Instantiate (fx [0], transform.position, transform.rotation);
 			Destroy (gameObject);
 		}

@@ -114,19 +114,17 @@ public class ca_h_water_tower_lv3_b2 : MonoBehaviour
 	{
 		// Only colliders on layer 8 (mask 256) count; the nearest by squared distance wins, the
 		// first on ties.
-		Collider[] array = Physics.OverlapSphere (position, range, 256);
-		if (array.Length == 0) {
+		Collider[] hitColliders = Physics.OverlapSphere (position, range, 256);
+		if (hitColliders.Length == 0) {
 			return null;
 		}
-		float num = float.PositiveInfinity;
+		float minSqrDistance = float.PositiveInfinity;
 		GameObject result = null;
-		Collider[] array2 = array;
-		for (int i = 0; i < array2.Length; i++) {
-			Collider collider = array2 [i];
-			Transform transform = collider.transform;
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
-			if (sqrMagnitude < num) {
-				num = sqrMagnitude;
+		foreach (Collider collider in hitColliders) {
+			Transform t = collider.transform;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
+			if (sqrMagnitude < minSqrDistance) {
+				minSqrDistance = sqrMagnitude;
 				result = collider.gameObject;
 			}
 		}
@@ -136,13 +134,13 @@ public class ca_h_water_tower_lv3_b2 : MonoBehaviour
 	private void Attack ()
 	{
 		audio.PlayOneShot (ca_h_water_tower_sounds [0]);
-		ca_h_water_p_b2 ca_h_water_p = (ca_h_water_p_b2)Instantiate (ca_h_water_p_go, AttackPoint, transform.rotation);
+		ca_h_water_p_b2 projectile = (ca_h_water_p_b2)Instantiate (ca_h_water_p_go, AttackPoint, transform.rotation);
 		// The blast radius is handed to each projectile, so changing boom_range affects only shots
 		// fired afterwards.
-		ca_h_water_p.boom_range = boom_range;
-		ca_h_water_p.target = target;
-		ca_h_water_p.damage = cta.Damage;
-		ca_h_water_p.owner = gameObject;
+		projectile.boom_range = boom_range;
+		projectile.target = target;
+		projectile.damage = cta.Damage;
+		projectile.owner = gameObject;
 	}
 	
 	private void OnGUI ()
@@ -165,10 +163,10 @@ public class ca_h_water_tower_lv3_b2 : MonoBehaviour
 			AchievementWindow.KilledCreeps [16]++;
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps [16]);
 			ca_GameCore.gold -= price;
-			ca_h_water_tower_lv4_b2 ca_h_water_tower_lv5 = (ca_h_water_tower_lv4_b2)Instantiate (ca_h_wt_lv4_b2, transform.position, transform.rotation);
-			ca_h_water_tower_lv5.isselected = true;
-			ca_h_water_tower_lv5.audio.PlayOneShot (ca_h_water_tower_sounds [1]);
-			ca_h_water_tower_lv5.rc.renderer.enabled = true;
+			ca_h_water_tower_lv4_b2 upgraded = (ca_h_water_tower_lv4_b2)Instantiate (ca_h_wt_lv4_b2, transform.position, transform.rotation);
+			upgraded.isselected = true;
+			upgraded.audio.PlayOneShot (ca_h_water_tower_sounds [1]);
+			upgraded.rc.renderer.enabled = true;
 			// The upgrade effect plays at the attack point, above the tower.
 			Instantiate (fx [0], AttackPoint, transform.rotation);
 			Destroy (gameObject);
