@@ -39,7 +39,7 @@ using UnityEngine;
 				// The blast is spawned at the shell's own position once it is within 0.4 units of
 				// the landing spot.
 				if(dist <= 0.4f) {
-					ca_h_fire_p_b2_boom boom_em = ((ca_h_fire_p_b2_boom) Instantiate(boom, transform.position, Quaternion.identity));
+					ca_h_fire_p_b2_boom boom_em = (ca_h_fire_p_b2_boom)Instantiate(boom, transform.position, Quaternion.identity);
 					boom_em.damage = damage;
 					boom_em.owner = owner;
 					boom_em.skill = skill;

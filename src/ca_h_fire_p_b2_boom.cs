@@ -226,7 +226,7 @@ public class ca_h_fire_p_b2_boom : MonoBehaviour
 			{
 				// Range(0, 100) on ints yields 0 to 99, so roll <= 25 covers 26 of 100 values, a
 				// 26% critical chance.
-				roll = UnityEngine.Random.Range(0, 100);
+				roll = Random.Range(0, 100);
 				if(roll <= 25)
 				{
 					 if(CP.armor_type ==0)

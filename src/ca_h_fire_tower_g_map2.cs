@@ -49,12 +49,12 @@ public class ca_h_fire_tower_g_map2 : MonoBehaviour
 			this.guiFontSize = 30;
 		}
 		// Screen.width / 2 is integer division before the cast; width 1025 gives 512, not 512.5.
-		this.windowRect = new Rect(0f, 0f, (float)(Screen.width / 2), (float)Screen.height * 0.8f);
+		this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height * 0.8f);
 		// Y scale is 0, so the circle lies flat; a range of 5 gives a 5 by 5 disc.
-		this.Range_Circle.transform.localScale = new Vector3((float)this.ca_h_ft_lv1.range, 0f, (float)this.ca_h_ft_lv1.range);
-		base.transform.position = new Vector3(base.transform.position.x, 0f, base.transform.position.z);
+		this.Range_Circle.transform.localScale = new Vector3(this.ca_h_ft_lv1.range, 0f, this.ca_h_ft_lv1.range);
+		transform.position = new Vector3(transform.position.x, 0f, transform.position.z);
 		// Camera looks straight down from height 13 over the spot while the panel is open.
-		ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+		ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
 		ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 	}
 
@@ -65,64 +65,49 @@ public class ca_h_fire_tower_g_map2 : MonoBehaviour
 		// sees the same sizes.
 		GUI.skin.label.fontSize = this.guiFontSize;
 		GUI.skin.button.fontSize = this.guiFontSize;
-		GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoFireTowerWindow), string.Empty);
+		GUI.Window(0, this.windowRect, this.DoFireTowerWindow, string.Empty);
 		// Each slot is 12% of the width; slot n starts at n * 0.12 of the width, so 0.72 is the
 		// seventh slot.
-		if (GUI.Button(new Rect((float)(Screen.width * 0), (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), string.Empty))
+		if (GUI.Button(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(this.towersG[0], base.transform.position, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(this.towersG[0], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
 		// The icon is drawn after its empty button so it shows on top and clicks still reach the
 		// button.
-		GUI.DrawTexture(new Rect((float)(Screen.width * 0), (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), this.icons[0]);
-		if (GUI.Button(new Rect((float)Screen.width * 0.12f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), string.Empty))
+		GUI.DrawTexture(new Rect(Screen.width * 0, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), this.icons[0]);
+		if (GUI.Button(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(this.towersG[1], base.transform.position, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(this.towersG[1], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.12f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), this.icons[1]);
-		if (GUI.Button(new Rect((float)Screen.width * 0.24f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), string.Empty))
+		GUI.DrawTexture(new Rect(Screen.width * 0.12f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), this.icons[1]);
+		if (GUI.Button(new Rect(Screen.width * 0.24f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
 		}
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.24f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), this.icons[2]);
-		if (GUI.Button(new Rect((float)Screen.width * 0.36f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), string.Empty))
+		GUI.DrawTexture(new Rect(Screen.width * 0.24f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), this.icons[2]);
+		if (GUI.Button(new Rect(Screen.width * 0.36f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
 			// towersG and icons must hold at least 5 entries; index 2 is drawn but never spawned.
-			UnityEngine.Object.Instantiate(this.towersG[3], base.transform.position, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(this.towersG[3], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.36f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), this.icons[3]);
-		if (GUI.Button(new Rect((float)Screen.width * 0.72f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), string.Empty))
+		GUI.DrawTexture(new Rect(Screen.width * 0.36f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), this.icons[3]);
+		if (GUI.Button(new Rect(Screen.width * 0.72f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), string.Empty))
 		{
-			UnityEngine.Object.Instantiate(this.towersG[4], base.transform.position, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(this.towersG[4], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
-		GUI.DrawTexture(new Rect((float)Screen.width * 0.72f, (float)Screen.height * 0.8f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), this.icons[4]);
+		GUI.DrawTexture(new Rect(Screen.width * 0.72f, Screen.height * 0.8f, Screen.width * 0.12f, Screen.height * 0.2f), this.icons[4]);
 	}
 
 	private void DoFireTowerWindow(int windowID)
 	{
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		GUILayout.Label(string.Concat(new object[]
-		{
-			this.ca_h_ft_lv1.tname,
-			"\n\nAttack Type: ",
-			this.ca_h_ft_lv1.attack_type_str,
-			"\nCost: ",
-			this.ca_h_ft_lv1.price_lv1,
-			"\nDamage: ",
-			this.ca_h_ft_lv1.damage,
-			"\nReload Time: ",
-			this.ca_h_ft_lv1.AttackCD,
-			"\nRange: ",
-			this.ca_h_ft_lv1.range,
-			"\nAoE: ",
-			this.ca_h_ft_lv1.AoE
-		}), new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
+		GUILayout.Label(this.ca_h_ft_lv1.tname + "\n\nAttack Type: " + this.ca_h_ft_lv1.attack_type_str + "\nCost: " + this.ca_h_ft_lv1.price_lv1 + "\nDamage: " + this.ca_h_ft_lv1.damage + "\nReload Time: " + this.ca_h_ft_lv1.AttackCD + "\nRange: " + this.ca_h_ft_lv1.range + "\nAoE: " + this.ca_h_ft_lv1.AoE);
 		// The gold check comes after GUI.Button, so with too little gold the click is consumed and
 		// nothing happens.
-		if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.53f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "BUILD\n" + this.ca_h_ft_lv1.price_lv1 + "G") && ca_GameCore.gold >= this.ca_h_ft_lv1.price_lv1)
+		if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.53f, Screen.width * 0.12f, Screen.height * 0.2f), "BUILD\n" + this.ca_h_ft_lv1.price_lv1 + "G") && ca_GameCore.gold >= this.ca_h_ft_lv1.price_lv1)
 		{
 			// Order matters only in that the tower is spawned before this panel is destroyed;
 			// Destroy runs at frame end, so the rest of the method still completes.
@@ -132,23 +117,23 @@ public class ca_h_fire_tower_g_map2 : MonoBehaviour
 			// ca_GameCore.towersBuilt.
 			PlayerPrefs.SetInt("TowersBuilt", AchievementWindow.KilledCreeps[14]);
 			ca_GameCore.gold -= this.ca_h_ft_lv1.price_lv1;
-			UnityEngine.Object.Instantiate(this._ca_h_fire_tower, base.transform.position, base.transform.rotation);
+			Instantiate(this._ca_h_fire_tower, transform.position, transform.rotation);
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			// Camera returns to the tilted play view, 2 units behind the spot at height scaleInt.
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.53f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "CLOSE"))
+		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.53f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
 		{
 			// Close respawns _ca_h_tf at this spot, so the spot stays buildable.
-			UnityEngine.Object.Instantiate(this._ca_h_tf, base.transform.position, base.transform.rotation);
+			Instantiate(this._ca_h_tf, transform.position, transform.rotation);
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		GUILayout.EndVertical();
 	}

@@ -69,10 +69,10 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 
 	private void Awake()
 	{
-		this.windowRect = new Rect(0f, 0f, (float)(Screen.width / 2), (float)Screen.height);
-		this.rc = base.GetComponentInChildren<range_circle>();
+		this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
+		this.rc = GetComponentInChildren<range_circle>();
 		this.rc.renderer.enabled = false;
-		this.cta = base.GetComponent<ca_tower_accesor>();
+		this.cta = GetComponent<ca_tower_accesor>();
 		// Base cooldown and damage are pushed into the accessor before Start calls Cast; Attack
 		// then reads cta.Damage rather than damage.
 		this.cta.tower_AttackCD = this.AttackCD;
@@ -81,7 +81,7 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 		// towers[2] holds the next-level prefab; its fields feed the "--->" preview in the stats
 		// window and are instantiated on upgrade.
 		this.ca_h_ft_lv3_b1 = this.towers[2].gameObject.GetComponent<ca_h_fire_tower_lv3_b1>();
-		this.htp2 = base.GetComponentInChildren<h_tower_place_2>();
+		this.htp2 = GetComponentInChildren<h_tower_place_2>();
 	}
 
 	private void Start()
@@ -102,7 +102,7 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 		this.cta.Cast();
 		// htp is fetched here instead of in Awake, yet FixedUpdate uses it, so FixedUpdate must
 		// not run before Start.
-		this.htp = base.GetComponentInChildren<h_tower_place>();
+		this.htp = GetComponentInChildren<h_tower_place>();
 	}
 
 	private void FixedUpdate()
@@ -112,18 +112,18 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 			// Each newly acquired target waits 0.3 s before the first hit.
 			this.AttackTimer = 0.3f;
 			this.htp.particleSystem.enableEmission = false;
-			this.target = this.GetClosestTarget(base.transform.position);
+			this.target = this.GetClosestTarget(transform.position);
 			// The loop clip starts only when a target is found and nothing is playing, and stops
 			// when none is in range.
-			if (!base.audio.isPlaying && this.target != null)
+			if (!audio.isPlaying && this.target != null)
 			{
-				base.audio.clip = this.ca_h_fire_tower_sounds[0];
-				base.audio.loop = true;
-				base.audio.Play();
+				audio.clip = this.ca_h_fire_tower_sounds[0];
+				audio.loop = true;
+				audio.Play();
 			}
 			if (this.target == null)
 			{
-				base.audio.Stop();
+				audio.Stop();
 			}
 		}
 		if (this.target != null)
@@ -138,7 +138,7 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 			}
 			this.htp.particleSystem.enableEmission = true;
 			this.htp2.transform.LookAt(this.target.transform.collider.bounds.center);
-			float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+			float distance = Vector3.Distance(this.target.transform.position, transform.position);
 			// The 0.3 margin keeps a target sitting right on the edge of the range from being
 			// dropped and reacquired every step.
 			if (distance > this.range + 0.3f)
@@ -163,7 +163,7 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 			// this tower.
 			if (Physics.Raycast(ray, out this.hit) && this.hit.collider.gameObject == this.towers[1])
 			{
-				ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+				ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
 				ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 				ca_GameCore.buildmenu = true;
 				ca_GameCore.cameramove = false;
@@ -188,8 +188,8 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 		// the first one found is kept.
 		foreach (Collider collider in colliders)
 		{
-			Transform transform = collider.transform;
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
+			Transform t = collider.transform;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
 			if (sqrMagnitude < closestSqrDistance)
 			{
 				closestSqrDistance = sqrMagnitude;
@@ -206,23 +206,23 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 		// round(30*1.5)=45. Any other type leaves cdamage at its previous value.
 		if (this.CP.armor_type == 0)
 		{
-			this.cdamage = Mathf.RoundToInt((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p);
+			this.cdamage = Mathf.RoundToInt(this.cta.Damage - this.cta.Damage * this.CP.armor_p);
 		}
 		if (this.CP.armor_type == 1)
 		{
-			this.cdamage = Mathf.RoundToInt((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p);
+			this.cdamage = Mathf.RoundToInt(this.cta.Damage - this.cta.Damage * this.CP.armor_p);
 		}
 		if (this.CP.armor_type == 2)
 		{
-			this.cdamage = Mathf.RoundToInt(((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p) * 2f);
+			this.cdamage = Mathf.RoundToInt((this.cta.Damage - this.cta.Damage * this.CP.armor_p) * 2f);
 		}
 		if (this.CP.armor_type == 3)
 		{
-			this.cdamage = Mathf.RoundToInt(((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p) * 1.5f);
+			this.cdamage = Mathf.RoundToInt((this.cta.Damage - this.cta.Damage * this.CP.armor_p) * 1.5f);
 		}
 		if (this.CP.armor_type == 4)
 		{
-			this.cdamage = Mathf.RoundToInt(((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p) * 0.5f);
+			this.cdamage = Mathf.RoundToInt((this.cta.Damage - this.cta.Damage * this.CP.armor_p) * 0.5f);
 		}
 		this.CP.AdjustCurrentHealth(this.cdamage);
 	}
@@ -236,78 +236,53 @@ public class ca_h_fire_tower_lv2_b1 : MonoBehaviour
 		{
 			// Window id 0 is shared by every tower class, which only works while a single tower is
 			// selected.
-			GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+			GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
 		}
 	}
 
 	private void DoTowerWindow(int windowID)
 	{
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		GUILayout.Label(string.Concat(new object[]
-		{
-			this.tname,
-			"\n\nAttack Type: ",
-			this.attack_type_str,
-			"\nDamage: ",
-			this.damage,
-			"(",
-			this.cta.Damage,
-			")--->",
-			this.ca_h_ft_lv3_b1.damage,
-			"\nReload Time: ",
-			this.AttackCD,
-			"(",
-			this.AttackCD,
-			")--->",
-			this.ca_h_ft_lv3_b1.AttackCD,
-			"\nRange: ",
-			this.range,
-			"--->",
-			this.ca_h_ft_lv3_b1.range,
-			"\nAoE: ",
-			this.AoE,
-			"\n",
-			this.tdesc
-		}), new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
+		GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")--->" + this.ca_h_ft_lv3_b1.damage + "\nReload Time: " + this.AttackCD + "(" + this.AttackCD + ")--->" + this.ca_h_ft_lv3_b1.AttackCD + "\nRange: " + this.range + "--->" + this.ca_h_ft_lv3_b1.range + "\nAoE: " + this.AoE + "\n" + this.tdesc);
 		// The gold check comes after the button, so tapping without enough gold does nothing.
-		if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && ca_GameCore.gold >= this.price)
+		if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && ca_GameCore.gold >= this.price)
 		{
 			AchievementWindow.KilledCreeps[16]++;
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
 			ca_GameCore.gold -= this.price;
 			// The new tower is marked selected and shows its range, so the panel stays open on the
 			// upgraded tower, while this object is destroyed at the end of the frame.
-			ca_h_fire_tower_lv3_b1 upgraded = (ca_h_fire_tower_lv3_b1)UnityEngine.Object.Instantiate(this.ca_h_ft_lv3_b1, base.transform.position, base.transform.rotation);
+			ca_h_fire_tower_lv3_b1 upgraded = (ca_h_fire_tower_lv3_b1)Instantiate(this.ca_h_ft_lv3_b1, transform.position, transform.rotation);
 			upgraded.isselected = true;
 			upgraded.audio.PlayOneShot(this.ca_h_fire_tower_sounds[1]);
 			upgraded.rc.renderer.enabled = true;
-			UnityEngine.Object.Instantiate(this.fx[0], base.transform.position, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(this.fx[0], transform.position, transform.rotation);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + this.sellprice))
+		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice))
 		{
 			ca_GameCore.towersSold++;
 			AchievementWindow.KilledCreeps[15]++;
 			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
 			// towers[0] is spawned in this tower's place when it is sold.
-			UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+			Instantiate(this.towers[0], transform.position, transform.rotation);
 			ca_GameCore.gold += this.sellprice;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			// The camera returns to the tilted 63° play view at height scaleInt, 2 units behind
 			// the tower.
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
 			this.isselected = false;
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "CLOSE"))
+		if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
 		{
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			this.isselected = false;
 			this.rc.renderer.enabled = false;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
 		}
 		GUILayout.EndVertical();

@@ -63,10 +63,10 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 
 	private void Awake()
 	{
-		this.windowRect = new Rect(0f, 0f, (float)(Screen.width / 2), (float)Screen.height);
-		this.rc = base.GetComponentInChildren<range_circle>();
+		this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
+		this.rc = GetComponentInChildren<range_circle>();
 		this.rc.renderer.enabled = false;
-		this.cta = base.GetComponent<ca_tower_accesor>();
+		this.cta = GetComponent<ca_tower_accesor>();
 		this.cta.tower_AttackCD = this.AttackCD;
 		this.cta.towerDamage = this.damage;
 		this.Range_Circle.transform.localScale = new Vector3(this.range, 0f, this.range);
@@ -92,14 +92,14 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 		}
 		this.cta.Cast();
 		// The muzzle sits 2 units up, lower than the lv2_b2 tower's 2.7.
-		this.AttackPoint = new Vector3(base.transform.position.x, 2f, base.transform.position.z);
+		this.AttackPoint = new Vector3(transform.position.x, 2f, transform.position.z);
 	}
 
 	private void FixedUpdate()
 	{
 		if (this.target == null || this.target.tag == "Dead")
 		{
-			this.target = this.GetClosestTarget(base.transform.position);
+			this.target = this.GetClosestTarget(transform.position);
 		}
 		if (this.target != null)
 		{
@@ -110,7 +110,7 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 				this.Attack();
 				this.AttackTimer = this.cta.AttackCD;
 			}
-			float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+			float distance = Vector3.Distance(this.target.transform.position, transform.position);
 			if (distance > this.range + 0.3f)
 			{
 				this.target = null;
@@ -131,7 +131,7 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 			Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 			if (Physics.Raycast(ray, out this.hit) && this.hit.collider.gameObject == this.towers[1])
 			{
-				ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, 13f, base.transform.position.z);
+				ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
 				ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 				ca_GameCore.buildmenu = true;
 				ca_GameCore.cameramove = false;
@@ -154,8 +154,8 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 		GameObject result = null;
 		foreach (Collider collider in colliders)
 		{
-			Transform transform = collider.transform;
-			float sqrMagnitude = (transform.position - position).sqrMagnitude;
+			Transform t = collider.transform;
+			float sqrMagnitude = (t.position - position).sqrMagnitude;
 			if (sqrMagnitude < closestSqrDistance)
 			{
 				closestSqrDistance = sqrMagnitude;
@@ -167,14 +167,14 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 
 	private void Attack()
 	{
-		base.audio.PlayOneShot(this.ca_h_fire_tower_sounds[0]);
-		ca_h_fire_p projectile = (ca_h_fire_p)UnityEngine.Object.Instantiate(this.ca_h_fire_p_go, this.AttackPoint, base.transform.rotation);
+		audio.PlayOneShot(this.ca_h_fire_tower_sounds[0]);
+		ca_h_fire_p projectile = (ca_h_fire_p)Instantiate(this.ca_h_fire_p_go, this.AttackPoint, transform.rotation);
 		// The projectile carries attack_type, damage and owner, and deals the damage on its own
 		// side.
 		projectile.attacktype = this.attack_type;
 		projectile.target = this.target;
 		projectile.damage = this.cta.Damage;
-		projectile.owner = base.gameObject;
+		projectile.owner = gameObject;
 	}
 
 	private void OnGUI()
@@ -184,74 +184,49 @@ public class ca_h_fire_tower_lv3 : MonoBehaviour
 		GUI.skin.button.fontSize = this.guiFontSize;
 		if (this.isselected)
 		{
-			GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+			GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
 		}
 	}
 
 	private void DoTowerWindow(int windowID)
 	{
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
-		GUILayout.Label(string.Concat(new object[]
-		{
-			this.tname,
-			"\n\nAttack Type: ",
-			this.attack_type_str,
-			"\nDamage: ",
-			this.damage,
-			"(",
-			this.cta.Damage,
-			")-->",
-			this.ca_h_ft_lv4.damage,
-			"\nReload Time: ",
-			this.AttackCD,
-			"(",
-			this.cta.AttackCD,
-			")-->",
-			this.ca_h_ft_lv4.AttackCD,
-			"\nRange: ",
-			this.range,
-			"-->",
-			this.ca_h_ft_lv4.range,
-			"\nAoE: ",
-			this.AoE,
-			"\n",
-			this.tdesc
-		}), new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
+		GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_ft_lv4.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_ft_lv4.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_ft_lv4.range + "\nAoE: " + this.AoE + "\n" + this.tdesc);
 		// Nothing changes unless gold is at least price, even though the button tap is registered.
-		if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && ca_GameCore.gold >= this.price)
+		if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && ca_GameCore.gold >= this.price)
 		{
 			AchievementWindow.KilledCreeps[16]++;
 			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
 			ca_GameCore.gold -= this.price;
-			ca_h_fire_tower_lv4 upgraded = (ca_h_fire_tower_lv4)UnityEngine.Object.Instantiate(this.ca_h_ft_lv4, base.transform.position, base.transform.rotation);
+			ca_h_fire_tower_lv4 upgraded = (ca_h_fire_tower_lv4)Instantiate(this.ca_h_ft_lv4, transform.position, transform.rotation);
 			upgraded.isselected = true;
 			upgraded.audio.PlayOneShot(this.ca_h_fire_tower_sounds[1]);
 			upgraded.rc.renderer.enabled = true;
-			UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
+			Destroy(gameObject);
 		}
 		// Selling keeps the panel and range circle state as they are, since this object is
 		// destroyed anyway.
-		if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + this.sellprice))
+		if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice))
 		{
 			ca_GameCore.towersSold++;
 			AchievementWindow.KilledCreeps[15]++;
 			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
-			UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+			Instantiate(this.towers[0], transform.position, transform.rotation);
 			ca_GameCore.gold += this.sellprice;
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "CLOSE"))
+		if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
 		{
 			ca_GameCore.buildmenu = false;
 			ca_GameCore.cameramove = true;
 			this.isselected = false;
 			this.rc.renderer.enabled = false;
-			ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, ca_GameCore.scaleInt, base.transform.position.z - 2f);
+			ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
 			ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
 		}
 		GUILayout.EndVertical();

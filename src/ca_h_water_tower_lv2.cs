@@ -35,15 +35,15 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
  	private ca_tower_accesor cta;
     private void Awake()
     {
-        this.windowRect = new Rect((float)0, (float)0, (float)(Screen.width / 2), (float)Screen.height);
-        this.rc = base.GetComponentInChildren<range_circle>();
+        this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
+        this.rc = GetComponentInChildren<range_circle>();
         this.rc.renderer.enabled = false;
-        this.cta = (ca_tower_accesor)base.GetComponent("ca_tower_accesor");
+        this.cta = (ca_tower_accesor)GetComponent("ca_tower_accesor");
         // The accessor gets the base cooldown and damage here so Cast in Start can derive the
         // effective values that Attack and the panel read.
         this.cta.tower_AttackCD = this.AttackCD;
         this.cta.towerDamage = this.damage;
-        this.Range_Circle.transform.localScale = new Vector3(this.range, (float)0, this.range);
+        this.Range_Circle.transform.localScale = new Vector3(this.range, 0f, this.range);
         // Index 2 of towers must hold the level-3 prefab; its stats fill the panel's arrows and it
         // is what Upgrade instantiates.
         this.ca_h_wt_lv3 = (ca_h_water_tower_lv3)this.towers[2].gameObject.GetComponent("ca_h_water_tower_lv3");
@@ -66,7 +66,7 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
         }
         this.cta.Cast();
         // Fixed height of 2.4 for the muzzle, keeping the tower's own x and z.
-        this.AttackPoint = new Vector3(base.transform.position.x, 2.4f, base.transform.position.z);
+        this.AttackPoint = new Vector3(transform.position.x, 2.4f, transform.position.z);
     }
 
     private void FixedUpdate()
@@ -75,7 +75,7 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
         // only runs when none is held.
         if ((this.target == null) || (this.target.tag.ToString() == "Dead"))
         {
-            this.target = this.GetClosestTarget(base.transform.position);
+            this.target = this.GetClosestTarget(transform.position);
         }
         if (this.target != null)
         {
@@ -86,7 +86,7 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
                 this.Attack();
                 this.AttackTimer = this.cta.AttackCD;
             }
-            float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+            float distance = Vector3.Distance(this.target.transform.position, transform.position);
             // The 0.3 margin keeps an enemy on the edge of the overlap sphere from being dropped
             // and picked up again every step.
             if (distance > (this.range + 0.3f))
@@ -111,7 +111,7 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
             // second tower opening over it.
             if (Physics.Raycast(ray, out this.hit) && (this.hit.collider.gameObject == this.towers[1]))
             {
-                ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)13, base.transform.position.z);
+                ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
                 ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
                 ca_GameCore.buildmenu = true;
                 ca_GameCore.cameramove = false;
@@ -134,9 +134,9 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
         for (int i = 0; i < colliders.Length; i++)
         {
             Collider collider = colliders[i];
-            Transform transform = collider.transform;
+            Transform t = collider.transform;
             // Squared distances keep the same order as true distances without a square root.
-            float sqrMagnitude = (transform.position - position).sqrMagnitude;
+            float sqrMagnitude = (t.position - position).sqrMagnitude;
             if (sqrMagnitude < closestDistance)
             {
                 closestDistance = sqrMagnitude;
@@ -148,14 +148,14 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
 
     private void Attack()
     {
-        base.audio.PlayOneShot(this.ca_h_water_tower_sounds[0]);
+        audio.PlayOneShot(this.ca_h_water_tower_sounds[0]);
         // The projectile carries the effective damage from the accessor, not the raw damage field,
         // and its owner for later reference.
-        ca_h_water_p projectile = (ca_h_water_p)UnityEngine.Object.Instantiate(this.ca_h_water_p_go, this.AttackPoint, base.transform.rotation);
+        ca_h_water_p projectile = (ca_h_water_p)Instantiate(this.ca_h_water_p_go, this.AttackPoint, transform.rotation);
         projectile.attacktype = this.attack_type;
         projectile.target = this.target;
         projectile.damage = this.cta.Damage;
-        projectile.owner = base.gameObject;
+        projectile.owner = gameObject;
     }
 
     private void OnGUI()
@@ -167,57 +167,56 @@ public class ca_h_water_tower_lv2 : MonoBehaviour
         {
             // Window id 0 is shared by every tower type, which relies on only one panel being open
             // at a time.
-            GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+            GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
         }
     }
 
     private void DoTowerWindow(int windowID)
     {
-        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        GUILayout.BeginVertical();
         // Each stat shows base value, effective value in brackets, then the level-3 value after
         // the arrow.
-        object[] info = new object[] { this.tname, "\n\nAttack Type: ", this.attack_type_str, "\nDamage: ", this.damage, "(", this.cta.Damage, ")-->", this.ca_h_wt_lv3.damage, "\nReload Time: ", this.AttackCD, "(", this.cta.AttackCD, ")-->", this.ca_h_wt_lv3.AttackCD, "\nRange: ", this.range, "-->", this.ca_h_wt_lv3.range, "\nAoE: ", this.AoE, "\n", this.tdesc };
-        GUILayout.Label(string.Concat(info), new GUILayoutOption[0]);
+        GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_wt_lv3.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_wt_lv3.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_wt_lv3.range + "\nAoE: " + this.AoE + "\n" + this.tdesc);
         // The button still draws and reacts when gold is short, but the upgrade body only runs
         // once gold covers the price.
-        if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && (ca_GameCore.gold >= this.price))
+        if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && (ca_GameCore.gold >= this.price))
         {
-            // Slot 0x10 of KilledCreeps counts upgrades and is saved under "TowersUpgraded" right
+            // Slot 16 of KilledCreeps counts upgrades and is saved under "TowersUpgraded" right
             // away.
-            AchievementWindow.KilledCreeps[0x10]++;
-			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+            AchievementWindow.KilledCreeps[16]++;
+			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
             ca_GameCore.gold -= this.price;
-            ca_h_water_tower_lv3 upgraded = (ca_h_water_tower_lv3)UnityEngine.Object.Instantiate(this.ca_h_wt_lv3, base.transform.position, base.transform.rotation);
+            ca_h_water_tower_lv3 upgraded = (ca_h_water_tower_lv3)Instantiate(this.ca_h_wt_lv3, transform.position, transform.rotation);
             // The new tower starts selected with its range shown, so the panel stays open across
             // the upgrade and buildmenu remains true.
             upgraded.isselected = true;
             upgraded.audio.PlayOneShot(this.ca_h_water_tower_sounds[1]);
             upgraded.rc.renderer.enabled = true;
-            UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
-            UnityEngine.Object.Destroy(base.gameObject);
+            Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + this.sellprice))
+        if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice))
         {
         	ca_GameCore.towersSold++;
-            AchievementWindow.KilledCreeps[0xf]++;
-			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[0xf]);
+            AchievementWindow.KilledCreeps[15]++;
+			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
             // towers[0] is the empty build spot put back in place of the sold tower.
-            UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+            Instantiate(this.towers[0], transform.position, transform.rotation);
             ca_GameCore.gold += this.sellprice;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             // Restores the tilted overview camera, offset 2 units back in z from the tower.
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "CLOSE"))
+        if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
         {
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             this.isselected = false;
             this.rc.renderer.enabled = false;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
         }
         GUILayout.EndVertical();

@@ -38,17 +38,17 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
  	private ca_tower_accesor cta;
     private void Awake()
     {
-        this.windowRect = new Rect((float)0, (float)0, (float)(Screen.width / 2), (float)Screen.height);
-        this.rc = base.GetComponentInChildren<range_circle>();
+        this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
+        this.rc = GetComponentInChildren<range_circle>();
         this.rc.renderer.enabled = false;
-        this.cta = (ca_tower_accesor)base.GetComponent("ca_tower_accesor");
+        this.cta = (ca_tower_accesor)GetComponent("ca_tower_accesor");
         this.cta.tower_AttackCD = this.AttackCD;
         this.cta.towerDamage = this.damage;
-        this.Range_Circle.transform.localScale = new Vector3(this.range, (float)0, this.range);
+        this.Range_Circle.transform.localScale = new Vector3(this.range, 0f, this.range);
         this.ca_h_wt_lv3_b1 = (ca_h_water_tower_lv3_b1)this.towers[2].gameObject.GetComponent("ca_h_water_tower_lv3_b1");
         // The child h_tower_place_2 is aimed at each target; the h_tower_place found in Start
         // supplies the particle emission.
-        this.htp2 = (h_tower_place_2)base.GetComponentInChildren<h_tower_place_2>();
+        this.htp2 = (h_tower_place_2)GetComponentInChildren<h_tower_place_2>();
     }
 
     private void Start()
@@ -66,7 +66,7 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
             this.guiFontSize = 30;
         }
         this.cta.Cast();
-        this.htp = (h_tower_place)base.GetComponentInChildren<h_tower_place>();
+        this.htp = (h_tower_place)GetComponentInChildren<h_tower_place>();
     }
 
     private void FixedUpdate()
@@ -77,7 +77,7 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
             // before the first hit.
             this.AttackTimer = 0.2f;
             this.htp.particleSystem.enableEmission = false;
-            this.target = this.GetClosestTarget(base.transform.position);
+            this.target = this.GetClosestTarget(transform.position);
             // The loop sound starts only if it is not already playing and a target was found, and
             // stops once no target is left.
             if (!this.audio.isPlaying && this.target != null)
@@ -105,7 +105,7 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
             this.htp.particleSystem.enableEmission = true;
             // Aims at the lower corner of the target's collider bounds rather than its pivot.
             this.htp2.transform.LookAt(this.target.transform.collider.bounds.min);
-            float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+            float distance = Vector3.Distance(this.target.transform.position, transform.position);
             if (distance > (this.range + 0.3f))
             {
                 this.target = null;
@@ -125,7 +125,7 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
             Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
             if (Physics.Raycast(ray, out this.hit) && (this.hit.collider.gameObject == this.towers[1]))
             {
-                ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)13, base.transform.position.z);
+                ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
                 ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
                 ca_GameCore.buildmenu = true;
                 ca_GameCore.cameramove = false;
@@ -147,8 +147,8 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
         for (int i = 0; i < colliders.Length; i++)
         {
             Collider collider = colliders[i];
-            Transform transform = collider.transform;
-            float sqrMagnitude = (transform.position - position).sqrMagnitude;
+            Transform t = collider.transform;
+            float sqrMagnitude = (t.position - position).sqrMagnitude;
             if (sqrMagnitude < closestDistance)
             {
                 closestDistance = sqrMagnitude;
@@ -165,23 +165,23 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
         // 10) * 1.5 = 45. Any other type keeps the previous cdamage.
         if (this.CP.armor_type == 0)
         {
-            this.cdamage = Mathf.RoundToInt((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p);
+            this.cdamage = Mathf.RoundToInt(this.cta.Damage - this.cta.Damage * this.CP.armor_p);
         }
         if (this.CP.armor_type == 1)
         {
-            this.cdamage = Mathf.RoundToInt(((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p) * 2f);
+            this.cdamage = Mathf.RoundToInt((this.cta.Damage - this.cta.Damage * this.CP.armor_p) * 2f);
         }
         if (this.CP.armor_type == 2)
         {
-            this.cdamage = Mathf.RoundToInt(((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p) * 1.5f);
+            this.cdamage = Mathf.RoundToInt((this.cta.Damage - this.cta.Damage * this.CP.armor_p) * 1.5f);
         }
         if (this.CP.armor_type == 3)
         {
-            this.cdamage = Mathf.RoundToInt(((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p) * 0.5f);
+            this.cdamage = Mathf.RoundToInt((this.cta.Damage - this.cta.Damage * this.CP.armor_p) * 0.5f);
         }
         if (this.CP.armor_type == 4)
         {
-            this.cdamage = Mathf.RoundToInt((float)this.cta.Damage - (float)this.cta.Damage * this.CP.armor_p);
+            this.cdamage = Mathf.RoundToInt(this.cta.Damage - this.cta.Damage * this.CP.armor_p);
         }
         // The computed value is handed to the creep directly; no projectile is spawned.
         this.CP.AdjustCurrentHealth(this.cdamage);
@@ -194,53 +194,52 @@ public class ca_h_water_tower_lv2_b1 : MonoBehaviour
     	GUI.skin.button.fontSize = guiFontSize;
         if (this.isselected)
         {
-            GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+            GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
         }
     }
 
     private void DoTowerWindow(int windowID)
     {
-        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        GUILayout.BeginVertical();
         // The bracketed reload shows this tower's own AttackCD twice, because this variant does
         // not take its cooldown from the accessor.
-        object[] info = new object[] { this.tname, "\n\nAttack Type: ", this.attack_type_str, "\nDamage: ", this.damage, "(", this.cta.Damage, ")--->", this.ca_h_wt_lv3_b1.damage, "\nReload Time: ", this.AttackCD, "(", this.AttackCD, ")--->", this.ca_h_wt_lv3_b1.AttackCD, "\nRange: ", this.range, "--->", this.ca_h_wt_lv3_b1.range, "\nAoE: ", this.AoE, "\n", this.tdesc };
-        GUILayout.Label(string.Concat(info), new GUILayoutOption[0]);
-        if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && (ca_GameCore.gold >= this.price))
+        GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")--->" + this.ca_h_wt_lv3_b1.damage + "\nReload Time: " + this.AttackCD + "(" + this.AttackCD + ")--->" + this.ca_h_wt_lv3_b1.AttackCD + "\nRange: " + this.range + "--->" + this.ca_h_wt_lv3_b1.range + "\nAoE: " + this.AoE + "\n" + this.tdesc);
+        if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && (ca_GameCore.gold >= this.price))
         {
-            AchievementWindow.KilledCreeps[0x10]++;
-			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+            AchievementWindow.KilledCreeps[16]++;
+			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
             ca_GameCore.gold -= this.price;
-            ca_h_water_tower_lv3_b1 upgraded = (ca_h_water_tower_lv3_b1)UnityEngine.Object.Instantiate(this.ca_h_wt_lv3_b1, base.transform.position, base.transform.rotation);
+            ca_h_water_tower_lv3_b1 upgraded = (ca_h_water_tower_lv3_b1)Instantiate(this.ca_h_wt_lv3_b1, transform.position, transform.rotation);
             upgraded.isselected = true;
             upgraded.audio.PlayOneShot(this.ca_h_water_tower_sounds[1]);
             upgraded.rc.renderer.enabled = true;
             // The upgrade effect spawns at the tower's base, since this variant never sets
             // AttackPoint.
-            UnityEngine.Object.Instantiate(this.fx[0], base.transform.position, base.transform.rotation);
-            UnityEngine.Object.Destroy(base.gameObject);
+            Instantiate(this.fx[0], transform.position, transform.rotation);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + this.sellprice))
+        if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice))
         {
         	ca_GameCore.towersSold++;
-            AchievementWindow.KilledCreeps[0xf]++;
-			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[0xf]);
+            AchievementWindow.KilledCreeps[15]++;
+			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
             // towers[0] is the empty build spot put back in place of the sold tower.
-            UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+            Instantiate(this.towers[0], transform.position, transform.rotation);
             ca_GameCore.gold += this.sellprice;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
             this.isselected = false;
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "CLOSE"))
+        if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
         {
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             this.isselected = false;
             this.rc.renderer.enabled = false;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
         }
         GUILayout.EndVertical();

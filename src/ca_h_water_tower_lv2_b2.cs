@@ -36,13 +36,13 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
  	private ca_tower_accesor cta;
     private void Awake()
     {
-        this.windowRect = new Rect((float)0, (float)0, (float)(Screen.width / 2), (float)Screen.height);
-        this.rc = base.GetComponentInChildren<range_circle>();
+        this.windowRect = new Rect(0f, 0f, Screen.width / 2, Screen.height);
+        this.rc = GetComponentInChildren<range_circle>();
         this.rc.renderer.enabled = false;
-        this.cta = (ca_tower_accesor)base.GetComponent("ca_tower_accesor");
+        this.cta = (ca_tower_accesor)GetComponent("ca_tower_accesor");
         this.cta.tower_AttackCD = this.AttackCD;
         this.cta.towerDamage = this.damage;
-        this.Range_Circle.transform.localScale = new Vector3(this.range, (float)0, this.range);
+        this.Range_Circle.transform.localScale = new Vector3(this.range, 0f, this.range);
         // Index 2 of towers must hold the level-3 splash prefab, used both for the upgrade and the
         // panel's arrow values.
         this.ca_h_wt_lv3_b2 = (ca_h_water_tower_lv3_b2)this.towers[2].gameObject.GetComponent("ca_h_water_tower_lv3_b2");
@@ -65,14 +65,14 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
         }
         this.cta.Cast();
         // Muzzle height is 2.7 here, higher than the plain variant's 2.4.
-        this.AttackPoint = new Vector3(base.transform.position.x, 2.7f, base.transform.position.z);
+        this.AttackPoint = new Vector3(transform.position.x, 2.7f, transform.position.z);
     }
 
     private void FixedUpdate()
     {
         if ((this.target == null) || (this.target.tag.ToString() == "Dead"))
         {
-            this.target = this.GetClosestTarget(base.transform.position);
+            this.target = this.GetClosestTarget(transform.position);
         }
         if (this.target != null)
         {
@@ -83,7 +83,7 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
                 this.Attack();
                 this.AttackTimer = this.cta.AttackCD;
             }
-            float distance = Vector3.Distance(this.target.transform.position, base.transform.position);
+            float distance = Vector3.Distance(this.target.transform.position, transform.position);
             // The 0.3 margin stops an enemy on the range edge from being dropped and reacquired
             // each step.
             if (distance > (this.range + 0.3f))
@@ -105,7 +105,7 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
             // Only a hit on towers[1] opens the panel, and only while no other menu is open.
             if (Physics.Raycast(ray, out this.hit) && (this.hit.collider.gameObject == this.towers[1]))
             {
-                ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)13, base.transform.position.z);
+                ca_GameCore._camera.transform.position = new Vector3(transform.position.x, 13f, transform.position.z);
                 ca_GameCore._camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
                 ca_GameCore.buildmenu = true;
                 ca_GameCore.cameramove = false;
@@ -129,8 +129,8 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
         for (int i = 0; i < colliders.Length; i++)
         {
             Collider collider = colliders[i];
-            Transform transform = collider.transform;
-            float sqrMagnitude = (transform.position - position).sqrMagnitude;
+            Transform t = collider.transform;
+            float sqrMagnitude = (t.position - position).sqrMagnitude;
             if (sqrMagnitude < closestDistance)
             {
                 closestDistance = sqrMagnitude;
@@ -142,14 +142,14 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
 
     private void Attack()
     {
-        base.audio.PlayOneShot(this.ca_h_water_tower_sounds[0]);
-        ca_h_water_p_b2 projectile = (ca_h_water_p_b2)UnityEngine.Object.Instantiate(this.ca_h_water_p_go, this.AttackPoint, base.transform.rotation);
+        audio.PlayOneShot(this.ca_h_water_tower_sounds[0]);
+        ca_h_water_p_b2 projectile = (ca_h_water_p_b2)Instantiate(this.ca_h_water_p_go, this.AttackPoint, transform.rotation);
         // The splash radius travels with the projectile, since the tower never touches enemies
         // itself.
         projectile.boom_range = this.boom_range;
         projectile.target = this.target;
         projectile.damage = this.cta.Damage;
-        projectile.owner = base.gameObject;
+        projectile.owner = gameObject;
     }
 
     private void OnGUI()
@@ -159,53 +159,52 @@ public class ca_h_water_tower_lv2_b2 : MonoBehaviour
     	GUI.skin.button.fontSize = guiFontSize;
         if (this.isselected)
         {
-            GUI.Window(0, this.windowRect, new GUI.WindowFunction(this.DoTowerWindow), string.Empty);
+            GUI.Window(0, this.windowRect, this.DoTowerWindow, string.Empty);
         }
     }
 
     private void DoTowerWindow(int windowID)
     {
-        GUILayout.BeginVertical(new GUILayoutOption[0]);
+        GUILayout.BeginVertical();
         // Unlike the other variants, AoE also shows the level-3 value after the arrow.
-        object[] info = new object[] { this.tname, "\n\nAttack Type: ", this.attack_type_str, "\nDamage: ", this.damage, "(", this.cta.Damage, ")-->", this.ca_h_wt_lv3_b2.damage, "\nReload Time: ", this.AttackCD, "(", this.cta.AttackCD, ")-->", this.ca_h_wt_lv3_b2.AttackCD, "\nRange: ", this.range, "-->", this.ca_h_wt_lv3_b2.range, "\nAoE: ", this.AoE, "-->", this.ca_h_wt_lv3_b2.AoE, "\n", this.tdesc };
-        GUILayout.Label(string.Concat(info), new GUILayoutOption[0]);
+        GUILayout.Label(this.tname + "\n\nAttack Type: " + this.attack_type_str + "\nDamage: " + this.damage + "(" + this.cta.Damage + ")-->" + this.ca_h_wt_lv3_b2.damage + "\nReload Time: " + this.AttackCD + "(" + this.cta.AttackCD + ")-->" + this.ca_h_wt_lv3_b2.AttackCD + "\nRange: " + this.range + "-->" + this.ca_h_wt_lv3_b2.range + "\nAoE: " + this.AoE + "-->" + this.ca_h_wt_lv3_b2.AoE + "\n" + this.tdesc);
         // The upgrade body runs only once gold covers the price, even though the button always
         // responds.
-        if (GUI.Button(new Rect((float)Screen.width * 0.04f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && (ca_GameCore.gold >= this.price))
+        if (GUI.Button(new Rect(Screen.width * 0.04f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "UPGRADE\n" + this.price + "G") && (ca_GameCore.gold >= this.price))
         {
-            AchievementWindow.KilledCreeps[0x10]++;
-			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[0x10]);
+            AchievementWindow.KilledCreeps[16]++;
+			PlayerPrefs.SetInt("TowersUpgraded", AchievementWindow.KilledCreeps[16]);
             ca_GameCore.gold -= this.price;
             // The new tower starts selected with its range visible, so the panel carries over and
             // buildmenu stays true.
-            ca_h_water_tower_lv3_b2 upgraded = (ca_h_water_tower_lv3_b2)UnityEngine.Object.Instantiate(this.ca_h_wt_lv3_b2, base.transform.position, base.transform.rotation);
+            ca_h_water_tower_lv3_b2 upgraded = (ca_h_water_tower_lv3_b2)Instantiate(this.ca_h_wt_lv3_b2, transform.position, transform.rotation);
             upgraded.isselected = true;
             upgraded.audio.PlayOneShot(this.ca_h_water_tower_sounds[1]);
             upgraded.rc.renderer.enabled = true;
-            UnityEngine.Object.Instantiate(this.fx[0], this.AttackPoint, base.transform.rotation);
-            UnityEngine.Object.Destroy(base.gameObject);
+            Instantiate(this.fx[0], this.AttackPoint, transform.rotation);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "SELL\n" + this.sellprice + "G"))
+        if (GUI.Button(new Rect(Screen.width * 0.18f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "SELL\n" + this.sellprice + "G"))
         {
         	ca_GameCore.towersSold++;
-            AchievementWindow.KilledCreeps[0xf]++;
-			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[0xf]);
+            AchievementWindow.KilledCreeps[15]++;
+			PlayerPrefs.SetInt("TowersSold", AchievementWindow.KilledCreeps[15]);
             // towers[0] is the empty build spot put back before this tower is destroyed.
-            UnityEngine.Object.Instantiate(this.towers[0], base.transform.position, base.transform.rotation);
+            Instantiate(this.towers[0], transform.position, transform.rotation);
             ca_GameCore.gold += this.sellprice;
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
-            UnityEngine.Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
-        if (GUI.Button(new Rect((float)Screen.width * 0.32f, (float)Screen.height * 0.73f, (float)Screen.width * 0.12f, (float)Screen.height * 0.2f), "CLOSE"))
+        if (GUI.Button(new Rect(Screen.width * 0.32f, Screen.height * 0.73f, Screen.width * 0.12f, Screen.height * 0.2f), "CLOSE"))
         {
             ca_GameCore.buildmenu = false;
             ca_GameCore.cameramove = true;
             this.isselected = false;
             this.rc.renderer.enabled = false;
-            ca_GameCore._camera.transform.position = new Vector3(base.transform.position.x, (float)ca_GameCore.scaleInt, base.transform.position.z - 2f);
+            ca_GameCore._camera.transform.position = new Vector3(transform.position.x, ca_GameCore.scaleInt, transform.position.z - 2f);
             ca_GameCore._camera.transform.rotation = Quaternion.Euler(63f, 0f, 0f);
         }
         GUILayout.EndVertical();

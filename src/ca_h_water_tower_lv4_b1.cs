@@ -264,7 +264,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 			{
 				// Random.Range(int,int) excludes the upper bound, so roll is 0 to 99 and rolls 0,
 				// 1, 2 take this branch, 3 in 100.
-				roll = UnityEngine.Random.Range(0, 100);
+				roll = Random.Range(0, 100);
 				if(roll <= 2)
 				{
 					if(CP.armor_type == 0) ///unarmored
@@ -393,7 +393,7 @@ public class ca_h_water_tower_lv4_b1 : MonoBehaviour
 			
 			else if(skill == 3)	//25% attack chance
 			{
-				roll = UnityEngine.Random.Range(0, 100);
+				roll = Random.Range(0, 100);
 				// Rolls 0 to 25 double the result, 26 in 100. The doubling happens after rounding.
 				// With Damage 100 and armor_p 0.2 against heavy, 40 becomes 80.
 				if(roll <= 25)
